@@ -1,0 +1,43 @@
+namespace ELRALIN.Global
+{
+    /// <summary>
+    /// The validation failure type for a receive failure
+    /// </summary>
+    public enum ValidationFailureType
+    {
+        /// <summary>
+        /// No Validation Error
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// Invalid Schema
+        /// </summary>
+        InvalidSchema,
+
+        /// <summary>
+        /// Unrecognised Transaction Name
+        /// </summary>
+        UnrecognisedTransactionName,
+
+        /// <summary>
+        /// Unrecognised Initiator
+        /// </summary>
+        UnrecognisedInitiator,
+
+        /// <summary>
+        /// Unrecognised Receiver
+        /// </summary>
+        UnrecognisedReceiver,
+
+        /// <summary>
+        /// Invalid Data Blocks
+        /// </summary>
+        InvalidDataBlocks,
+
+        /// <summary>
+        /// Same Sequence Number
+        /// </summary>
+        SameSequenceNumber
+    }
+}
