@@ -26,10 +26,10 @@ namespace ELRALIN.Security
             // through the switch.
             switch ((ELRALINRole)roleId)
             {
-                case ELRALINRole.SuperAdmin:
+                case ELRALINRole.SuperUser:
                     menu = GetSuperUserMenu();
                     break;
-                case ELRALINRole.SchoolAdmin:
+                case ELRALINRole.SchoolAdministrator:
                     menu = GetSchoolAdminMenu();
                     break;
                 case ELRALINRole.ExamOfficer:
@@ -132,7 +132,7 @@ namespace ELRALIN.Security
             // entry order here is the display order within each section, since GetNavigationData
             // only filters and never sorts.
             var list = new List<Menu>();
-            if (role == ELRALINRole.SuperAdmin)
+            if (role == ELRALINRole.SuperUser)
             {
                 list.Add(new Menu { MasterPageMenuId = (int)ELRALINMenu.SystemConfig, MenuId = (int)ELRALINSubmenu.SelectSchool, Title = Resource.SelectSchool, DefaultLink = "/SelectSchool/Index" });
                 // MISConfigs also appears under SchoolConfig with another link, so a MenuId alone
@@ -171,7 +171,7 @@ namespace ELRALIN.Security
 
             // sequence editing needs all three: super administrator, the DefaultLicenseKeyUser
             // session flag, and a selected school.
-            if (role == ELRALINRole.SuperAdmin && SessionCache.DefaultLicenseKeyUser && SchoolLevelUser)
+            if (role == ELRALINRole.SuperUser && SessionCache.DefaultLicenseKeyUser && SchoolLevelUser)
             {
                 list.Add(new Menu { MasterPageMenuId = (int)ELRALINMenu.Transactions, MenuId = (int)ELRALINSubmenu.EditSequenceNumber, Title = Resource.EditSequenceNumber, DefaultLink = "/EditSequence/Index" });
                 list.Add(new Menu { MasterPageMenuId = (int)ELRALINMenu.Transactions, MenuId = (int)ELRALINSubmenu.EditIncomingSequenceNumber, Title = Resource.EditIncomingSequenceNumber, DefaultLink = "/EditIncomingSequenceNumber/Index" });

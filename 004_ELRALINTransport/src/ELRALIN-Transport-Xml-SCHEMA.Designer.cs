@@ -1,3 +1,7 @@
+using ELRALIN.Transport;
+using ELRALIN.Transport.Generated;
+using SyvifenXsdSchema;
+
 [System.Serializable]
 [System.ComponentModel.DesignerCategory("code")]
 [System.CodeDom.Compiler.GeneratedCode("xsd", "4.0.30319.33440")]

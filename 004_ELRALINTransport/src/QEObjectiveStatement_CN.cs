@@ -1,6 +1,7 @@
 namespace ELRALIN.Transport
 {
     using System.Xml.Serialization;
+    using SyvifenXsdSchema;
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.33440")]
     [System.SerializableAttribute()]

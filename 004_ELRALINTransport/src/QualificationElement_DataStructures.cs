@@ -1,3 +1,4 @@
+using ELRALIN.Transport;
 using System.Xml.Serialization;
 
 [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.33440")]

@@ -16,7 +16,16 @@ namespace ELRALIN.Global
         {
             // This Windows zone id covers both GMT and British Summer Time, so summer results are
             // one hour ahead of UTC.
-            TimeZoneInfo timeZone = TimeZoneInfo.FindSystemTimeZoneById("GMT Standard Time");
+            TimeZoneInfo timeZone;
+            try
+            {
+                timeZone = TimeZoneInfo.FindSystemTimeZoneById("GMT Standard Time");
+            }
+            catch (TimeZoneNotFoundException)
+            {
+                // Mono on Linux knows the same zone only by its IANA id.
+                timeZone = TimeZoneInfo.FindSystemTimeZoneById("Europe/London");
+            }
             // Throws ArgumentException for a Kind of Local; an Unspecified Kind is treated as UTC.
             return TimeZoneInfo.ConvertTimeFromUtc(dateTime, timeZone);
         }

@@ -18,7 +18,13 @@ namespace ELRALIN.Global
         /// </summary>
         [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "SMTP")]
         SMTP,
-        AmazonCloud
+        AmazonCloud,
+        // Names the callers use: the school's own SMTP host, or the super user's (Amazon cloud)
+        // provider with the school's address.
+        userDefined = SMTP,
+        superUserDefined = AmazonCloud,
+        AWS = AmazonCloud,
+        Amazon = AmazonCloud
         #pragma warning restore 1591
     }
 }

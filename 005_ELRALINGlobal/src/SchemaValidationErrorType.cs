@@ -18,6 +18,11 @@ namespace ELRALIN.Global
         /// <summary>
         /// Schema Mismatch
         /// </summary>
-        SchemaMismatch
+        SchemaMismatch,
+
+        // Names the XSD validator returns.
+        Valid = None,
+        NotWellFormedXml = FileCorrupt,
+        SchemaErrors = SchemaMismatch
     }
 }

@@ -18,6 +18,19 @@ namespace ELRALIN.Global
         /// <summary>
         /// Both Super User And School Level
         /// </summary>
-        BothSuperUserAndSchool = 3
+        BothSuperUserAndSchool = 3,
+
+        // Names the callers use for the levels above. Only School is enforced (a school must be
+        // selected), so every school-level name shares its value.
+        System = SuperUser,
+        NonSchool = SuperUser,
+        District = SuperUser,
+        AdminLevel = SuperUser,
+        SchoolLevel = School,
+        ScreenLevel2 = School,
+        Second = School,
+        ScreenLevel3 = BothSuperUserAndSchool,
+        Both = BothSuperUserAndSchool,
+        ELRALINWeb = BothSuperUserAndSchool
     }
 }

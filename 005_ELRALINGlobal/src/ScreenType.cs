@@ -143,6 +143,43 @@ namespace ELRALIN.Global
         /// <summary>
         /// Widget
         /// </summary>
-        Widget
+        Widget,
+
+        // Names the callers use for the screens above; each one shares the value of the screen it
+        // means, since the value is stored as the screen master id.
+        ELRALINWebLogin = LogOn,
+        Login = LogOn,
+        ELRALINWebForgotPassword = ForgotPassword,
+        ELRALINWebChangePassword = ChangePassword,
+        ConfirmMessage = ChangePassword,
+        A2CHOME = Home,
+        ProductCatalogue = ViewProductCatalogue,
+        SystemConfig = ApplicationConfiguration,
+        SuperUserScreen = ApplicationConfiguration,
+        SchoolConfig = SchoolApplicationConfiguration,
+        ELRALINAuditLog = AuditLog,
+        AuditLogErrorlogs = BusinessErrorLog,
+        AuditLogTransactions = TransactionLog,
+        FileDetails = TransactionLog,
+        ELRALINAccounts = EditSequence,
+        EditAODetails = EditSequence,
+        A2IMPORTCENTERCERTIFICATE = ImportCentreCertificate,
+        AwardingOrganisationCentres = ImportCentreCertificate,
+        A2PING = Ping,
+        PingAwardingBody = Ping,
+        A2POLL = PollNow,
+        PollAwardingBody = PollNow,
+        SchoolUserIndex = ViewUsers,
+        ManageSchoolUser = ViewUsers,
+        SchoolUserAddEdit = AddUser,
+        AddSchoolUser = AddUser,
+        SchoolUserEdit = EditUser,
+        ViewAndResendTransaction = ViewAndResend,
+        PullMessage = PullRequest,
+        ClientFrameWork = Component,
+        ASQ_WEBSITE_AO_HISTORIC_ADMIN_PAYMENTS_PAGE = Component,
+        AwardingBodyApplication = SentEdi,
+        ELRALINAwardingOrganisations = Transactions,
+        AutomatedBackGroundService = WindowServiceTransactions
     }
 }

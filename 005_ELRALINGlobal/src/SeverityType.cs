@@ -23,6 +23,9 @@ namespace ELRALIN.Global
         /// <summary>
         /// Warning
         /// </summary>
-        Warning = 3
+        Warning = 3,
+
+        // Name used for the feedback of a rejected incoming message.
+        Major = Error
     }
 }

@@ -38,7 +38,17 @@ namespace ELRALIN.Global
         /// </summary>
         //// ReSharper disable InconsistentNaming
         [SuppressMessage("Microsoft.Naming", "CA1702:CompoundWordsShouldBeCasedCorrectly", MessageId = "NonConforming")]
-        ProcessNonConformingMessageNotification   
+        ProcessNonConformingMessageNotification,
         //// ReSharper restore InconsistentNaming
+
+        /// <summary>
+        /// OnDemandAwardingBodyStatusActuals
+        /// </summary>
+        OnDemandAwardingBodyStatusActuals,
+
+        /// <summary>
+        /// OnDemandAwardingBodyStatusRequests
+        /// </summary>
+        OnDemandAwardingBodyStatusRequests
     }
 }

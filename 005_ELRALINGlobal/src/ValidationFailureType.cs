@@ -38,6 +38,14 @@ namespace ELRALIN.Global
         /// <summary>
         /// Same Sequence Number
         /// </summary>
-        SameSequenceNumber
+        SameSequenceNumber,
+
+        // Names the incoming message checks use, one for each failure above.
+        FileSchemaValidationFailure = InvalidSchema,
+        InvalidTransactionNameOrAction = UnrecognisedTransactionName,
+        WrongAwardingOrganisationId = UnrecognisedInitiator,
+        WrongCentreNumber = UnrecognisedReceiver,
+        DataBlocksMismatch = InvalidDataBlocks,
+        IncomingSequenceDuplicated = SameSequenceNumber
     }
 }

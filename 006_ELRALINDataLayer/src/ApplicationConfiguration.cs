@@ -20,11 +20,11 @@ namespace ELRALIN.DataLayer
         /// </summary>
         /// <returns></returns>
         [SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate")]
-        public static EmailProvider GetSuperUserApplicationConfiguration()
+        public static Model.EmailProvider GetSuperUserApplicationConfiguration()
         {
             using (ELRALINEntities context = new ELRALINEntities())
             {
-                return BaseDataAccess.Select<EmailProvider>(
+                return BaseDataAccess.Select<Model.EmailProvider>(
                         context,
                         "usp_GetSuperUserApplicationConfiguration",
                         new List<SqlParameter>()).FirstOrDefault();
@@ -35,7 +35,7 @@ namespace ELRALIN.DataLayer
         /// </summary>
         /// <param name="applicationConfig">info you want to save</param>
         /// <returns>returns the save successfull status</returns>
-        public static int SaveApplicationConfig(EmailProvider applicationConfig)
+        public static int SaveApplicationConfig(Model.EmailProvider applicationConfig)
         {
             int recordId = 0;
 

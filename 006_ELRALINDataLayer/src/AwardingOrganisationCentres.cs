@@ -137,10 +137,9 @@ namespace ELRALIN.DataLayer
                 sqlParameters.Add(new SqlParameter("@ELRALINSchoolID", elraLinSchoolId));
                 sqlParameters.Add(new SqlParameter("@AwardingOrganisationCentreId", awardingOrganisationCentreId));
 
-                // Shares its stored procedure with the id-list lookup below, but passes a single
-                // id and different parameter names; returns null when nothing matches.
+                // Returns null when nothing matches.
                 return
-                    ctx.Select<AwardingOrganisationCentresWithCentreAODetail>("usp_Select_AwardingOrganisationCentresByIdList",
+                    ctx.Select<AwardingOrganisationCentresWithCentreAODetail>(BaseDataAccess.UspSelectAwardingOrganisationCentresByAwardingOrganisationCentreId,
                         sqlParameters).FirstOrDefault();
             }
         }

@@ -89,9 +89,8 @@ namespace ELRALIN.DataLayer
             {
                 // Specify the parameters
                 var sqlParameters = new List<SqlParameter>();
-                // A null id is not mapped to DBNull here; a null reference passed as a
-                // SqlParameter value is not sent to the server, so the procedure falls back to
-                // that parameter's default.
+                // A null id is sent as DBNull by BaseDataAccess; the procedure then returns all
+                // organisations.
                 sqlParameters.Add(new SqlParameter("@AwardingOrganisationDetailId", awardingOrganisationDetailId));
 
                 return ctx.Select<AwardingOrganisation>("usp_Select_AwardingOrganisationByUniqueKey", sqlParameters);

@@ -165,7 +165,7 @@ namespace ELRALIN.DataLayer
             string orderBy = gridOption.Sort.OrderBy();
 
             // Build where clause
-            string whereClause = gridOption.Filter.WhereClause<Award>();
+            string whereClause = gridOption.Filter.WhereClause<Pathway>();
 
             using (var db = new ELRALINEntities())
             {
@@ -238,7 +238,7 @@ namespace ELRALIN.DataLayer
                 {
                     using (dbContextTransaction = db.Database.BeginTransaction())
                     {
-                        BaseDataAccess.Select<SchoolUser>(db, "usp_CheckPullMessageSync", param);
+                        BaseDataAccess.Select<Model.SchoolUser>(db, "usp_CheckPullMessageSync", param);
                         status = (bool)output.Value;
                         dbContextTransaction.Commit();
                     }
@@ -272,7 +272,7 @@ namespace ELRALIN.DataLayer
                 {
                     using (dbContextTransaction = db.Database.BeginTransaction())
                     {
-                        BaseDataAccess.Select<SchoolUser>(db, "usp_ReleasePullMessageSyncLock", param);
+                        BaseDataAccess.Select<Model.SchoolUser>(db, "usp_ReleasePullMessageSyncLock", param);
                         dbContextTransaction.Commit();
                     }
                 }

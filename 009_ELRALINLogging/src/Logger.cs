@@ -182,7 +182,7 @@ namespace ELRALIN.Logging
         /// </summary>
         /// <param name="exception">Exception object</param>
         /// <param name="schoolId">School Id</param>
-        public static void LogError(ScreenType screenType, Exception exception , int? schoolId)
+        public static void LogError(ScreenType screenType, Exception exception , int? schoolId = null)
         {
             // A null exception produces no entry at all, not even one with an empty message.
             if(exception == null)
@@ -219,9 +219,9 @@ namespace ELRALIN.Logging
         /// <param name="screenType">Screen Type</param>
         /// <param name="information">information</param>
         /// <param name="schoolId">School Id</param>
-        public static void LogInformation(ScreenType screenType, string information, int? schoolId, Guid? userId, ELRALINRole? roleType)
+        public static void LogInformation(ScreenType screenType, string information, int? schoolId = null, Guid? userId = null, ELRALINRole? roleId = null)
         {
-            AdoNetAppenderForInformation(screenType, information, schoolId, userId, roleType, false);
+            AdoNetAppenderForInformation(screenType, information, schoolId, userId, roleId, false);
         }
 
         /// <param name="screenType">Screen Type</param>

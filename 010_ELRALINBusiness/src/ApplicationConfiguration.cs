@@ -26,10 +26,10 @@ namespace ELRALIN.Business
         /// </summary>
         /// <returns>EmailProvider</returns>
         [SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate")]
-        public static EmailProvider GetSuperUserApplicationConfiguration()
+        public static Model.EmailProvider GetSuperUserApplicationConfiguration()
         {
             // A null result means no superuser email settings are stored yet.
-            EmailProvider emailProvider = ELRALIN.DataLayer.ApplicationConfiguration.GetSuperUserApplicationConfiguration();
+            Model.EmailProvider emailProvider = ELRALIN.DataLayer.ApplicationConfiguration.GetSuperUserApplicationConfiguration();
 
             if (emailProvider != null)
             {
@@ -49,7 +49,7 @@ namespace ELRALIN.Business
             {
                 // With no stored settings, an empty provider is returned so callers never receive
                 // null.
-                emailProvider = new EmailProvider { Password = string.Empty };
+                emailProvider = new Model.EmailProvider { Password = string.Empty };
             }
 
             return emailProvider;
@@ -76,7 +76,7 @@ namespace ELRALIN.Business
         /// <param name="userName">The user name.</param>
         /// <exception cref="System.ArgumentNullException">Thrown when Arguments are null.</exception>
         /// <returns>Returns counts</returns>
-        public static int SaveApplicationConfig(IValidation validationDictionary, EmailProvider applicationConfig, int? schoolId, Guid? userId, ELRALINRole? roleType, string userName)
+        public static int SaveApplicationConfig(IValidation validationDictionary, Model.EmailProvider applicationConfig, int? schoolId, Guid? userId, ELRALINRole? roleType, string userName)
         {
             int count = 0;
             if (validationDictionary == null)
@@ -257,10 +257,8 @@ namespace ELRALIN.Business
                 // feedback, business errors, audit logs.
                 string keys = Model.SystemConfigurations.SystemConfigurationColumName.NoOfDaysToStoreMessages.ToString() + "," + Model.SystemConfigurations.SystemConfigurationColumName.NoOfDaysToStoreFeedbackMessages.ToString() + "," + Model.SystemConfigurations.SystemConfigurationColumName.NoOfDaysToStoreBusinessErrorLogs.ToString() + "," + Model.SystemConfigurations.SystemConfigurationColumName.NoOfDaysToStoreAuditLogs.ToString();
 
-                // The values run audit logs, business errors, feedback, messages, which is the
-                // reverse of the keys. With audit=30, errors=60, feedback=90, messages=120, the
-                // messages key gets 30 and the audit key gets 120.
-                string values = noOfDaysToStoreAuditLogs + "," + noOfDaysToStoreBusinessErrorLogs + "," + noOfDaysToStoreFeedbackMessages + "," + noOfDaysToStoreMessages;
+                // The values run in the same order as the keys.
+                string values = noOfDaysToStoreMessages + "," + noOfDaysToStoreFeedbackMessages + "," + noOfDaysToStoreBusinessErrorLogs + "," + noOfDaysToStoreAuditLogs;
 
                 // The old settings are read before the update so each changed setting can be
                 // logged with its previous value.
@@ -365,7 +363,7 @@ namespace ELRALIN.Business
 
             if (validationDictionary.IsValid)
             {
-                string keys = Model.SchoolApplicationConfiguration.SchoolConfigurationColumName.SchoolContactEmail.ToString() + "," + Model.SchoolApplicationConfiguration.SchoolConfigurationColumName.SchoolContactPhoneNumber.ToString();
+                string keys = Model.SchoolApplicationConfiguration.SchoolConfigurationColumName.ContactEmail.ToString() + "," + Model.SchoolApplicationConfiguration.SchoolConfigurationColumName.ContactPhoneNumber.ToString();
                 // Keys and values are paired by position through the "," separator, so a comma
                 // inside either value breaks the pairing.
                 string values = contactEmail + "," + contactPhone;
@@ -391,7 +389,7 @@ namespace ELRALIN.Business
 
             if (validationDictionary.IsValid)
             {
-                string keys = Model.SchoolApplicationConfiguration.SchoolConfigurationColumName.SchoolEdiExceptionHandling.ToString();
+                string keys = Model.SchoolApplicationConfiguration.SchoolConfigurationColumName.NumberOfAttemptCheckForAOConnection.ToString();
                 // The attempt count is stored as the raw string the caller gave, with no numeric
                 // check here.
                 string values = numberOfAttempt;
@@ -510,7 +508,7 @@ namespace ELRALIN.Business
                 // If new user created
                 if (!string.IsNullOrEmpty(applicationName) && applicationName.Equals("Facility"))
                 {
-                    EmailProvider emailProvider = ELRALIN.DataLayer.ApplicationConfiguration.GetSuperUserApplicationConfiguration();
+                    Model.EmailProvider emailProvider = ELRALIN.DataLayer.ApplicationConfiguration.GetSuperUserApplicationConfiguration();
                     if (emailProvider != null)
                     {
                         schoolEmailProvider.EmailConfigurationChoice = 2;

@@ -38,7 +38,7 @@ namespace ELRALIN.Business
             {
                 // This overwrites Sort on the caller's gridOption object, so the default remains
                 // set after the call.
-                gridOption.Sort = new List<GridSort>() { new GridSort { Field = "LastModifiedDate desc" } };
+                gridOption.Sort = new List<GridSort>() { new GridSort { Field = "LastModifiedDate", Dir = "desc" } };
 
             }
 

@@ -30,10 +30,9 @@ namespace ELRALIN.Business
         /// </summary>
         /// <param name="awardingOrganisationDetailId">Filter the Awarding Organisation Detail By Awarding Organisationm Id</param>
         /// <returns>Returns Awarding Organisations</returns>
-        public static IList<AwardingOrganisation> SelectAwardingOrganisationList(int? awardingOrganisationDetailId)
+        public static IList<AwardingOrganisation> SelectAwardingOrganisationList(int? awardingOrganisationDetailId = null)
         {
-            // A null detail id is handed on unchanged. Whether null means "all organisations" is
-            // decided by the data layer.
+            // A null detail id is handed on unchanged and selects all organisations.
             return DataLayer.AwardingOrganisations.SelectAwardingOrganisationList(awardingOrganisationDetailId);
         }
 

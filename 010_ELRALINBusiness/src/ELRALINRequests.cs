@@ -58,7 +58,7 @@ namespace ELRALIN.Business
             {
                 // This replaces the caller's Sort list on the shared gridOption object, so the
                 // caller sees the default afterwards.
-                gridOption.Sort = new List<GridSort>() { new GridSort { Field = "LastModifiedDate desc" } };
+                gridOption.Sort = new List<GridSort>() { new GridSort { Field = "LastModifiedDate", Dir = "desc" } };
             }
 
             return ELRALIN.DataLayer.ELRALINRequests.GetRequestList(schoolId, gridOption);

@@ -35,7 +35,7 @@ namespace ELRALIN.Business
             {
                 // This writes the default into the caller's gridOption, so the change is visible
                 // after the call returns.
-                gridOption.Sort = new List<GridSort>() { new GridSort { Field = "LAId asc" } };
+                gridOption.Sort = new List<GridSort>() { new GridSort { Field = "LAId", Dir = "asc" } };
 
             }
 

@@ -40,9 +40,9 @@ namespace ELRALIN.Business
                     {
                         new GridSort
                         {
-                            // The column name is bracketed and carries its direction, so the text
-                            // likely reaches the query as written; newest transactions come first.
-                            Field = "[TransactionDate] desc"
+                            // Newest transactions come first.
+                            Field = "TransactionDate",
+                            Dir = "desc"
                         }
                     };
             }
@@ -75,9 +75,10 @@ namespace ELRALIN.Business
                     {
                         new GridSort
                         {
-                            // The notifications use the same bracketed, newest-first default as
+                            // The notifications use the same newest-first default as
                             // the transaction log.
-                            Field = "[TransactionDate] desc"
+                            Field = "TransactionDate",
+                            Dir = "desc"
                         }
                     };
             }

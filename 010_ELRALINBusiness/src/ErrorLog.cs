@@ -10,7 +10,6 @@ namespace ELRALIN.Business
 
     using Global;
     using Logging;
-    using AwardingOrganisation = ELRALIN.Global.AwardingOrganisation;
 
     /// <summary>
     /// Sets the error logs.
@@ -41,9 +40,9 @@ namespace ELRALIN.Business
                     {
                         new GridSort
                         {
-                            // The direction travels inside the field text, so the newest errors
-                            // come first unless the caller sorts otherwise.
-                            Field = "LastModifiedDate desc"
+                            // The newest errors come first unless the caller sorts otherwise.
+                            Field = "LastModifiedDate",
+                            Dir = "desc"
                         }
                     };
             }

@@ -9,7 +9,7 @@ namespace ELRALIN.Business
     /// <summary>
     /// Maximum marks 
     /// </summary>
-    public static class MaximumMarks
+    public static class QEMaximumMarks
     {
         /// <summary>
         /// Gets the maximum marks for the QE
@@ -37,7 +37,8 @@ namespace ELRALIN.Business
                         new GridSort
                         {
                             // The value type ascending is the default order when no sort is given.
-                            Field = "QEOutcomeValueType asc"
+                            Field = "QEOutcomeValueType",
+                            Dir = "asc"
                         }
                     };
             }

@@ -7,7 +7,6 @@ namespace ELRALIN.Business
     using DataLayer;
     using Model;
     using Resources;
-    using AwardingOrganisation = ELRALIN.Global.AwardingOrganisation;
     using QualificationElementType = ELRALIN.Global.QualificationElementType;
 
     /// <summary>

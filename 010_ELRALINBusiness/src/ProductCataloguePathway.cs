@@ -8,7 +8,6 @@ namespace ELRALIN.Business
     using ELRALIN.DataLayer;
     using ELRALIN.Model;
     using ELRALIN.Resources;
-    using AwardingOrganisation = ELRALIN.Global.AwardingOrganisation;
     using Extensions = ELRALIN.Global.Extensions;
     using QualificationElementType = ELRALIN.Global.QualificationElementType;
 

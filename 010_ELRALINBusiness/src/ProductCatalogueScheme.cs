@@ -8,7 +8,6 @@ namespace ELRALIN.Business
     using ELRALIN.Model;
     using ELRALIN.Resources;
 
-    using AwardingOrganisation = Global.AwardingOrganisation;
     using QualificationElementType = Global.QualificationElementType;
 
     /// <summary>

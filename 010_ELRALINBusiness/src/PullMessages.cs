@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ELRALIN.DataLayer;
 using ELRALIN.Model;
 using ELRALIN.Resources;
-using AwardingOrganisation = ELRALIN.Global.AwardingOrganisation;
 
 namespace ELRALIN.Business
 {

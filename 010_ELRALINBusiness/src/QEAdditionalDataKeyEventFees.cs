@@ -37,7 +37,8 @@ namespace ELRALIN.Business
                         new GridSort
                         {
                             // Fee periods default to earliest start first.
-                            Field = "FeePeriodStartDateTime asc"
+                            Field = "FeePeriodStartDateTime",
+                            Dir = "asc"
                         }
                     };
             }

@@ -37,7 +37,8 @@ namespace ELRALIN.Business
                         new GridSort
                         {
                             // Key events default to earliest start first.
-                            Field = "KeyEventStartDateTime asc"
+                            Field = "KeyEventStartDateTime",
+                            Dir = "asc"
                         }
                     };
             }

@@ -37,7 +37,8 @@ namespace ELRALIN.Business
                         new GridSort
                         {
                             // The latest effective availability comes first by default.
-                            Field = "QeaEffectiveStartDateTime desc"
+                            Field = "QeaEffectiveStartDateTime",
+                            Dir = "desc"
                         }
                     };
             }

@@ -34,11 +34,16 @@ namespace ELRALIN.Business
                 gridOption.Sort =
                     new List<GridSort>
                     {
+                        // Grades are grouped by value type and then ordered by grade.
                         new GridSort
                         {
-                            // Two keys sit in one field string, so grades are grouped by value
-                            // type and then ordered by grade.
-                            Field = "QEOutcomeValueType asc, QEGrade asc"
+                            Field = "QEOutcomeValueType",
+                            Dir = "asc"
+                        },
+                        new GridSort
+                        {
+                            Field = "QEGrade",
+                            Dir = "asc"
                         }
                     };
             }

@@ -52,14 +52,14 @@ namespace ELRALIN.Business
                 };
             }
 
-            if (roleId == (int)ELRALINRole.Administrator && schoolId <= 0)
+            if (roleId == (int)ELRALINRole.SuperUser && schoolId <= 0)
             {
                 return SchoolUserData.GetSuperUserList(gridOption);
             }
 
-            if (roleId == (int)ELRALINRole.Administrator)
+            if (roleId == (int)ELRALINRole.SuperUser)
             {
-                roleId = (int)ELRALINRole.SchoolAdmin;
+                roleId = (int)ELRALINRole.SchoolAdministrator;
             }
 
             return SchoolUserData.GetSchoolUserList(schoolId, roleId, gridOption);
@@ -83,7 +83,7 @@ namespace ELRALIN.Business
                 throw new ArgumentNullException("validationDictionary");
             }
 
-            int roleId = userCurrentRole == ELRALINRole.Administrator || userCurrentRole == ELRALINRole.SchoolAdmin ? (int)ELRALINRole.SchoolAdmin : (int)ELRALINRole.SchoolOperator;
+            int roleId = userCurrentRole == ELRALINRole.SuperUser || userCurrentRole == ELRALINRole.SchoolAdministrator ? (int)ELRALINRole.SchoolAdministrator : (int)ELRALINRole.ExamOfficer;
 
             Model.SchoolUser schoolUser = SchoolUserData.GetSchoolUser(schoolId, roleId, editUserId, isProfile);
 
@@ -422,22 +422,22 @@ namespace ELRALIN.Business
             {
                 roleList = new List<ELRALINRole>()
                 {
-                    ELRALINRole.Administrator
+                    ELRALINRole.SuperUser
                 };
             }
-            else if (roleId == (int)ELRALINRole.Administrator || roleId == (int)ELRALINRole.SchoolAdmin)
+            else if (roleId == (int)ELRALINRole.SuperUser || roleId == (int)ELRALINRole.SchoolAdministrator)
             {
                 roleList = new List<ELRALINRole>()
                 {
-                    ELRALINRole.SchoolAdmin,
-                    ELRALINRole.SchoolOperator
+                    ELRALINRole.SchoolAdministrator,
+                    ELRALINRole.ExamOfficer
                 };
             }
             else
             {
                 roleList = new List<ELRALINRole>()
                 {
-                    ELRALINRole.SchoolOperator
+                    ELRALINRole.ExamOfficer
                 };
             }
 

@@ -18,7 +18,7 @@ namespace ELRALIN.Business
             {
                 gridOption.Sort = new System.Collections.Generic.List<GridSort>()
                 {
-                    new GridSort {Field = "[LastModifiedDate] desc"}
+                    new GridSort {Field = "LastModifiedDate", Dir = "desc"}
                 };
             }
 

@@ -12,6 +12,7 @@ using ELRALIN.Transport.Transport.Exceptions;
 using ELRALIN.Transport.Transport.Messages;
 using ELRALIN.Transport.Utility;
 using ELRALIN.Transport.Xml;
+using SignalMessage = ELRALIN.Transport.Transport.Messages.SignalMessage;
 
 namespace ELRALIN.Transport.Transport
 {
@@ -287,7 +288,7 @@ namespace ELRALIN.Transport.Transport
             if (signedInfoDigest == null)
                 throw new PolicyViolationException(Header.GetMessageId(), "Could not calculate digest for SignedInfo in received envelope");
             // ReSharper restore UseObjectOrCollectionInitializer
-            if (RSAkey.VerifyHash(signedInfoDigest, "SHA1", signature))
+            if (RSAkey.VerifyHash(signedInfoDigest, CryptoConfig.MapNameToOID("SHA1"), signature))
             {
                 try
                 {

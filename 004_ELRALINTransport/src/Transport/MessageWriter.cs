@@ -80,7 +80,8 @@ namespace ELRALIN.Transport.Transport
         {
             using (Stream soap = new StreamWrapper())
             {
-                StreamWriter sw = new StreamWriter(soap);
+                // MIME lines end in CRLF on every platform (Mono would write LF).
+                StreamWriter sw = new StreamWriter(soap) { NewLine = "\r\n" };
 
                 if (policy.SendJunkBeforeFirstPart())
                 {

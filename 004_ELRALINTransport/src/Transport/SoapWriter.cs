@@ -122,7 +122,7 @@ namespace ELRALIN.Transport.Transport
             {
                 foreach (AttachInfo info in attachments)
                 {
-                    var rurl = info.Transform == AttachmentTransform.ContentOnly ?
+                    var rurl = info.Transform == AttachmentSignatureTransform.AttachmentContentSignatureTransform ?
                         @"http://docs.oasis-open.org/wss/oasis-wss-SwAProfile-1.1#Attachment-Content-Signature-Transform" :
                         @"http://docs.oasis-open.org/wss/oasis-wss-SwAProfile-1.1#Attachment-Complete-Signature-Transform";
                     
@@ -149,7 +149,7 @@ namespace ELRALIN.Transport.Transport
                     throw new InvalidOperationException("Can not sign a message without private key");
                 }
                 byte[] signedHash = (certificate.PrivateKey as RSACryptoServiceProvider)
-                    .SignHash(hash, "SHA1");
+                    .SignHash(hash, CryptoConfig.MapNameToOID("SHA1"));
                 senv.Header.security.signature.SignatureValue = new SignatureValueType
                 {
                     Value = signedHash

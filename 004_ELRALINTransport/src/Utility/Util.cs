@@ -15,7 +15,7 @@ namespace ELRALIN.Transport.Utility
         /// <summary>
         /// Compares byte by byte and returns at the first difference.
         /// </summary>
-        internal static bool eq(byte[] a, byte[] b)
+        internal static bool eq(this byte[] a, byte[] b)
         {
             if (a == null)
             {

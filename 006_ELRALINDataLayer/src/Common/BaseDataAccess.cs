@@ -571,7 +571,7 @@ namespace ELRALIN.DataLayer.Common
         /// <param name="parameterNameValueList">The parameter name value list.</param>
         /// <returns>Return T entity</returns>
         /// <exception cref="System.ArgumentNullException">ELRALIN entites object is null.</exception>
-        public static T Insert<T>(ELRALINEntities elraLinEntities, string storedProcedure, List<SqlParameter> parameterNameValueList)
+        public static T Insert<T>(this ELRALINEntities elraLinEntities, string storedProcedure, List<SqlParameter> parameterNameValueList)
         {
             if (elraLinEntities == null)
             {
@@ -618,7 +618,7 @@ namespace ELRALIN.DataLayer.Common
         /// <param name="parameterNameValueList">The parameter name value list.</param>
         /// <returns>Returns List of T entities</returns>
         /// <exception cref="System.ArgumentNullException">ELRALIN entites object is null.</exception>
-        public static IList<T> Select<T>(ELRALINEntities elraLinEntities, string storedProcedure, List<SqlParameter> parameterNameValueList)
+        public static IList<T> Select<T>(this ELRALINEntities elraLinEntities, string storedProcedure, List<SqlParameter> parameterNameValueList)
         {
             if (elraLinEntities == null)
             {

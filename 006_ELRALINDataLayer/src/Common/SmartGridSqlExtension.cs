@@ -18,7 +18,7 @@ namespace ELRALIN.DataLayer.Common
     {
         // Orderby
         private const string orderByFormat = "{0} {1}";
-        private const string orderBySeperator = " ";
+        private const string orderBySeperator = ", ";
 
         // Where
         private const string fieldFormat = " [{0}] ";
@@ -55,7 +55,7 @@ namespace ELRALIN.DataLayer.Common
         /// </summary>
         /// <param name="gridSort"></param>
         /// <returns></returns>
-        public static string OrderBy(IEnumerable<GridSort> gridSort)
+        public static string OrderBy(this IEnumerable<GridSort> gridSort)
         {
             return String.Join(orderBySeperator, gridSort.Select(s => String.Format(CultureInfo.InvariantCulture, orderByFormat, QuoteSortField(s.Field), "desc".Equals(s.Dir, StringComparison.OrdinalIgnoreCase) ? "desc" : "asc")));
         }
@@ -119,7 +119,7 @@ namespace ELRALIN.DataLayer.Common
         /// <returns>
         /// The string representation of the where clause that can be passed as the second parameter to Where Condition
         /// </returns>
-        public static string WhereClause<T>(GridFilter filter) where T : class
+        public static string WhereClause<T>(this GridFilter filter) where T : class
         {
             if (filter == null)
             {

@@ -161,7 +161,7 @@ namespace ELRALIN.Web.Application.Controllers
                 }
             }
 
-            return this.RedirectPermanent("/Home/LogOn?parameter=Logout");
+            return this.Redirect("/Account/LogOn?parameter=Logout");
         }
 
         /// <summary>

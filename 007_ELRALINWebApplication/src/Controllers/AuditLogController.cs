@@ -32,7 +32,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// To show audit log page.
         /// </summary>
         /// <returns>Audit log page.</returns>
-        [Right(ELRALINRole.Admin, ELRALINRole.Normal, ELRALINRole.Viewer)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [Screen((int)ScreenType.ELRALINAuditLog)]
         public ActionResult Index()
         {
@@ -44,7 +44,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// </summary>
         /// <param name="gridOption">Grid option.</param>
         /// <returns>Json audit log list.</returns>
-        [Right(ELRALINRole.Admin, ELRALINRole.Normal, ELRALINRole.Viewer)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [Screen((int)ScreenType.ELRALINAuditLog)]
         public JsonResult GetAuditLogList(SmartGridProperties gridOption)
         {

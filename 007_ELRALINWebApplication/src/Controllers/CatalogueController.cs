@@ -29,7 +29,7 @@ namespace ELRALIN.Web.Application.Controllers
 			FirstLevelNavigation = Resource.Catalogue;
 		}
 
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		public ActionResult Index()
 		{
@@ -48,7 +48,7 @@ namespace ELRALIN.Web.Application.Controllers
 		}
 
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[HttpPost]
 		public JsonResult CheckProductCatalogueExists(int awardingOrganisationCentreId, string awardingOrganisationText, string centreText)
 		{
@@ -72,7 +72,7 @@ namespace ELRALIN.Web.Application.Controllers
 			return View();
 		}
 
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[HttpPost]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		public PartialViewResult ProductCatalogueSchemes(int parameter)
@@ -85,14 +85,14 @@ namespace ELRALIN.Web.Application.Controllers
 
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		[HttpPost]
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		public PartialViewResult ProductCatalogueAwards(int parameter)
 		{
 			ProductCatalogueAwardModel model = ProductCatalogueHelper.GetProductCatalogueAwardModel(parameter);
 			return PartialView("ProductCatalogueAwards", model);
 		}
 
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[HttpPost]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		public PartialViewResult ProductCatalogueLearningUnits(int parameter)
@@ -101,7 +101,7 @@ namespace ELRALIN.Web.Application.Controllers
 			return PartialView("ProductCatalogueLearningUnits", model);
 		}
 
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[HttpPost]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		public PartialViewResult ProductCatalogueAssessables(int parameter)
@@ -110,7 +110,7 @@ namespace ELRALIN.Web.Application.Controllers
 			return PartialView("ProductCatalogueAssessables", model);
 		}
 
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[HttpPost]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		public PartialViewResult ProductCataloguePathway(int awardingOrganisationCentreId)
@@ -121,7 +121,7 @@ namespace ELRALIN.Web.Application.Controllers
 			return PartialView("ProductCataloguePathway", model);
 		}
 
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[HttpPost]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		public JsonResult GetSchemeList(int awardingOrganisationCentreId, string qualificationType, string seriesLabel, string searchTextValue, string searchPCDetailsForColumn, SmartGridProperties gridOption)
@@ -132,7 +132,7 @@ namespace ELRALIN.Web.Application.Controllers
 		}
 
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		public JsonResult SelectAwardingOrganisationList(string centreId)
 		{
 			// Without a school id in session this list is refused with SecurityException before
@@ -151,7 +151,7 @@ namespace ELRALIN.Web.Application.Controllers
 
 		[HttpPost]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		public JsonResult GetAwardList(int awardingOrganisationCentreId, string seriesLabel, string awardType, string searchTextValue, string searchPCDetailsForColumn, SmartGridProperties gridOption)
 		{
 			// The localised "All" choice means no series filter, so it becomes null before the
@@ -163,7 +163,7 @@ namespace ELRALIN.Web.Application.Controllers
 
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		[HttpPost]
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		public JsonResult GetLearningUnitList(int awardingOrganisationCentreId, string seriesLabel, string searchTextValue, string searchPCDetailsForColumn, SmartGridProperties gridOption)
 		{
 			// Same "All" to null mapping as the award list, so every series is returned.
@@ -174,7 +174,7 @@ namespace ELRALIN.Web.Application.Controllers
 
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		[HttpPost]
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		public JsonResult GetAssessableList(int awardingOrganisationCentreId, string seriesLabel, string searchTextValue, string searchPCDetailsForColumn, SmartGridProperties gridOption)
 		{
 			// Same "All" to null mapping as the award list, so every series is returned.
@@ -183,7 +183,7 @@ namespace ELRALIN.Web.Application.Controllers
 			return Json(ProductCatalogueHelper.GetAssessables(awardingOrganisationCentreId, seriesLabel, searchTextValue, searchPCDetailsForColumn, gridOption));
 		}
 
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[HttpPost]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		public JsonResult GetPathwayTreeData(int awardingOrganisationCentreId, string qualificationElementId)
@@ -196,7 +196,7 @@ namespace ELRALIN.Web.Application.Controllers
 		}
 
 		[HttpPost]
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		public JsonResult GetRootNode(int awardingOrganisationCentreId, int qualificationElementId)
 		{
@@ -206,7 +206,7 @@ namespace ELRALIN.Web.Application.Controllers
 		}
 
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[HttpPost]
 		public JsonResult GetQERelationshipList(int awardingOrganisationCentreId, int qeParentId, SmartGridProperties gridOption)
 		{
@@ -214,7 +214,7 @@ namespace ELRALIN.Web.Application.Controllers
 		}
 
 		[HttpPost]
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		public JsonResult GetQELearnerIdentifierList(int awardingOrganisationCentreId, int qeParentId, SmartGridProperties gridOption)
 		{
@@ -222,7 +222,7 @@ namespace ELRALIN.Web.Application.Controllers
 		}
 
 		[HttpPost]
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		public JsonResult GetQEPreferenceList(int awardingOrganisationCentreId, int qeParentId, SmartGridProperties gridOption)
 		{
@@ -231,14 +231,14 @@ namespace ELRALIN.Web.Application.Controllers
 
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		[HttpPost]
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		public JsonResult GetQEAvailability(int qualificationElementId, int awardingOrganisationCentreId, string seriesLabel, SmartGridProperties gridOption)
 		{
 			// The series label is passed through unchanged, including the "All" text.
 			return Json(ProductCatalogueHelper.GetQEAvailability(qualificationElementId, awardingOrganisationCentreId, seriesLabel, gridOption));
 		}
 
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		[HttpPost]
 		public JsonResult GetQEAvailabilityKeyEvent(int qualificationElementId, int awardingOrganisationCentreId, int availabilityId, SmartGridProperties gridOption)
@@ -250,14 +250,14 @@ namespace ELRALIN.Web.Application.Controllers
 
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		[HttpPost]
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		public JsonResult GetQEMaximumMarks(int qualificationElementId, int awardingOrganisationCentreId, int availabilityId, SmartGridProperties gridOption)
 		{
 			return Json(ProductCatalogueHelper.GetQEMaximumMarks(qualificationElementId, awardingOrganisationCentreId, availabilityId, gridOption));
 		}
 
 		[HttpPost]
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		public JsonResult GetQEGradeBoundary(int qualificationElementId, int awardingOrganisationCentreId, int availabilityId, SmartGridProperties gridOption)
 		{
@@ -265,7 +265,7 @@ namespace ELRALIN.Web.Application.Controllers
 		}
 
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[HttpPost]
 		public JsonResult GetQEAvailabilityKeyEventFee(int qualificationElementId, int awardingOrganisationCentreId, int availabilityId, SmartGridProperties gridOption)
 		{
@@ -273,7 +273,7 @@ namespace ELRALIN.Web.Application.Controllers
 		}
 
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[HttpPost]
 		public JsonResult GetQEAssessmentMaterialList(int awardingOrganisationCentreId, int qeParentId, int qeAvailabilityId, SmartGridProperties gridOption)
 		{
@@ -285,7 +285,7 @@ namespace ELRALIN.Web.Application.Controllers
 		
 
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		public JsonResult GetQualificationTypeByQualificationElementType(string qualificationElementType, int awardingOrganisationCentreId)
 		{
 			// Same school-session guard as the awarding organisation list. It applies before the
@@ -300,7 +300,7 @@ namespace ELRALIN.Web.Application.Controllers
 			return Json(list);
 		}
 
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		public JsonResult GetSeriesLabelByQualificationElementType(string qualificationElementType, int awardingOrganisationCentreId)
 		{
@@ -316,7 +316,7 @@ namespace ELRALIN.Web.Application.Controllers
 			return Json(list);
 		}
 
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		public JsonResult GetQEForPathway(int awardingOrganisationCentreId, string seriesLabel, string searchTextValue, string searchPCDetailsForColumn, SmartGridProperties gridOption)
 		{
@@ -332,7 +332,7 @@ namespace ELRALIN.Web.Application.Controllers
 			return Json(ProductCatalogueHelper.GetPathways(awardingOrganisationCentreId, seriesLabel, searchTextValue, searchPCDetailsForColumn, gridOption));
 		}
 
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		[HttpPost]
 		public PartialViewResult DisplaySchemeGeneralDetails(Scheme scheme)
@@ -345,7 +345,7 @@ namespace ELRALIN.Web.Application.Controllers
 		/// <summary>
 		/// DisplayAwardGeneralDetails
 		/// </summary>
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		[HttpPost]
 		public PartialViewResult DisplayAwardGeneralDetails(Award award)
@@ -359,14 +359,14 @@ namespace ELRALIN.Web.Application.Controllers
 		/// </summary>
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		[HttpPost]
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		public PartialViewResult DisplayLearningUnitGeneralDetails(LearningUnit learningUnit)
 		{
 			// Rendered from the posted learning unit fields only, the same as the scheme panel.
 			return PartialView("LearningUnitGeneralDetails", learningUnit);
 		}
 
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		[HttpPost]
 		public PartialViewResult DisplayAssessableGeneralDetails(Assessable assessable)
@@ -375,7 +375,7 @@ namespace ELRALIN.Web.Application.Controllers
 			return PartialView("AssessableGeneralDetails", assessable);
 		}
 
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		[HttpPost]
 		public PartialViewResult DisplayPathwayGeneralDetails(Pathway pathway)
@@ -385,7 +385,7 @@ namespace ELRALIN.Web.Application.Controllers
 		}
 
 		[HttpPost]
-		[Right(ELRALINRole.Admin, ELRALINRole.User, ELRALINRole.Awarding)]
+		[Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
 		[ScreenAttribute(ScreenType.ProductCatalogue)]
 		public JsonResult GetQEGradeRangeList(int awardingOrganisationCentreId, int qualificationElementId, SmartGridProperties gridOption)
 		{

@@ -45,7 +45,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// </summary>
         /// <returns>Returns System Configuration view.</returns>
         #region SystemConfiguration
-        [Right(ELRALINRole.Administrator)]
+        [Right(ELRALINRole.SuperUser)]
         [Screen(ScreenType.SystemConfig)]
         [ScreenLevel(ScreenLevelType.District)]
         public ActionResult SystemConfiguration()
@@ -66,7 +66,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// <param name="applicationConfig">Indicates Model object of EmailProvider with all settings.</param>
         /// <returns>Returns the validation state, errors and result in JSON type.</returns>
         [HttpPost]
-        [Right(ELRALINRole.Administrator)]
+        [Right(ELRALINRole.SuperUser)]
         [ScreenLevel(ScreenLevelType.District)]
         [Screen(ScreenType.SystemConfig)]
         public ActionResult SaveApplicationConfig(Model.EmailProvider applicationConfig)
@@ -92,7 +92,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// </summary>
         /// <param name="systemConfigurations">Indicates SystemConfigurations object.</param>
         /// <returns>Returns the results in Json object.</returns>
-        [Right(ELRALINRole.Administrator)]
+        [Right(ELRALINRole.SuperUser)]
         [ScreenLevel(ScreenLevelType.District)]
         [HttpPost]
         [Screen(ScreenType.SystemConfig)]
@@ -137,7 +137,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// </summary>
         /// <param name="systemConfigurations">Indicates SystemConfigurations object.</param>
         /// <returns>Returns JSON result.</returns>
-        [Right(ELRALINRole.Administrator)]
+        [Right(ELRALINRole.SuperUser)]
         [ScreenLevel(ScreenLevelType.District)]
         [HttpPost]
         [Screen(ScreenType.SystemConfig)]
@@ -175,7 +175,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// </summary>
         /// <param name="systemConfigurations">Indicates SystemConfigurations object.</param>
         /// <returns>Returns JSON result.</returns>
-        [Right(ELRALINRole.Administrator)]
+        [Right(ELRALINRole.SuperUser)]
         [ScreenLevel(ScreenLevelType.District)]
         [HttpPost]
         [Screen(ScreenType.SystemConfig)]
@@ -210,7 +210,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// </summary>
         /// <param name="systemConfigurations">Indicates SystemConfigurations object.</param>
         /// <returns>Returns JSON result.</returns>
-        [Right(ELRALINRole.Administrator)]
+        [Right(ELRALINRole.SuperUser)]
         [ScreenLevel(ScreenLevelType.District)]
         [HttpPost]
         [Screen(ScreenType.SystemConfig)]
@@ -245,7 +245,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// </summary>
         /// <param name="systemConfigurations">Indicates SystemConfigurations object.</param>
         /// <returns>Returns JSON result.</returns>
-        [Right(ELRALINRole.Administrator)]
+        [Right(ELRALINRole.SuperUser)]
         [ScreenLevel(ScreenLevelType.District)]
         [HttpPost]
         [Screen(ScreenType.SystemConfig)]
@@ -283,7 +283,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// </summary>
         /// <param name="systemConfigurations">Indicates SystemConfigurations object.</param>
         /// <returns>Returns JSON result.</returns>
-        [Right(ELRALINRole.Administrator)]
+        [Right(ELRALINRole.SuperUser)]
         [ScreenLevel(ScreenLevelType.District)]
         [HttpPost]
         [Screen(ScreenType.SystemConfig)]
@@ -321,7 +321,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// To show the School Level Configuration screen.
         /// </summary>
         /// <returns>Returns School Level Configuration view.</returns>
-        [Right(ELRALINRole.Administrator, ELRALINRole.Executive)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator)]
         [Screen(ScreenType.SchoolConfig)]
         [ScreenLevel(ScreenLevelType.School)]
         public ActionResult SchoolApplicationConfig()
@@ -348,7 +348,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// </summary>
         /// <param name="schoolEmailProvider">Indicates SchoolEmailProvider Model object.</param>
         /// <returns>Returns JSON result.</returns>
-        [Right(ELRALINRole.Administrator, ELRALINRole.Executive)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator)]
         [Screen(ScreenType.SchoolConfig)]
         [ScreenLevel(ScreenLevelType.School)]
         public ActionResult SaveSchoolApplicationConfig(SchoolEmailProvider schoolEmailProvider)
@@ -411,7 +411,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// <param name="schoolApplicationConfiguration">Indicates SchoolApplicationConfiguration Model object.</param>
         /// <param name="schoolConfigurationId">Represents the schoolConfigurationId.</param>
         /// <returns>Returns the validation state and errors in JSON type.</returns>
-        [Right(ELRALINRole.Administrator, ELRALINRole.Executive)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator)]
         [Screen(ScreenType.SystemConfig)]
         [ScreenLevel(ScreenLevelType.School)]
         [HttpPost]
@@ -456,7 +456,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// <param name="schoolApplicationConfiguration">Indicates SchoolApplicationConfiguration Model object.</param>
         /// <param name="schoolConfigurationId">Represents the schoolConfigurationId.</param>
         /// <returns>Returns the validation state and errors in JSON type.</returns>
-        [Right(ELRALINRole.Administrator, ELRALINRole.Executive)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator)]
         [Screen(ScreenType.SystemConfig)]
         [ScreenLevel(ScreenLevelType.School)]
         [HttpPost]

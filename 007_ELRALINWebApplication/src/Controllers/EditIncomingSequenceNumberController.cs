@@ -28,7 +28,7 @@ namespace ELRALIN.Web.Application.Controllers
             FirstLevelNavigation = Resource.Transactions;
         }
 
-        [Right(ELRALINRole.ELRALINAdministrator)]
+        [Right(ELRALINRole.SuperUser)]
         [Screen(ScreenType.EditIncomingSequenceNumber)]
         public ActionResult Index()
         {
@@ -60,7 +60,7 @@ namespace ELRALIN.Web.Application.Controllers
             return View(IncomingSequenceNumber);
         }
 
-        [Right(ELRALINRole.ELRALINAdministrator)]
+        [Right(ELRALINRole.SuperUser)]
         [Screen(ScreenType.EditIncomingSequenceNumber)]
         [HttpPost]
         public JsonResult GetSequenceNumbers(int awardingOrganisationCentreId)
@@ -80,7 +80,7 @@ namespace ELRALIN.Web.Application.Controllers
 
         [HttpPost]
         [Screen(ScreenType.EditIncomingSequenceNumber)]
-        [Right(ELRALINRole.ELRALINAdministrator)]
+        [Right(ELRALINRole.SuperUser)]
         public JsonResult SaveSequence(IncomingSequenceNumberSave incomingSequenceNumber)
         {
             if (SessionCache.SchoolId == null || SessionCache.DefaultLicenseKeyUser == false)

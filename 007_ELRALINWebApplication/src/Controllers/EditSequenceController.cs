@@ -28,7 +28,7 @@ namespace ELRALIN.Web.Application.Controllers
         }
 
         [Screen(ScreenType.ELRALINAccounts)]
-        [Right(ELRALINRole.ELRALINAdministrator)]
+        [Right(ELRALINRole.SuperUser)]
         public ActionResult Index()
         {
             // Only a default licence key user with a school selected may edit outgoing sequence
@@ -58,7 +58,7 @@ namespace ELRALIN.Web.Application.Controllers
 
         [HttpPost]
         [Screen(ScreenType.ELRALINAccounts)]
-        [Right(ELRALINRole.ELRALINAdministrator)]
+        [Right(ELRALINRole.SuperUser)]
         public JsonResult SelectAwardingOrganisationList(string centreId)
         {
             // Every posted action repeats the session check, as each can be called on its own.
@@ -71,7 +71,7 @@ namespace ELRALIN.Web.Application.Controllers
 
         [HttpPost]
         [Screen(ScreenType.ELRALINAccounts)]
-        [Right(ELRALINRole.ELRALINAdministrator)]
+        [Right(ELRALINRole.SuperUser)]
         public JsonResult SelectSequenceNumber(int awardingOrganisationCentreId)
         {
             if (SessionCache.SchoolId == null || SessionCache.DefaultLicenseKeyUser == false)
@@ -86,7 +86,7 @@ namespace ELRALIN.Web.Application.Controllers
 
         [HttpPost]
         [Screen(ScreenType.ELRALINAccounts)]
-        [Right(ELRALINRole.ELRALINAdministrator)]
+        [Right(ELRALINRole.SuperUser)]
         public JsonResult EditSequenceSave(EditSequenceModelSave editSequenceModelSave)
         {
             // Same session check before any update is attempted.

@@ -25,7 +25,7 @@ namespace ELRALIN.Web.Application.Controllers
             FirstLevelNavigation = Resource.AuditLog;
         }
 
-        [Right(ELRALINRole.ELRALINAdministrator, ELRALINRole.ExamOfficer, ELRALINRole.Supervisor)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [Screen(ScreenType.AuditLogErrorlogs)]
         public ActionResult Index()
         {
@@ -33,7 +33,7 @@ namespace ELRALIN.Web.Application.Controllers
         }
 
         [Screen(ScreenType.AuditLogErrorlogs)]
-        [Right(ELRALINRole.ELRALINAdministrator, ELRALINRole.ExamOfficer, ELRALINRole.Supervisor)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         public JsonResult GetErrorLogList(SmartGridProperties gridOption)
         {
             // The helper lives only for this call; the grid data is turned into JSON before it is
@@ -45,7 +45,7 @@ namespace ELRALIN.Web.Application.Controllers
         }
 
         [Screen(ScreenType.AuditLogErrorlogs)]
-        [Right(ELRALINRole.ELRALINAdministrator, ELRALINRole.ExamOfficer, ELRALINRole.Supervisor)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         public ActionResult GetErrorLogDetails(int errorLogId)
         {
             // This new instance is always overwritten by the helper result.

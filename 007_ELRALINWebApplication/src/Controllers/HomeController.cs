@@ -53,7 +53,7 @@ namespace ELRALIN.Web.Application.Controllers
             bool isShowEdiContent = false;
             // EDI content is shown only to an awarding body administrator with a positive centre
             // id in session; a null or zero SchoolId keeps it hidden.
-            if (SessionCache.RoleId == (int)ELRALINRole.AwardingBodyAdministrator &&
+            if (SessionCache.RoleId == (int)ELRALINRole.SuperUser &&
                 SessionCache.SchoolId != null && SessionCache.SchoolId > 0)
             {
                 isShowEdiContent = true;
@@ -75,7 +75,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// This method is used to get all user roles.
         /// </summary>
         /// <returns></returns>
-        [Right(ELRALINRole.AwardingBodyAdministrator, ELRALINRole.InformationManager, ELRALINRole.CentreExamsTimetabler)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [ActionSessionState(System.Web.SessionState.SessionStateBehavior.Required)]
         [Screen(ScreenType.A2CHOME)]
         public JsonResult GetRoleList()
@@ -95,7 +95,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// </summary>
         /// <param name="role">Selected role</param>
         /// <returns>Json Result as True/False</returns>
-        [Right(ELRALINRole.AwardingBodyAdministrator, ELRALINRole.InformationManager, ELRALINRole.CentreExamsTimetabler)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [ActionSessionState(System.Web.SessionState.SessionStateBehavior.Required)]
         [Screen(ScreenType.A2CHOME)]
         public JsonResult UserRoleSelected(string role)
@@ -133,7 +133,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// </summary>
         /// <returns>Information for the page display</returns>
         [Screen(ScreenType.A2CHOME)]
-        [Right(ELRALINRole.AwardingBodyAdministrator, ELRALINRole.InformationManager, ELRALINRole.CentreExamsTimetabler)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         public ActionResult Index()
         {
             this.ViewBag.Title = Resource.HomeScreenTitle;

@@ -38,7 +38,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// ejecution start point for import centre certificate screen
         /// </summary>
         /// <returns>screen model</returns>
-        [Right(ELRALINRole.AwardingBodyAdministrator, ELRALINRole.InformationManager)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator)]
         [Screen(ScreenType.A2IMPORTCENTERCERTIFICATE)]
         public ActionResult Index()
         {
@@ -50,7 +50,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// save awarding organisation certificate
         /// </summary>
         /// <returns>A Json result</returns>
-        [Right(ELRALINRole.AwardingBodyAdministrator, ELRALINRole.InformationManager)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator)]
         [Screen(ScreenType.A2IMPORTCENTERCERTIFICATE)]
         public JsonResult Save()
         {
@@ -107,7 +107,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// the filter dropdown controls
         /// </summary>
         /// <returns>list of AwardingOrganisationCentresSelectModel</returns>
-        [Right(ELRALINRole.AwardingBodyAdministrator, ELRALINRole.InformationManager)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator)]
         [Screen(ScreenType.A2IMPORTCENTERCERTIFICATE)]
         public JsonResult SelectAwardingOrganisationCentreList()
         {

@@ -41,7 +41,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// This method is used to display the Ping screen
         /// </summary>
         /// <returns>Data for the Index View</returns>
-        [Right(ELRALINRole.AwardingBodyAdministrator, ELRALINRole.InformationManager, ELRALINRole.CentreExamsTimetabler)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [Screen(ScreenType.A2PING)]
         public ActionResult Index()
         {
@@ -65,7 +65,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// </summary>
         /// <param name="centreId">the selected centre id</param>
         /// <returns>the Result as <see cref="PingAwardingOrganizationModel"/></returns>
-        [Right(ELRALINRole.AwardingBodyAdministrator, ELRALINRole.InformationManager, ELRALINRole.CentreExamsTimetabler)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [Screen(ScreenType.A2PING)]
         public JsonResult GetAwardingOrganisationsByCentreId(string centreId)
         {
@@ -82,7 +82,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// <param name="centreName">the selected centre name</param>
         /// <param name="names">comma separated string of awarding organisation names seperated commas</param>
         /// <returns>Json Result</returns>
-        [Right(ELRALINRole.AwardingBodyAdministrator, ELRALINRole.InformationManager, ELRALINRole.CentreExamsTimetabler)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [Screen(ScreenType.A2PING)]
         public JsonResult Ping(string centreId, int[] awardingOrganisationDetailIdList, string centreName, string names)
         {
@@ -127,7 +127,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// <param name="centreName">the selected centre name</param>
         /// <param name="names">comma separated string of awarding organisation names seperated by comma</param>
         /// <returns>Json Result</returns>
-        [Right(ELRALINRole.AwardingBodyAdministrator, ELRALINRole.InformationManager)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator)]
         [Screen(ScreenType.A2POLL)]
         public JsonResult PollNow(string centreId, int[] awardingOrganisationDetailIdList, string centreName, string names)
         {

@@ -25,14 +25,14 @@ namespace ELRALIN.Web.Application.Controllers
             FirstLevelNavigation = Resource.AuditLog;
         }
 
-        [Right(ELRALINRole.ELRALINAdministrator, ELRALINRole.ExamOfficer, ELRALINRole.Supervisor)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [Screen(ScreenType.AuditLogTransactions)]
         public ActionResult Index()
         {
             return View();
         }
 
-        [Right(ELRALINRole.ELRALINAdministrator, ELRALINRole.ExamOfficer, ELRALINRole.Supervisor)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [Screen(ScreenType.AuditLogTransactions)]
         public JsonResult GetTransactionLogList(SmartGridProperties gridOption)
         {
@@ -45,7 +45,7 @@ namespace ELRALIN.Web.Application.Controllers
         }
 
 
-        [Right(ELRALINRole.ELRALINAdministrator, ELRALINRole.ExamOfficer, ELRALINRole.Supervisor)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [Screen(ScreenType.AuditLogTransactions)]
         public JsonResult GetFeedback(string feedback)
         {
@@ -55,7 +55,7 @@ namespace ELRALIN.Web.Application.Controllers
             }
         }
 
-        [Right(ELRALINRole.ELRALINAdministrator, ELRALINRole.ExamOfficer, ELRALINRole.Supervisor)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [Screen(ScreenType.AuditLogTransactions)]
         public ActionResult FeedbackPopup(int? transactionResponseEnvelopeMessageId, int? transactionRequestId,int? transactionMessageId)
         {

@@ -35,7 +35,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// <param name="parameter">Represents the parameter.</param>
         /// <returns>Action result is returned.</returns>
         [Screen(ScreenType.SchoolUserIndex)]
-        [Right(ELRALINRole.SuperUser, ELRALINRole.DistrictUser, ELRALINRole.SchoolUser)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         public ActionResult Index(int? parameter)
         {
             // The message starts empty so that the view always receives a value. Only 1 (added)
@@ -69,7 +69,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// <returns>Action result is returned in json format.</returns>
         [HttpPost]
         [Screen(ScreenType.SchoolUserIndex)]
-        [Right(ELRALINRole.SuperUser, ELRALINRole.DistrictUser, ELRALINRole.SchoolUser)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         public ActionResult GetSchoolUserList(SmartGridProperties gridOption)
         {
             using (SchoolUserHelper schoolUserHelper = new SchoolUserHelper(this))
@@ -86,7 +86,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// <param name="userIds">Represents the user ids.</param>
         /// <returns>Boolean true or false is returned in json format.</returns>
         [HttpPost]
-        [Right(ELRALINRole.SuperUser, ELRALINRole.DistrictUser, ELRALINRole.SchoolUser)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [Screen(ScreenType.SchoolUserIndex)]
         public JsonResult DeleteUsers(string userIds)
         {
@@ -115,7 +115,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// <param name="userIds">Represents the user ids.</param>
         /// <returns>Boolean true or false is returned in json format.</returns>
         [Screen(ScreenType.SchoolUserIndex)]
-        [Right(ELRALINRole.SuperUser, ELRALINRole.DistrictUser, ELRALINRole.SchoolUser)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [HttpPost]
         public JsonResult UnlockUsers(string userIds)
         {
@@ -142,7 +142,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// This method is used to add school user.
         /// </summary>
         /// <returns>Action result is returned.</returns>
-        [Right(ELRALINRole.SuperUser, ELRALINRole.DistrictUser, ELRALINRole.SchoolUser)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [Screen(ScreenType.SchoolUserAddEdit)]
         public ActionResult Add()
         {
@@ -172,7 +172,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// <param name="schoolUser">Represents the school user.</param>
         /// <param name="isSmtpConfigured">Represents whether SMTP Config need to be checked or not.</param>
         /// <returns>Action result is returned in json format.</returns>
-        [Right(ELRALINRole.SuperUser, ELRALINRole.DistrictUser, ELRALINRole.SchoolUser)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [HttpPost]
         [Screen(ScreenType.SchoolUserAddEdit)]
         public ActionResult Add([Bind(Exclude = "UserId, Role, Status, RoleList")] SchoolUser schoolUser, bool isSmtpConfigured)
@@ -234,7 +234,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// </summary>
         /// <returns>Action result is returned.</returns>
         [ScreenLevel(ScreenLevelType.School)]
-        [Right(ELRALINRole.DistrictUser, ELRALINRole.SchoolUser)]
+        [Right(ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [Screen(ScreenType.EditUser)]
         public ActionResult UserProfileSchoolUser()
         {
@@ -250,7 +250,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// </summary>
         /// <param name="parameter">Represents the parameter.</param>
         /// <returns>Action result is returned.</returns>
-        [Right(ELRALINRole.SuperUser, ELRALINRole.DistrictUser, ELRALINRole.SchoolUser)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [Screen(ScreenType.EditUser)]
         public ActionResult Edit(Guid? parameter)
         {
@@ -304,7 +304,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// <param name="userProfile">Represents the user profile.</param>
         /// <returns>Action result is returned in json format.</returns>
         [HttpPost]
-        [Right(ELRALINRole.SuperUser, ELRALINRole.DistrictUser, ELRALINRole.SchoolUser)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [Screen(ScreenType.EditUser)]
         public ActionResult Edit([Bind(Exclude = "IsApproved, Role, Status, RoleList")] SchoolUser schoolUser, bool userProfile)
         {
@@ -325,7 +325,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// <param name="userIds">Represents the user ids.</param>
         /// <returns>Boolean true or false is returned in json format.</returns>
         [HttpPost]
-        [Right(ELRALINRole.SuperUser, ELRALINRole.DistrictUser, ELRALINRole.SchoolUser)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [Screen(ScreenType.SchoolUserIndex)]
         public JsonResult DeactivateUsers(string userIds)
         {
@@ -355,7 +355,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// <returns>Boolean true or false is returned in json format.</returns>
         [Screen(ScreenType.SchoolUserIndex)]
         [HttpPost]
-        [Right(ELRALINRole.SuperUser, ELRALINRole.DistrictUser, ELRALINRole.SchoolUser)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         public JsonResult ActivateUsers(string userIds)
         {
             using (SchoolUserHelper schoolUserHelper = new SchoolUserHelper(this))

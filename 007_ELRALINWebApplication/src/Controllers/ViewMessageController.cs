@@ -27,7 +27,7 @@ namespace ELRALIN.Web.Application.Controllers
         }
 
         [Screen(ScreenType.TransactionLog)]
-        [Right(ELRALINRole.ELRALINAdministrator, ELRALINRole.ExamOfficer, ELRALINRole.Supervisor)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         public ActionResult Index()
         {
             // Role id 3 sees the view-only title and IsExamOfficer flag; every other allowed role
@@ -48,7 +48,7 @@ namespace ELRALIN.Web.Application.Controllers
 
         [HttpPost]
         [Screen(ScreenType.TransactionLog)]
-        [Right(ELRALINRole.ELRALINAdministrator, ELRALINRole.ExamOfficer, ELRALINRole.Supervisor)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         public JsonResult GetTransactionLogSuccessList(SmartGridProperties gridOption)
         {
             using (ViewMessageHelper viewMessageHelper = new ViewMessageHelper(this))
@@ -58,7 +58,7 @@ namespace ELRALIN.Web.Application.Controllers
         }
 
         [Screen(ScreenType.TransactionLog)]
-        [Right(ELRALINRole.ELRALINAdministrator, ELRALINRole.ExamOfficer, ELRALINRole.Supervisor)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         [HttpPost]
         public JsonResult GetMessageDetails(int transactionRequestId, bool isXmlFile)
         {
@@ -71,7 +71,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// Supervisors may view messages but are left out of the roles allowed to resend.
         /// </summary>
         [Screen(ScreenType.TransactionLog)]
-        [Right(ELRALINRole.ELRALINAdministrator, ELRALINRole.ExamOfficer)]
+        [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator)]
         [HttpPost]
         public JsonResult ResendMessage(IList<int> resendRequestIdList)
         {

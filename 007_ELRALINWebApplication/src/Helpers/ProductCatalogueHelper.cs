@@ -409,7 +409,7 @@ namespace ELRALIN.Web.Application.Helpers
         internal static SmartGridResult<MaximumMarks> GetQEMaximumMarks(int qualificationElementId, int awardingOrganisationCentreId, int availabilityId, SmartGridProperties gridOption)
         {
             // Passes the arguments on unchanged to the business layer.
-            return MaximumMarks.GetQEMaximumMarks(qualificationElementId, awardingOrganisationCentreId, availabilityId, gridOption);
+            return QEMaximumMarks.GetQEMaximumMarks(qualificationElementId, awardingOrganisationCentreId, availabilityId, gridOption);
         }
 
         /// <summary>
@@ -582,7 +582,7 @@ namespace ELRALIN.Web.Application.Helpers
             List<SelectListItem> result = new List<SelectListItem>();
             // Only the scheme type has qualification types. Every other type gets a list holding
             // just the All entry with an empty value.
-            if (qualificationElementType == QualificationElementType.Sheme.GetDisplayName())
+            if (qualificationElementType == QualificationElementType.Scheme.GetDisplayName())
             {
                 result.Add(
                   new SelectListItem
@@ -648,7 +648,7 @@ namespace ELRALIN.Web.Application.Helpers
             {
                 seriesList = ProductCatalogueLearningUnit.GetSeriesLabels(awardingOrganisationCentreId) as List<string>; ;
             }
-            else if (qualificationElementType == QualificationElementType.Sheme.GetDisplayName())
+            else if (qualificationElementType == QualificationElementType.Scheme.GetDisplayName())
             {
                 seriesList = ProductCatalogueScheme.GetSeriesLabels(awardingOrganisationCentreId) as List<string>;
             }

@@ -217,7 +217,7 @@ namespace ELRALIN.Web.Application.Helpers
         /// <param name="schoolId"></param>
         /// <param name="isProfile"></param>
         /// <returns></returns>
-        public object GetSchoolUser(Guid editUserId,int? schoolId,bool isProfile)
+        public SchoolUserResult GetSchoolUser(Guid editUserId,int? schoolId,bool isProfile)
         {
             SchoolUser user = null;
             if (this.ValidationDictionary.IsValid)
@@ -233,13 +233,13 @@ namespace ELRALIN.Web.Application.Helpers
                 // Roles here come from the requested school, not the session school.
                 var roles = SchoolUserBusiness.GetAllowedRoles(SelectedRoleId, schoolId);
                 user.RoleList = roles.Select(r => new SelectListItem { Value = ((int)r).ToString(CultureInfo.InvariantCulture), Text = r.GetDisplayName() });
-                return new { ModelState = ValidationDictionary as ModelStateWrapper, SchoolUser = user };
+                return new SchoolUserResult { Validation = ValidationDictionary as ModelStateWrapper, SchoolUser = user };
             }
             else
             {
                 // On any error the page gets an empty add form along with the errors, so it can
                 // still render.
-                return new { ModelState = ValidationDictionary as ModelStateWrapper, SchoolUser = GetAddSchoolUser };
+                return new SchoolUserResult { Validation = ValidationDictionary as ModelStateWrapper, SchoolUser = GetAddSchoolUser };
             }
         }
 
@@ -330,5 +330,15 @@ namespace ELRALIN.Web.Application.Helpers
                 this.disposed = true;
             }
         }
+    }
+
+    /// <summary>
+    /// A school user read for editing, with the errors of the lookup.
+    /// </summary>
+    public class SchoolUserResult
+    {
+        public ModelStateWrapper Validation { get; set; }
+
+        public SchoolUser SchoolUser { get; set; }
     }
 }

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
+using System.Text.RegularExpressions;
 using ELRALIN.Framework.Data;
 
 namespace ELRALIN.Framework.ApplicationProgramInterface
@@ -121,7 +122,7 @@ namespace ELRALIN.Framework.ApplicationProgramInterface
                 if (oi.Oid.FriendlyName == "Subject Alternative Name")
                 {
                     var ae = new AsnEncodedData(oi.Oid, oi.RawData);
-                    string san = ae.Format(true);
+                    string san = DirectoryAddresses(ae.Format(true));
                     // The formatted Subject Alternative Name is split at each "Directory Address"
                     // label, so every address is parsed as its own name.
                     var formats = san.Split(new[] { "Directory Address" }, StringSplitOptions.None);
@@ -213,6 +214,24 @@ namespace ELRALIN.Framework.ApplicationProgramInterface
 
 
         #endregion
+
+        /// <summary>
+        /// Mono formats a directory address of the Subject Alternative Name as "Unknown (164)=" and
+        /// the DER of the name in hexadecimal; this writes it the way Windows does.
+        /// </summary>
+        static string DirectoryAddresses(string formatted)
+        {
+            return Regex.Replace(formatted, @"Unknown \(164\)=([0-9A-Fa-f]+)", m =>
+            {
+                string hex = m.Groups[1].Value;
+                byte[] der = new byte[hex.Length / 2];
+                for (int i = 0; i < der.Length; i++)
+                {
+                    der[i] = Convert.ToByte(hex.Substring(2 * i, 2), 16);
+                }
+                return "Directory Address:\n" + new X500DistinguishedName(der).Format(true);
+            });
+        }
 
         /// <summary>
         /// Splits formatted certificate text into trimmed "key=value" lines and drops blank lines

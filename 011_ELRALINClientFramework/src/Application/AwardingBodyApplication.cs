@@ -46,10 +46,10 @@ namespace ELRALIN.ClientFramework.Application
                 {
                     transactionInformation.awardingBody.Ping();
                     result = transactionInformation.awardingBody.IdentityInformation.StateDescription;
-                    // A successful ping leaves the Pong signal name in StateDescription; anything
+                    // A successful ping leaves the Receipt signal name in StateDescription; anything
                     // else is treated as failure and logged, with ErrorMessage preferred over the
                     // state text.
-                    if (result != Transport.Transport.Messages.SignalMessageType.Pong.ToString())
+                    if (result != Transport.Transport.Messages.SignalMessageType.Receipt.ToString())
                     {
                         string message = string.Empty;
                         if (!string.IsNullOrEmpty(transactionInformation.awardingBody.IdentityInformation.ErrorMessage))
@@ -516,8 +516,8 @@ namespace ELRALIN.ClientFramework.Application
                     aBCertificateInfo = new ABCertificateInfo(awardingOrganisationCentreEntity.AOCentreCertificate,
                                 awardingOrganisationCentreEntity.CertificatePassword);
 
-                    awardingBody = new AwardingBody(aBCertificateInfo, preconfiguredAwardingBody,
-                        identityInformation: identityInformation);
+                    awardingBody = new AwardingBody(aBCertificateInfo, preconfiguredAwardingBody, null,
+                        elraLinIdentityInformation: identityInformation);
                 }
                 catch (CryptographicException cryEx)
                 {
@@ -533,8 +533,8 @@ namespace ELRALIN.ClientFramework.Application
 
                     // ErrorTransaction reads the identity information, which already holds the
                     // transaction id, so the failure is attached to the row just inserted.
-                    var lightClient = new ELRALINLightClientInfo(
-                            identityInformation: identityInformation);
+                    var lightClient = new ELRALINLightClientInfo(null,
+                            elraLinIdentityInformation: identityInformation);
                     lightClient.ErrorTransaction(identityInformation.StateDescription);
 
                     // ErrorMessage is set after ErrorTransaction, so the error recorded on the
@@ -544,8 +544,8 @@ namespace ELRALIN.ClientFramework.Application
                 }
                 catch (Exception ex)
                 {
-                    var lightClient = new ELRALINLightClientInfo(
-                            identityInformation: identityInformation);
+                    var lightClient = new ELRALINLightClientInfo(null,
+                            elraLinIdentityInformation: identityInformation);
                     lightClient.ErrorTransaction(ex.Message);
                     identityInformation.StateDescription = ex.Message;
                     identityInformation.ErrorMessage = ex.GetBaseException().ToString();

@@ -240,9 +240,9 @@ namespace ELRALIN.ClientFramework.Application
                                 transactionInfomation.awardingBody.SendFileEdi(filePath, examFile);
                                 errorMessage = transactionInfomation.awardingBody.IdentityInformation.StateDescription;
 
-                                // Any state other than OK counts as a failed send. The more
+                                // Any state other than Receipt counts as a failed send. The more
                                 // detailed error message is used when one exists.
-                                if (errorMessage != SignalMessageType.OK.ToString())
+                                if (errorMessage != SignalMessageType.Receipt.ToString())
                                 {
                                     if (!string.IsNullOrEmpty(transactionInfomation.elraLinIdentityInformation.ErrorMessage))
                                     {

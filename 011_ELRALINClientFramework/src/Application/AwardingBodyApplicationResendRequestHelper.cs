@@ -1,9 +1,7 @@
-using ELRALIN.ClientFramework.ApplicationCache;
 using ELRALIN.ClientFramework.ApplicationProgrammingInterface;
 using ELRALIN.ClientFramework.AwardingBodyConfig;
 using ELRALIN.Framework.ApplicationProgramInterface;
 using ELRALIN.Framework.Data;
-using ELRALIN.Framework.Helpers;
 using ELRALIN.Global;
 using ELRALIN.Logging;
 using ELRALIN.Model;
@@ -122,7 +120,7 @@ namespace ELRALIN.ClientFramework.Application
                             awardingBody.SendProcessRequestInitial(dataStream, record.TransactionName, isXml == true ? EdiActions.ELRALINService : EdiActions.EdiService, isXml == true ? String.Empty : record.FileName);
 
                             // Error with sending message
-                            if (awardingBody.IdentityInformation.StateDescription != Transport.Transport.Messages.SignalMessageType.Adapter.ToString())
+                            if (awardingBody.IdentityInformation.StateDescription != Transport.Transport.Messages.SignalMessageType.Receipt.ToString())
                             {
                                 string errorMessage = String.Empty;
                                 // The specific error message is preferred; when it is empty the

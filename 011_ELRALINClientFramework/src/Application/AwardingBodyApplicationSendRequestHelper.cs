@@ -485,8 +485,8 @@ namespace ELRALIN.ClientFramework.Application
                                                             transactionName,
                                                             ScreenType.ELRALINAwardingOrganisations,
                                                             elraLinRequestSend.CentreNumber,
-                                                            isResend: null,
-                                                            aoassignedCentreNumber: elraLinRequestSend.AOAssignCentreNumber
+                                                            ediFileName: null,
+                                                            centreNumberTransaction: elraLinRequestSend.AOAssignCentreNumber
                                                            );
 
                         // An empty StateDescription means the transaction was added; anything else
@@ -511,11 +511,11 @@ namespace ELRALIN.ClientFramework.Application
                                 stream,
                                 transactionName);
 
-                            // Status is read from the awarding body after the send. Only Success
+                            // Status is read from the awarding body after the send. Only a Receipt
                             // counts as a successful send further down.
                             status = transactionInformation.awardingBody.IdentityInformation.StateDescription;
 
-                            if (status != SignalMessageType.Success.ToString())
+                            if (status != SignalMessageType.Receipt.ToString())
                             {
                                 string strErrorMessage = string.Empty;
 
@@ -671,7 +671,7 @@ namespace ELRALIN.ClientFramework.Application
                     bool migrateToLog = false;
                     // Only a success is moved to the log. A catalogue request also gets a
                     // friendlier status text.
-                    if (status == SignalMessageType.Success.ToString())
+                    if (status == SignalMessageType.Receipt.ToString())
                     {
                         if (elraLinRequestSend.ELRALINRequestId.HasValue)
                         {

@@ -1,0 +1,297 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Xml.Linq;
+using System.Xml.Serialization;
+using ELRALIN.Framework.ApplicationProgramInterface;
+using ELRALIN.Framework.Data;
+using ELRALIN.Framework.TransactionInformation;
+using ELRALIN.Transport.Transport;
+using ELRALIN.Transport.Transport.Connectivity;
+using ELRALIN.Transport.Transport.Exceptions;
+using ELRALIN.Transport.Transport.Messages;
+using ELRALIN.Transport.Utility;
+using Xunit;
+
+namespace ELRALIN.Tests
+{
+    /// <summary>
+    /// The messaging part (004): signed ebMS messages written and read back, stored request bodies
+    /// read as the business part (010) reads them, the ELRALIN message XML; and the rules of 008.
+    /// </summary>
+    public class TransportTests
+    {
+        private const string Password = "centre-pw";
+        private static readonly Lazy<byte[]> pfx = new Lazy<byte[]>(MakePfx);
+
+        /// <summary>
+        /// A centre certificate (centre 12345 in the subject, awarding body 01 in a directory address
+        /// of the alternative name) made with openssl, PKCS#12 with the algorithms Mono reads.
+        /// </summary>
+        private static byte[] MakePfx()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "elralin-transport-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                File.WriteAllText(Path.Combine(dir, "c.cnf"), "[req]\ndistinguished_name=dn\nx509_extensions=ext\nprompt=no\n" +
+                    "[dn]\nOU=NCN\nCN=12345\n[ext]\nsubjectAltName=dirName:ab\n[ab]\nOU=AB\nCN=01\n");
+                Run("req -x509 -newkey rsa:2048 -nodes -days 2 -config c.cnf -keyout k.pem -out c.pem", dir);
+                Run("pkcs12 -export -inkey k.pem -in c.pem -out c.pfx -passout pass:" + Password +
+                    " -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1", dir);
+                return File.ReadAllBytes(Path.Combine(dir, "c.pfx"));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        private static void Run(string arguments, string dir)
+        {
+            var start = new ProcessStartInfo("openssl", arguments) { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardError = true };
+            using (Process p = Process.Start(start))
+            {
+                string error = p.StandardError.ReadToEnd();
+                p.WaitForExit();
+                Assert.True(p.ExitCode == 0, error);
+            }
+        }
+
+        private static X509Certificate2 Certificate
+        {
+            get { return CertificateFactory.ConstructFromBlob(pfx.Value, Password); }
+        }
+
+        /// <summary>
+        /// The awarding body identifies its certificate by a binary security token, which is what
+        /// the reader accepts.
+        /// </summary>
+        private sealed class TokenPolicy : DefaultPolicy
+        {
+            public override X509TokenType CertificateSerializationMethod()
+            {
+                return X509TokenType.BinarySecurityToken;
+            }
+        }
+
+        private sealed class Received : IConnection
+        {
+            private readonly byte[] body;
+
+            public Received(byte[] body, string contentType)
+            {
+                this.body = body;
+                ContentType = contentType;
+            }
+
+            public Stream ContentStream { get { return new MemoryStream(body); } }
+
+            public long ContentLength { get { return body.Length; } }
+
+            public string ContentType { get; private set; }
+        }
+
+        private static readonly byte[] Payload = Encoding.ASCII.GetBytes("UNB+UNOA:3+12345+01'\r\nUNZ+1+1'\r\n");
+
+        private static Received Write(Message message)
+        {
+            using (var output = new MemoryStream())
+            using (var envelope = new MemoryStream())
+            {
+                string contentType;
+                long length;
+                MessageWriter.WriteMessage(message, output, out contentType, out length, new TokenPolicy(), envelope);
+                return new Received(output.ToArray(), contentType);
+            }
+        }
+
+        private static Message EdiMessage()
+        {
+            var user = new UserMessage
+            {
+                FromParty = EdiActions.CentrePartyId("12345"),
+                ToParty = EdiActions.AwardingBodyPartyId("01"),
+                ServiceValue = EdiActions.EdiService,
+                Action = "A"
+            };
+            user.AddAttachment(new AttachInfo(Payload, "A1234501.X07", "application/EDI-consent", null));
+            return new Message { User = user, Certificate = Certificate };
+        }
+
+        private static byte[] ReadAll(Stream data)
+        {
+            using (var copy = new MemoryStream())
+            {
+                data.CopyTo(copy);
+                return copy.ToArray();
+            }
+        }
+
+        [Fact]
+        public void SignedUserMessageIsReadBackVerifiedWithItsPayload()
+        {
+            Received sent = Write(EdiMessage());
+            Assert.StartsWith("multipart/related", sent.ContentType);
+
+            using (var reader = new MessageReader(sent, null))
+            {
+                Assert.Null(reader.ErrorSignalMessage);
+                Assert.Equal(Certificate.Thumbprint, reader.Header.Certificate.Thumbprint);
+                Assert.Equal("syvifen:ncn:12345", reader.Header.User.FromParty);
+                Assert.Equal(EdiActions.EdiService, reader.Header.User.ServiceValue);
+
+                AttachInfo part = reader.GetNext();
+                Assert.Equal("A1234501.X07", part.FileName);
+                Assert.Equal(Payload, ReadAll(part.Data));
+                Assert.Null(reader.GetNext());
+
+                // The receipt the reader makes is signed and read back as a receipt whose
+                // non-repudiation information matches what was signed.
+                SignalMessage receipt = SignalMessage.MakeReceipt(reader);
+                var answer = new Message { Certificate = Certificate };
+                answer.AddSignal(receipt);
+                Received receiptSent = Write(answer);
+                using (var receiptReader = new MessageReader(receiptSent, null))
+                {
+                    Assert.Null(receiptReader.ErrorSignalMessage);
+                    SignalMessage read = receiptReader.Header.SignalList.Single();
+                    Assert.Equal(SignalMessageType.Receipt, read.MessageType);
+                    Assert.True(receipt.Receipt.Verify(read.Receipt));
+                }
+            }
+        }
+
+        [Fact]
+        public void ChangedPayloadIsRefused()
+        {
+            Received sent = Write(EdiMessage());
+            byte[] body = ReadAll(sent.ContentStream);
+            // The gzip modification time of the part: it still unpacks, but its digest differs.
+            int gzip = Enumerable.Range(0, body.Length - 1).Last(i => body[i] == 0x1f && body[i + 1] == 0x8b);
+            body[gzip + 4] ^= 0x55;
+
+            using (var reader = new MessageReader(new Received(body, sent.ContentType), null))
+            {
+                Assert.Null(reader.ErrorSignalMessage);
+                Assert.Throws<ValidationException>(() => reader.GetNext());
+            }
+        }
+
+        [Fact]
+        public void ChangedSignatureIsRefused()
+        {
+            Received sent = Write(EdiMessage());
+            string body = Encoding.UTF8.GetString(ReadAll(sent.ContentStream));
+            int at = body.IndexOf("SignatureValue>", StringComparison.Ordinal) + "SignatureValue>".Length;
+            char changed = body[at] == 'A' ? 'B' : 'A';
+            body = body.Substring(0, at) + changed + body.Substring(at + 1);
+
+            using (var reader = new MessageReader(new Received(Encoding.UTF8.GetBytes(body), sent.ContentType), null))
+            {
+                Assert.NotNull(reader.ErrorSignalMessage);
+            }
+        }
+
+        [Fact]
+        public void StoredRequestBodyIsReadBackAsTheBusinessPartReadsIt()
+        {
+            // The light client stores the whole request body it posts.
+            byte[] stored = ReadAll(Write(EdiMessage()).ContentStream);
+
+            // As 010 ELRALINTransactionRequests.GetTransactionRequestEnvelope does.
+            var reader = new EnvelopeReader(new MemoryStream(stored), -1);
+            XDocument envelope = XDocument.Parse(new StreamReader(reader.EnvelopeStream).ReadToEnd());
+            Assert.Equal("Envelope", envelope.Root.Name.LocalName);
+            AttachInfo part = reader.GetNext();
+            part.Data.Seek(0, SeekOrigin.Begin);
+            Assert.Equal(Payload, ReadAll(part.Data));
+        }
+
+        [Fact]
+        public void ElralinMessageSerialises()
+        {
+            var message = new ELRALINMessage
+            {
+                MsgHeader = new ELRALINMessageMsgHeader
+                {
+                    MsgInfo = new ELRALINMessageMsgHeaderMsgInfo { MessageID = "m1", Sequence = 7, TimeStamp = DateTime.UtcNow },
+                    TransactionInfo = new ELRALINMessageMsgHeaderTransactionInfo { TransactionName = ELRALINTransactionName.InitialProductCatalogueProcessing.ToString() }
+                },
+                Items = new object[]
+                {
+                    new DataBlock { DataBlockName = "PartyRelationship_DS", Item = new PartyRelationship_DS1 { PartyRelationship = new[] { new PartyRelationship_DSPartyRelationship() } } },
+                    new ELRALINMessageFeedbackMessage { FB_MessageLevel = new[] { new FB_Feedback { FB_FeedbackCode = "0003", FB_AdditionalInformation = new[] { new FB_FeedbackFB_InfoPair { FB_InfoName = "MissingSequenceNumber", FB_InfoValue = "5" } } } } }
+                }
+            };
+            var text = new StringWriter();
+            new XmlSerializer(typeof(ELRALINMessage)).Serialize(text, message);
+
+            XNamespace ns = "http://syvifen.org.uk/elralin";
+            XDocument xml = XDocument.Parse(text.ToString());
+            Assert.Equal("7", xml.Descendants(ns + "Sequence").Single().Value);
+            Assert.Equal("ProcessRequestProductCatalogue", xml.Descendants(ns + "TransactionName").Single().Value);
+            Assert.Single(xml.Descendants(ns + "DataBlock").Elements(ns + "PartyRelationship_DS"));
+            Assert.Equal("5", xml.Descendants(ns + "FB_InfoPair").Single().Element(ns + "FB_InfoValue").Value);
+        }
+
+        [Fact]
+        public void OtherTransactionNamesGoOnTheWireAsTheRealOnes()
+        {
+            Assert.Equal("PullRequest", ELRALINTransactionName.Poll.ToString());
+            Assert.Equal("ProcessOutOfSequenceMessageNotification", ELRALINTransactionName.OutSequenceProcessing.ToString());
+            Assert.Equal("ManageProductCatalogue", ELRALINTransactionName.InitialProductCatalogue.ToString());
+            Assert.Equal("ManageProductCatalogueStatic", ELRALINTransactionName.InitialStaticProductCatalogue.ToString());
+            Assert.Equal("ManageProductCatalogueInstance", ELRALINTransactionName.InitialInstanceProductCatalogue.ToString());
+            Assert.Equal("ProcessNonConformingMessageNotification", ELRALINTransactionName.FeedbackMessageProcessingAndInitialProductCatalogue.ToString());
+        }
+
+        [Fact]
+        public void CentreCertificateIsReadAndAWrongPasswordIsReportedAsSuch()
+        {
+            var info = new ABCertificateInfo(pfx.Value, Password);
+            Assert.Equal(new[] { "12345" }, info.CentreNumbers);
+            Assert.Equal(new[] { "01" }, info.AwardingBodyId);
+
+            var e = Assert.Throws<CryptographicException>(() => new ABCertificateInfo(pfx.Value, "wrong"));
+            Assert.Equal(unchecked((int)0x80070056), Marshal.GetHRForException(e));
+        }
+
+        [Fact]
+        public void EdiFileNameGivesTypeCentreAndAwardingBody()
+        {
+            var sent = new ExamFile(@"out/a1234501.x07");
+            Assert.True(sent.IsAllowedToSend);
+            Assert.Equal("A", sent.DataType);
+            Assert.Equal("12345", sent.CentreNumber);
+            Assert.Equal("01", sent.AwardingBodyId);
+            Assert.Equal(7, sent.SequenceNumber);
+
+            // A results file comes from the awarding body.
+            Assert.False(new ExamFile("R1234501.X07").IsAllowedToSend);
+            string source, destination;
+            EdiActions.GetRouting("R1234501.X07", out source, out destination);
+            Assert.Equal("syvifen:ab:01", source);
+            Assert.Equal("syvifen:ncn:12345", destination);
+
+            Assert.Null(new ExamFile("A123401.X07").FileName);
+        }
+
+        [Fact]
+        public void CentreNumbersAndAwardingBodyIdsAreValidated()
+        {
+            Assert.True(StringValidators.IsValidCentreNumber("9094B"));
+            Assert.True(StringValidators.IsValidCentreNumber("909400A"));
+            Assert.False(StringValidators.IsValidCentreNumber("9094"));
+            Assert.False(StringValidators.IsValidCentreNumber("     "));
+            Assert.Null(EdiActions.CentreNumber("syvifen:ab:01"));
+            Assert.Equal("01", EdiActions.AwardingBodyId("SYVIFEN:AB:01"));
+            Assert.Null(EdiActions.AwardingBodyId("syvifen:ab:1"));
+        }
+    }
+}
