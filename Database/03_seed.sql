@@ -42,9 +42,9 @@ insert into SystemConfigurations (ELRALINApplicationUrl, ContactEmail, ContactPh
     NoOfDaysToStoreAuditLogs, NoOfDaysToStoreMessages, NoOfDaysToStoreFeedbackMessages, NoOfDaysToStoreBusinessErrorLogs)
 values ('http://127.0.0.1:8080/', 'support@elralin.local', '01234567890', 5, 5, 30, 90, 90, 90, 90);
 
--- The super user's SMTP settings (SchoolId NULL): a local mail catcher (python3 -m smtpd ... 127.0.0.1:18025).
+-- The super user's SMTP settings (SchoolId NULL): a local mail catcher (python3 -m smtpd ... 127.0.0.1:2525).
 insert into SMTPEmailProviders (SchoolId, HostName, Port, UserName, Password, AuthenticationRequired, FromEmail, EmailChoice)
-values (null, '127.0.0.1', 18025, 'elralin', '', false, 'noreply@elralin.local', 0);
+values (null, '127.0.0.1', 2525, 'elralin', '', false, 'noreply@elralin.local', 0);
 
 -- One school (there is no procedure that creates schools; it gets ELRALINSchoolId 1), its configuration and one centre.
 insert into ELRALINSchools (EstablishmentId, EstablishmentName, LAId, LAName)

@@ -107,16 +107,15 @@ static class Program
         using var ms = new MemoryStream();
         req.InputStream.CopyTo(ms);
         var body = ms.ToArray();
-        var n = Interlocked.Increment(ref Seq);
+        var n = ++Seq;
         var stem = Path.Combine(S.Received, $"{DateTime.UtcNow:yyyyMMddHHmmssfff}-{n:D4}");
         var rec = new Dictionary<string, object> { ["time"] = DateTime.UtcNow, ["path"] = req.Url.AbsolutePath, ["soapAction"] = req.Headers["SOAPAction"] };
         var seg = req.Url.AbsolutePath.Split('/', StringSplitOptions.RemoveEmptyEntries).FirstOrDefault();
         var pathAo = seg != null && Regex.IsMatch(seg, "^[0-9]{2}$") ? seg : null;
         Reply reply;
-        List<MimePart> parts = null;
         try
         {
-            parts = Mime.Parse(body, req.ContentType);
+            var parts = Mime.Parse(body, req.ContentType);
             File.WriteAllBytes(stem + "-request.xml", parts[0].Data);
             var doc = Xml.Load(parts[0].Data);
             reply = Process(doc, parts, pathAo, rec);
@@ -129,7 +128,7 @@ static class Program
         }
         if (reply.Envelope != null) File.WriteAllBytes(stem + "-reply.xml", reply.Envelope);
         rec["status"] = reply.Status;
-        lock (S) File.AppendAllText(Path.Combine(S.Received, "exchanges.jsonl"), JsonSerializer.Serialize(rec, Json) + "\n");
+        File.AppendAllText(Path.Combine(S.Received, "exchanges.jsonl"), JsonSerializer.Serialize(rec, Json) + "\n");
         Console.WriteLine($"{req.Url.AbsolutePath} {rec.GetValueOrDefault("type")} {rec.GetValueOrDefault("messageId")} -> {reply.Status} {rec.GetValueOrDefault("reply")}");
         Send(ctx, reply);
     }

@@ -7,13 +7,9 @@ using ELRALIN.Resources;
 using System;
 using System.Collections.Generic;
 using ELRALIN.Logging;
-using elralin_BusinessArep = ELRALIN.Business.ELRALINTransactionResponses;
-using elralin_BusinessArem = ELRALIN.Business.ELRALINTransactionResponseEnvelopeMessages;
-using elralin_Model = ELRALIN.Model;
 using ELRALIN.ClientFramework.Application;
 using System.Linq;
 using System.IO;
-using elralin_BusinessEdi = ELRALIN.Business.EdiFileInformations;
 
 
 namespace ELRALIN.Web.Application.Helpers

@@ -17,6 +17,7 @@ namespace ELRALIN.ClientFramework.Application
     using ELRALIN.Transport.Transport.Messages;
     using ELRALIN.Global;
     using ELRALIN.Resources;
+    using SyvifenXsdSchema;
     using ELRALINTransactionName = ELRALIN.Framework.TransactionInformation.ELRALINTransactionName;
 
     /// <summary>

@@ -232,7 +232,7 @@ namespace ELRALIN.ClientFramework.ApplicationProgrammingInterface
         private static SchemaValidationErrorType PerformFileSchemaValidation(Stream inputStream)
         {
             XsdValidator validator = new XsdValidator();
-            validator.AddSchema(@"XSD\ELRALINEntityBlocksSchema_Ver_7.02.xsd");
+            validator.AddSchema(Path.Combine("XSD", "ELRALINEntityBlocksSchema_Ver_7.02.xsd"));
             return validator.IsValid(inputStream);
         }
 

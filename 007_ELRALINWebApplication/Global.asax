@@ -1,0 +1,1 @@
+<%@ Application Inherits="ELRALIN.Web.Application.MvcApplication" Language="C#" %>
