@@ -5,13 +5,15 @@ using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Threading;
+using ELRALIN.Business;
 using ELRALIN.Configuration;
+using ELRALIN.Global;
 using Xunit;
 
 namespace ELRALIN.Tests
 {
     /// <summary>
-    /// Test classes that talk to an awarding body: [Collection("AwardingBody")] (the test database and the stand-in).
+    /// Test classes that talk to an awarding body or use its centre certificate: [Collection("AwardingBody")] (the test database and the stand-in).
     /// </summary>
     [CollectionDefinition("AwardingBody")]
     public class AwardingBodyCollection : ICollectionFixture<DatabaseFixture>, ICollectionFixture<AwardingBodyFixture>
@@ -21,9 +23,10 @@ namespace ELRALIN.Tests
     /// <summary>
     /// Starts stubs/AwardingBody on 127.0.0.1:18081 with folders of its own (inbox, outbox, received, certs under
     /// <see cref="Dir"/>, new each run) after making its certificate and the centre certificate of centre 12345 for
-    /// awarding body 01 with its make-certs.sh.
+    /// awarding body 01 with its make-certs.sh; once for the test run (the "AwardingBody" and "Web" collections),
+    /// stopped when the test domain unloads.
     /// </summary>
-    public sealed class AwardingBodyFixture : IDisposable
+    public sealed class AwardingBodyFixture
     {
         public const int Port = 18081;
         public const string Dir = "/tmp/elralin-test-awardingbody";
@@ -34,9 +37,14 @@ namespace ELRALIN.Tests
         /// <summary>SharedPathEDI of tests/App.config (EDI files to send, sent and received), emptied each run.</summary>
         public const string Edi = "/tmp/elralin-test-edi";
         private static readonly string Stub = FindStub();
-        private readonly Process process;
+        private static readonly object Started = Start();
 
         public AwardingBodyFixture()
+        {
+            GC.KeepAlive(Started);
+        }
+
+        private static object Start()
         {
             LoadSettings();
             // A stand-in left running by an interrupted run is the one whose id was written here.
@@ -75,7 +83,7 @@ namespace ELRALIN.Tests
                 Assert.Equal(0, Run("dotnet", "build \"" + Path.Combine(Stub, "AwardingBody.csproj") + "\" -c Release -nologo -v q"));
             }
 
-            process = Process.Start(new ProcessStartInfo("bash", "-c 'exec dotnet \"" + dll + "\" --port " + Port + " --dir " + Dir +
+            Process process = Process.Start(new ProcessStartInfo("bash", "-c 'exec dotnet \"" + dll + "\" --port " + Port + " --dir " + Dir +
                 " >>" + Dir + "/standin.log 2>&1'") { UseShellExecute = false });
             File.WriteAllText(pidFile, process.Id.ToString());
             for (int i = 0; i < 100 && !Listening(); i++)
@@ -84,6 +92,17 @@ namespace ELRALIN.Tests
             }
 
             Assert.True(Listening(), "stubs/AwardingBody did not start; see " + Dir + "/standin.log");
+            AppDomain.CurrentDomain.DomainUnload += (sender, e) =>
+            {
+                try
+                {
+                    process.Kill();
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            };
+            return new object();
         }
 
         public static string Certs
@@ -125,10 +144,18 @@ namespace ELRALIN.Tests
             return Url + aoNumber + "/";
         }
 
-        /// <summary>Points the seeded awarding organisation 01 of the test database at the stand-in (or at <paramref name="endPoint"/>).</summary>
+        /// <summary>
+        /// Points the seeded awarding organisation 01 of the test database at the stand-in (or at <paramref name="endPoint"/>)
+        /// and imports the centre certificate of school 1 when none is in force.
+        /// </summary>
         public static void UseForSeededAwardingOrganisation(string endPoint = null)
         {
             DatabaseFixture.Sql("update AwardingOrganisationDetails set EndPoint = '" + (endPoint ?? EndPoint("01")) + "' where AwardingOrganisationId = 1;");
+            if (DatabaseFixture.Sql("select count(*) from AwardingOrganisationCentres where CertificateExpiredDate > utc_now()") == "0")
+            {
+                AwardingOrganisationCentres.InsertAwardingOrganisationCentreCertificate(new Validation(), 1, "centre-12345.pfx", CentreCertificate, Password,
+                    new Guid("c0ffee00-0000-4000-8000-000000000001"), ELRALINRole.SuperUser);
+            }
         }
 
         /// <summary>A centre certificate of centre 12345 for awarding body 01 that ran out yesterday, in a folder of its own.</summary>
@@ -196,18 +223,6 @@ namespace ELRALIN.Tests
             catch (SocketException)
             {
                 return false;
-            }
-        }
-
-        public void Dispose()
-        {
-            try
-            {
-                process.Kill();
-                process.WaitForExit();
-            }
-            catch (InvalidOperationException)
-            {
             }
         }
     }

@@ -112,20 +112,5 @@ namespace ELRALIN.Tests
             Assert.Equal(new DateTime(2020, 7, 1, 13, 0, 0), new DateTime(2020, 7, 1, 12, 0, 0, DateTimeKind.Utc).ToUKDateTime());
             Assert.Equal(new DateTime(2020, 1, 15, 12, 0, 0), new DateTime(2020, 1, 15, 12, 0, 0, DateTimeKind.Utc).ToUKDateTime());
         }
-
-        [Fact]
-        public void DisplayNameFallsBackToTheMemberName()
-        {
-            Assert.Equal("Learning Unit", QualificationElementType.LearningUnit.GetDisplayName());
-            // Role names are shown and parsed back without spaces (HomeController).
-            Assert.Equal("SchoolAdministrator", ELRALINRole.SchoolAdministrator.GetDisplayName());
-        }
-
-        [Fact]
-        public void ValidSchemaResultIsNoError()
-        {
-            // Incoming files are accepted only when the validator's result equals None.
-            Assert.Equal(SchemaValidationErrorType.None, SchemaValidationErrorType.Valid);
-        }
     }
 }

@@ -1,9 +1,4 @@
-using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -15,7 +10,8 @@ namespace ELRALIN.Tests
     /// schemes S1 (GCSE, June 2027) and S2 (A Level, November 2027), award W1, learning unit L1, assessable X1
     /// and pathway P1 (children L1 and X1) for 72001/72, and scheme S9 for 72002/72.
     /// </summary>
-    public class CatalogueTests : IClassFixture<WebApplicationFixture>
+    [Collection("Web")]
+    public class CatalogueTests
     {
         private const string Grid = "{\"Page\":1,\"PageSize\":20,\"Sort\":[],\"Filter\":null}";
         private const string Data = @"
@@ -53,106 +49,37 @@ insert into QEAvailabilityMaximumMarks (QEAvailabilityId, QEOutcomeValueType, QE
 insert into QEAMaxMarkGradeBoundaries (QEAvailabilityMaximumMarkId, QEGrade, GradeBoundaryLowerLimit) select QEAvailabilityMaximumMarkId, 'A', 64 from QEAvailabilityMaximumMarks;
 insert into QEAvailabilityAssessmentMaterials (QEAvailabilityId, MaterialId, MaterialName)
   select v.QEAvailabilityId, 'M1', 'Formula sheet' from QEAvailabilities v join qe on qe.id = v.QualificationElementId where qe.a = 'W1';
-insert into aspnet_Users (ApplicationId, UserId, UserName, LoweredUserName, LastActivityDate)
-  select ApplicationId, '7a7a7a7a-0000-0000-0000-000000000072', 'webcatalogue', 'webcatalogue', LastActivityDate from aspnet_Users where LoweredUserName = 'superuser';
-insert into aspnet_Membership (ApplicationId, UserId, Password, PasswordFormat, PasswordSalt, Email, LoweredEmail, IsApproved, IsLockedOut, CreateDate, LastLoginDate, LastPasswordChangedDate)
-  select ApplicationId, '7a7a7a7a-0000-0000-0000-000000000072', Password, PasswordFormat, PasswordSalt, 'webcatalogue@elralin.local', 'webcatalogue@elralin.local', true, false, CreateDate, LastLoginDate, LastPasswordChangedDate
-  from aspnet_Membership where UserId = (select UserId from aspnet_Users where LoweredUserName = 'superuser');
-insert into UserDetails (UserId, Forename, Surname, SchoolId, IsLicenseKeyUser, IsFirstTimeLogOn) values ('7a7a7a7a-0000-0000-0000-000000000072', 'Web', 'webcatalogue', 1, false, false);
-insert into UserRoles (UserId, RoleId) values ('7a7a7a7a-0000-0000-0000-000000000072', 2);
 ";
 
-        private static readonly object seedLock = new object();
-        private static WebApplicationFixture seeded;
         private readonly WebApplicationFixture web;
-        private readonly CookieContainer cookies = new CookieContainer();
+        private readonly WebSession session;
 
         public CatalogueTests(WebApplicationFixture web)
         {
             this.web = web;
-            lock (seedLock)
+            session = new WebSession(web);
+            if (web.Sql("select count(*) from AwardingOrganisations where AONumber = '72'") == "0")
             {
-                if (seeded != web)
-                {
-                    Sql(Data);
-                    seeded = web;
-                }
+                web.Sql(Data);
             }
 
-            Assert.Contains("\"isValid\":true", Post("/Account/LogOn", "UserName=webcatalogue&Password=" + Uri.EscapeDataString(WebApplicationFixture.FirstPassword)));
+            Assert.Contains("\"isValid\":true", session.LogOn("webcatalogue", WebApplicationFixture.FirstPassword));
         }
 
-        /// <summary>Runs SQL against the web fixture's database (port 54332); returns psql's unaligned output.</summary>
-        private static string Sql(string sql)
+        private string Centre(string name)
         {
-            var start = new ProcessStartInfo("psql", "-X -q -At -h 127.0.0.1 -p 54332 -U postgres -d elralin -v ON_ERROR_STOP=1")
-            {
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true
-            };
-            using (Process process = Process.Start(start))
-            {
-                process.StandardInput.Write(sql);
-                process.StandardInput.Close();
-                string output = process.StandardOutput.ReadToEnd();
-                string error = process.StandardError.ReadToEnd();
-                process.WaitForExit();
-                Assert.True(process.ExitCode == 0, error);
-                return output.Trim();
-            }
+            return web.Sql("select id from CatalogueTestCentres where name = '" + name + "'");
         }
 
-        private static string Centre(string name)
+        private string Element(string aoqeId)
         {
-            return Sql("select id from CatalogueTestCentres where name = '" + name + "'");
-        }
-
-        private static string Element(string aoqeId)
-        {
-            return Sql("select QualificationElementId from QualificationElements where AoqeId = '" + aoqeId + "'");
-        }
-
-        private string Send(string path, string body, string contentType)
-        {
-            var request = (HttpWebRequest)WebRequest.Create(web.Url + path);
-            request.Method = "POST";
-            request.CookieContainer = cookies;
-            request.Headers["X-Requested-With"] = "XMLHttpRequest";
-            request.ContentType = contentType;
-            byte[] bytes = Encoding.UTF8.GetBytes(body);
-            using (Stream stream = request.GetRequestStream())
-            {
-                stream.Write(bytes, 0, bytes.Length);
-            }
-
-            HttpWebResponse response;
-            try
-            {
-                response = (HttpWebResponse)request.GetResponse();
-            }
-            catch (WebException exception) when (exception.Response != null)
-            {
-                response = (HttpWebResponse)exception.Response;
-            }
-
-            using (response)
-            using (var reader = new StreamReader(response.GetResponseStream()))
-            {
-                return reader.ReadToEnd();
-            }
-        }
-
-        private string Post(string path, string form)
-        {
-            return Send(path, form, "application/x-www-form-urlencoded");
+            return web.Sql("select QualificationElementId from QualificationElements where AoqeId = '" + aoqeId + "'");
         }
 
         /// <summary>A grid action as smartGrid.js calls it: the screen's values in the query, the grid state as JSON.</summary>
         private string GridPost(string path, string grid = Grid)
         {
-            return Send(path, grid, "application/json");
+            return session.PostJson(path, grid);
         }
 
         private static string AoqeIds(string json)
@@ -168,20 +95,20 @@ insert into UserRoles (UserId, RoleId) values ('7a7a7a7a-0000-0000-0000-00000000
         [Fact]
         public void CentreAndAwardingOrganisationChoiceTellsWhenThereIsNoCatalogue()
         {
-            string organisations = Post("/Catalogue/SelectAwardingOrganisationList", "centreId=" + Sql("select centre from CatalogueTestCentres where name = '72001/72'"));
+            string organisations = session.Post("/Catalogue/SelectAwardingOrganisationList", "centreId=" + web.Sql("select centre from CatalogueTestCentres where name = '72001/72'"));
             Assert.Contains("\"Text\":\"Awarding Organisation 01\",\"Value\":\"" + Centre("72001/01") + "\"", organisations);
             Assert.Contains("\"Text\":\"Catalogue Board 72\",\"Value\":\"" + Centre("72001/72") + "\"", organisations);
 
             Assert.Equal("{\"success\":false,\"message\":\"No product catalogue exists for centre 72001 and awarding organisation Awarding Organisation 01.\"}",
-                Post("/Catalogue/CheckProductCatalogueExists", "awardingOrganisationCentreId=" + Centre("72001/01") + "&awardingOrganisationText=Awarding+Organisation+01&centreText=72001"));
+                session.Post("/Catalogue/CheckProductCatalogueExists", "awardingOrganisationCentreId=" + Centre("72001/01") + "&awardingOrganisationText=Awarding+Organisation+01&centreText=72001"));
             Assert.Equal("{\"success\":true,\"ribbon\":" + Centre("72001/72") + "}",
-                Post("/Catalogue/CheckProductCatalogueExists", "awardingOrganisationCentreId=" + Centre("72001/72") + "&awardingOrganisationText=Catalogue+Board+72&centreText=72001"));
+                session.Post("/Catalogue/CheckProductCatalogueExists", "awardingOrganisationCentreId=" + Centre("72001/72") + "&awardingOrganisationText=Catalogue+Board+72&centreText=72001"));
         }
 
         [Fact]
         public void EachTabListsOnlyItsOwnElementTypeForTheChosenCentreAndAwardingOrganisation()
         {
-            string schemes = Post("/Catalogue/ProductCatalogueSchemes", "parameter=" + Centre("72001/72"));
+            string schemes = session.Post("/Catalogue/ProductCatalogueSchemes", "parameter=" + Centre("72001/72"));
             Assert.Contains("<option value=\"A Level\">A Level</option>", schemes);
             Assert.Contains("<option value=\"November 2027\">November 2027</option>", schemes);
 
@@ -209,12 +136,12 @@ insert into UserRoles (UserId, RoleId) values ('7a7a7a7a-0000-0000-0000-00000000
         [Fact]
         public void ThePathwayTreeReturnsANodesChildren()
         {
-            string root = Post("/Catalogue/GetRootNode", "awardingOrganisationCentreId=" + Centre("72001/72") + "&qualificationElementId=" + Element("P1"));
+            string root = session.Post("/Catalogue/GetRootNode", "awardingOrganisationCentreId=" + Centre("72001/72") + "&qualificationElementId=" + Element("P1"));
             string path = Regex.Match(root, "\"TreeNodePath\":\"([^\"]*)\"").Groups[1].Value;
             Assert.Contains("\"TreeNodeText\":\"P1 - Core pathway (Unit Min:1 Max:2), (Pathway Min: Max:)\"", root);
             Assert.Contains("\"HasChild\":true", root);
 
-            string children = Post("/Catalogue/GetPathwayTreeData", "awardingOrganisationCentreId=" + Centre("72001/72") + "&qualificationElementId=" + path);
+            string children = session.Post("/Catalogue/GetPathwayTreeData", "awardingOrganisationCentreId=" + Centre("72001/72") + "&qualificationElementId=" + path);
             Assert.Contains("\"TreeNodePath\":\"" + path + "_" + Element("L1") + "\",\"TreeNodeDisplayId\":\"L1\",\"spriteCssClass\":\"fa fa-L\",\"HasChild\":false", children);
             Assert.Contains("\"TreeNodeDisplayId\":\"X1\"", children);
             Assert.Equal(2, Regex.Matches(children, "TreeNodeId").Count);
@@ -225,7 +152,7 @@ insert into UserRoles (UserId, RoleId) values ('7a7a7a7a-0000-0000-0000-00000000
         {
             string ids = "awardingOrganisationCentreId=" + Centre("72001/72") + "&qualificationElementId=" + Element("W1");
             string parent = "awardingOrganisationCentreId=" + Centre("72001/72") + "&qeParentId=" + Element("W1");
-            Assert.Contains("<h3>W1 - Maths award</h3>", Post("/Catalogue/DisplayAwardGeneralDetails", "AoqeId=W1&QEShortTitle=Maths+award&AwardType=Certificate"));
+            Assert.Contains("<h3>W1 - Maths award</h3>", session.Post("/Catalogue/DisplayAwardGeneralDetails", "AoqeId=W1&QEShortTitle=Maths+award&AwardType=Certificate"));
             Assert.Equal("P1", AoqeIds(GridPost("/Catalogue/GetQERelationshipList?" + parent)));
             Assert.Contains("\"QEPartyRRReferenceType\":\"ULN\",\"QELearnerIdMandatory\":true", GridPost("/Catalogue/GetQELearnerIdentifierList?" + parent));
             Assert.Contains("\"QEPreference\":\"Paper copies\"", GridPost("/Catalogue/GetQEPreferenceList?" + parent));
@@ -245,18 +172,18 @@ insert into UserRoles (UserId, RoleId) values ('7a7a7a7a-0000-0000-0000-00000000
         public void SubmitRequestQueuesARequestAndListsItWithItsStatusButRefusesOneWithoutACentre()
         {
             Assert.Equal("{\"IsValid\":false,\"ErrorList\":[{\"Property\":\"SelectedCentreId\",\"Id\":\"SelectedCentreId\",\"ErrorMessages\":[\"Centre is required.\"]}]}",
-                Post("/SubmitRequest/SubmitRequestSave", "SelectedCentreId=&SelectedAwardingOrganisationId=" + Centre("72002/72")));
-            Assert.Equal("0", Sql("select count(*) from ELRALINRequests where AwardingOrganisationCentreId = " + Centre("72002/72")));
+                session.Post("/SubmitRequest/SubmitRequestSave", "SelectedCentreId=&SelectedAwardingOrganisationId=" + Centre("72002/72")));
+            Assert.Equal("0", web.Sql("select count(*) from ELRALINRequests where AwardingOrganisationCentreId = " + Centre("72002/72")));
 
-            string centre = Sql("select centre from CatalogueTestCentres where name = '72002/72'");
+            string centre = web.Sql("select centre from CatalogueTestCentres where name = '72002/72'");
             Assert.Contains("\"AONumber\":\"72\",\"Feedback\":null,\"Timestamp\":null,\"AwardingOrganisationCentreId\":" + Centre("72002/72"),
-                Post("/SubmitRequest/SelectAwardingOrganisationList", "centreId=" + centre));
+                session.Post("/SubmitRequest/SelectAwardingOrganisationList", "centreId=" + centre));
             Assert.Equal("{\"IsValid\":true,\"ErrorList\":[]}",
-                Post("/SubmitRequest/SubmitRequestSave", "SelectedCentreId=" + centre + "&SelectedAwardingOrganisationId=" + Centre("72002/72")));
+                session.Post("/SubmitRequest/SubmitRequestSave", "SelectedCentreId=" + centre + "&SelectedAwardingOrganisationId=" + Centre("72002/72")));
 
             Assert.Contains("\"CentreNumber\":\"72002\",\"Name\":\"Catalogue Board 72\",\"AONumber\":\"72\",\"IdentifierType\":\"NCN (HCN)\",\"IdentifierValue\":\"72002\","
                 + "\"Feedback\":\"Request submitted and queued for sending.\",\"TransactionType\":\"InitialProductCatalogueProcessing\"", GridPost("/SubmitRequest/GetRequestList"));
-            Assert.Equal("1|f", Sql("select count(*), bool_or(IsSent) from ELRALINRequests where AwardingOrganisationCentreId = " + Centre("72002/72")));
+            Assert.Equal("1|f", web.Sql("select count(*), bool_or(IsSent) from ELRALINRequests where AwardingOrganisationCentreId = " + Centre("72002/72")));
         }
     }
 }

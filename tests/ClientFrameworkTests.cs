@@ -22,28 +22,9 @@ namespace ELRALIN.Tests
         private const int AwardingOrganisationDetailId = 1;
         private static readonly Guid SuperUser = new Guid("c0ffee00-0000-4000-8000-000000000001");
 
-        private sealed class Validation : IValidation
-        {
-            public readonly Dictionary<string, string> Errors = new Dictionary<string, string>();
-
-            public bool IsValid
-            {
-                get { return Errors.Keys.All(k => k == "Success"); }
-            }
-
-            public void AddError(string key, string errorMessage)
-            {
-                Errors[key] = errorMessage;
-            }
-        }
-
         public ClientFrameworkTests()
         {
             AwardingBodyFixture.UseForSeededAwardingOrganisation();
-            if (DatabaseFixture.Sql("select count(*) from AwardingOrganisationCentres where CertificateExpiredDate > utc_now()") == "0")
-            {
-                Import(AwardingBodyFixture.CentreCertificate, AwardingBodyFixture.Password);
-            }
         }
 
         private static int CentreId
@@ -73,11 +54,11 @@ namespace ELRALIN.Tests
         [Fact]
         public void ACentreCertificateImportsForItsCentreAndAwardingBodyAndAWrongPasswordIsRefused()
         {
-            Assert.Equal(Resource.ELRALINMessageCertificateIncorrectPassward, Import(AwardingBodyFixture.CentreCertificate, "wrong").Errors["Password"]);
+            Assert.Equal(Resource.ELRALINMessageCertificateIncorrectPassward, Import(AwardingBodyFixture.CentreCertificate, "wrong")["Password"]);
 
             Validation validation = Import(AwardingBodyFixture.CentreCertificate, AwardingBodyFixture.Password);
-            Assert.True(validation.IsValid, string.Join("; ", validation.Errors.Values));
-            Assert.Equal(string.Format(Resource.ImportCentreCertificateSuccess, "12345", "01"), validation.Errors["Success"]);
+            Assert.True(validation.IsValid, string.Join("; ", validation.Messages));
+            Assert.Equal(string.Format(Resource.ImportCentreCertificateSuccess, "12345", "01"), validation["Success"]);
             AwardingOrganisationCentresSelectModel row = CertificateList().Single();
             Assert.Equal(Resource.ImportCentreCertificateActive, row.Status);
             Assert.Equal("12345", row.CentreNumber);

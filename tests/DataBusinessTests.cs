@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Entity.Infrastructure;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using ELRALIN.Business;
 using ELRALIN.DataLayer.Common;
@@ -13,6 +14,35 @@ using Xunit;
 
 namespace ELRALIN.Tests
 {
+    /// <summary>
+    /// The validation dictionary the business layer writes its errors into, as the web helpers hand it over
+    /// (a "Success" entry, as the import screen reads it, is no error).
+    /// </summary>
+    public sealed class Validation : IValidation
+    {
+        public readonly List<KeyValuePair<string, string>> Errors = new List<KeyValuePair<string, string>>();
+
+        public bool IsValid
+        {
+            get { return Errors.All(e => e.Key == "Success"); }
+        }
+
+        public List<string> Messages
+        {
+            get { return Errors.ConvertAll(e => e.Value); }
+        }
+
+        public string this[string key]
+        {
+            get { return Errors.Last(e => e.Key == key).Value; }
+        }
+
+        public void AddError(string key, string errorMessage)
+        {
+            Errors.Add(new KeyValuePair<string, string>(key, errorMessage));
+        }
+    }
+
     /// <summary>
     /// The SQL text the grids send to their procedures (SmartGridSqlExtension).
     /// </summary>
@@ -110,21 +140,6 @@ namespace ELRALIN.Tests
     /// </summary>
     public class DataBusinessTests
     {
-        private sealed class Validation : IValidation
-        {
-            public readonly List<KeyValuePair<string, string>> Errors = new List<KeyValuePair<string, string>>();
-
-            public bool IsValid
-            {
-                get { return this.Errors.Count == 0; }
-            }
-
-            public void AddError(string key, string errorMessage)
-            {
-                this.Errors.Add(new KeyValuePair<string, string>(key, errorMessage));
-            }
-        }
-
         private static object CallAccounts(string name, params object[] arguments)
         {
             return typeof(ELRALIN.Business.Accounts).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, arguments);
@@ -134,7 +149,7 @@ namespace ELRALIN.Tests
         {
             var validation = new Validation();
             ELRALIN.Business.SchoolUser.CheckPasswordPolicy(validation, password);
-            return validation.Errors.ConvertAll(e => e.Value);
+            return validation.Messages;
         }
 
         private static List<KeyValuePair<string, string>> UserNameErrors(string userName)

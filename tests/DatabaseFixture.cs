@@ -56,10 +56,10 @@ namespace ELRALIN.Tests
             return new object();
         }
 
-        /// <summary>Runs SQL against the test database; returns psql's unaligned output (rows on lines, columns split by '|').</summary>
-        public static string Sql(string sql)
+        /// <summary>Runs SQL against the test database (or the one on <paramref name="port"/>); returns psql's unaligned output (rows on lines, columns split by '|').</summary>
+        public static string Sql(string sql, int port = PgPort)
         {
-            var start = new ProcessStartInfo("psql", "-X -q -h 127.0.0.1 -p " + PgPort + " -U postgres -d elralin -At -v ON_ERROR_STOP=1")
+            var start = new ProcessStartInfo("psql", "-X -q -h 127.0.0.1 -p " + port + " -U postgres -d elralin -At -v ON_ERROR_STOP=1")
             {
                 UseShellExecute = false,
                 RedirectStandardInput = true,
@@ -78,7 +78,8 @@ namespace ELRALIN.Tests
             }
         }
 
-        private static int Run(string script)
+        /// <summary>Runs scripts/<paramref name="script"/> on the test database, or with the settings given (NAME=value); returns its exit code.</summary>
+        internal static int Run(string script, params string[] settings)
         {
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "scripts", script)))
@@ -90,6 +91,11 @@ namespace ELRALIN.Tests
             start.EnvironmentVariables["ELRALIN_DATA"] = Data;
             start.EnvironmentVariables["ELRALIN_PG_PORT"] = PgPort.ToString();
             start.EnvironmentVariables["ELRALIN_TDS_PORT"] = TdsPort.ToString();
+            foreach (string setting in settings)
+            {
+                start.EnvironmentVariables[setting.Split('=')[0]] = setting.Split('=')[1];
+            }
+
             using (Process process = Process.Start(start))
             {
                 process.WaitForExit();

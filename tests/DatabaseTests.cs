@@ -20,21 +20,6 @@ namespace ELRALIN.Tests
         private const string SuperUser = "superuser";
         private const string FirstPassword = "Welcome@123";
 
-        private sealed class Validation : IValidation
-        {
-            public readonly List<string> Errors = new List<string>();
-
-            public bool IsValid
-            {
-                get { return this.Errors.Count == 0; }
-            }
-
-            public void AddError(string key, string errorMessage)
-            {
-                this.Errors.Add(errorMessage);
-            }
-        }
-
         /// <summary>Signs in as the web application's AccountHelper does; returns the errors.</summary>
         private static List<string> SignIn(string userName, string password)
         {
@@ -42,7 +27,7 @@ namespace ELRALIN.Tests
             UserDetail user = Accounts.GetUserDetailsByUserName(validation, userName);
             Assert.NotNull(user);
             Accounts.ValidateLogOn(validation, user, userName, password);
-            return validation.Errors;
+            return validation.Messages;
         }
 
         /// <summary>Adds a user of school 1 as the user management screen does.</summary>
@@ -74,7 +59,7 @@ namespace ELRALIN.Tests
         {
             var validation = new Validation();
             Assert.Null(Accounts.GetUserDetailsByUserName(validation, "nosuchdbuser"));
-            Assert.Equal(new[] { Resource.IncorrectUserNamePassword }, validation.Errors);
+            Assert.Equal(new[] { Resource.IncorrectUserNamePassword }, validation.Messages);
             Assert.Equal("1", DatabaseFixture.Sql("select count(*) from InformationLogs where Message like '%nosuchdbuser%'"));
         }
 

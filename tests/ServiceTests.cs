@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ELRALIN.Business;
@@ -21,29 +20,12 @@ namespace ELRALIN.Tests
     public sealed class ServiceTests : IDisposable
     {
         private const int SchoolId = 1;
-        private const string Edi = "/tmp/elralin-test-edi";
+        private const string Edi = AwardingBodyFixture.Edi;
         private readonly string directory;
-
-        private sealed class Validation : IValidation
-        {
-            public bool IsValid
-            {
-                get { return true; }
-            }
-
-            public void AddError(string key, string errorMessage)
-            {
-            }
-        }
 
         public ServiceTests()
         {
             AwardingBodyFixture.UseForSeededAwardingOrganisation();
-            if (DatabaseFixture.Sql("select count(*) from AwardingOrganisationCentres where CertificateExpiredDate > utc_now()") == "0")
-            {
-                AwardingOrganisationCentres.InsertAwardingOrganisationCentreCertificate(new Validation(), SchoolId, "centre-12345.pfx",
-                    AwardingBodyFixture.CentreCertificate, AwardingBodyFixture.Password, new Guid("c0ffee00-0000-4000-8000-000000000001"), ELRALINRole.SuperUser);
-            }
 
             // The message schema is read from XSD/ under the working folder, as the component's start script sets it.
             directory = Directory.GetCurrentDirectory();
@@ -140,7 +122,7 @@ where x.FileName = 'E1234501.X03'"));
 
             Assert.True(AwardingBodyApplication.ParallelForEachRpc());
 
-            Assert.Equal("true|" + Resource.ELRALINMessageRPCSuccessful + "|0", DatabaseFixture.Sql("select IsSent || '|' || Feedback || '|' || (select count(*) from ELRALINSentQueues) from ELRALINRequests where ELRALINRequestId = " + requestId));
+            Assert.Equal("true|" + Resource.ELRALINMessageRPCSuccessful + "|0", DatabaseFixture.Sql("select IsSent || '|' || Feedback || '|' || (select count(*) from ELRALINSentQueues where ELRALINRequestId = " + requestId + ") from ELRALINRequests where ELRALINRequestId = " + requestId));
             // The request goes first of the centre's waiting items: the first message recorded in this pass.
             string[] sent = DatabaseFixture.Sql("select ELRALINMessageGuid || '|' || OutgoingSequence from ELRALINTransactionMessages where ELRALINTransactionMessageId = (select min(ELRALINTransactionMessageId) from ELRALINTransactionMessages where ELRALINTransactionMessageId > " + lastMessageId + ")").Split('|');
             string payload = Directory.GetFiles(AwardingBodyFixture.Inbox).Single(f => File.ReadAllText(f).Contains("<MessageID>" + sent[0] + "</MessageID>"));

@@ -1,14 +1,10 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
-using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Xml.Linq;
 using System.Xml.Serialization;
-using ELRALIN.Framework.ApplicationProgramInterface;
 using ELRALIN.Framework.Data;
 using ELRALIN.Framework.TransactionInformation;
 using ELRALIN.Transport.Transport;
@@ -24,48 +20,13 @@ namespace ELRALIN.Tests
     /// The messaging part (004): signed ebMS messages written and read back, stored request bodies
     /// read as the business part (010) reads them, the ELRALIN message XML; and the rules of 008.
     /// </summary>
+    [Collection("AwardingBody")]
     public class TransportTests
     {
-        private const string Password = "centre-pw";
-        private static readonly Lazy<byte[]> pfx = new Lazy<byte[]>(MakePfx);
-
-        /// <summary>
-        /// A centre certificate (centre 12345 in the subject, awarding body 01 in a directory address
-        /// of the alternative name) made with openssl, PKCS#12 with the algorithms Mono reads.
-        /// </summary>
-        private static byte[] MakePfx()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "elralin-transport-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            try
-            {
-                File.WriteAllText(Path.Combine(dir, "c.cnf"), "[req]\ndistinguished_name=dn\nx509_extensions=ext\nprompt=no\n" +
-                    "[dn]\nOU=NCN\nCN=12345\n[ext]\nsubjectAltName=dirName:ab\n[ab]\nOU=AB\nCN=01\n");
-                Run("req -x509 -newkey rsa:2048 -nodes -days 2 -config c.cnf -keyout k.pem -out c.pem", dir);
-                Run("pkcs12 -export -inkey k.pem -in c.pem -out c.pfx -passout pass:" + Password +
-                    " -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1", dir);
-                return File.ReadAllBytes(Path.Combine(dir, "c.pfx"));
-            }
-            finally
-            {
-                Directory.Delete(dir, true);
-            }
-        }
-
-        private static void Run(string arguments, string dir)
-        {
-            var start = new ProcessStartInfo("openssl", arguments) { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardError = true };
-            using (Process p = Process.Start(start))
-            {
-                string error = p.StandardError.ReadToEnd();
-                p.WaitForExit();
-                Assert.True(p.ExitCode == 0, error);
-            }
-        }
-
+        /// <summary>The centre certificate of centre 12345 for awarding body 01 made by the stand-in's make-certs.sh.</summary>
         private static X509Certificate2 Certificate
         {
-            get { return CertificateFactory.ConstructFromBlob(pfx.Value, Password); }
+            get { return CertificateFactory.ConstructFromBlob(AwardingBodyFixture.CentreCertificate, AwardingBodyFixture.Password); }
         }
 
         /// <summary>
@@ -131,6 +92,12 @@ namespace ELRALIN.Tests
                 data.CopyTo(copy);
                 return copy.ToArray();
             }
+        }
+
+        /// <summary>The request body the light client stores for a signed EDI file A1234501.X07 of centre 12345.</summary>
+        internal static byte[] StoredRequestBody()
+        {
+            return ReadAll(Write(EdiMessage()).ContentStream);
         }
 
         [Fact]
@@ -202,7 +169,7 @@ namespace ELRALIN.Tests
         public void StoredRequestBodyIsReadBackAsTheBusinessPartReadsIt()
         {
             // The light client stores the whole request body it posts.
-            byte[] stored = ReadAll(Write(EdiMessage()).ContentStream);
+            byte[] stored = StoredRequestBody();
 
             // As 010 ELRALINTransactionRequests.GetTransactionRequestEnvelope does.
             var reader = new EnvelopeReader(new MemoryStream(stored), -1);
@@ -238,28 +205,6 @@ namespace ELRALIN.Tests
             Assert.Equal("ProcessRequestProductCatalogue", xml.Descendants(ns + "TransactionName").Single().Value);
             Assert.Single(xml.Descendants(ns + "DataBlock").Elements(ns + "PartyRelationship_DS"));
             Assert.Equal("5", xml.Descendants(ns + "FB_InfoPair").Single().Element(ns + "FB_InfoValue").Value);
-        }
-
-        [Fact]
-        public void OtherTransactionNamesGoOnTheWireAsTheRealOnes()
-        {
-            Assert.Equal("PullRequest", ELRALINTransactionName.Poll.ToString());
-            Assert.Equal("ProcessOutOfSequenceMessageNotification", ELRALINTransactionName.OutSequenceProcessing.ToString());
-            Assert.Equal("ManageProductCatalogue", ELRALINTransactionName.InitialProductCatalogue.ToString());
-            Assert.Equal("ManageProductCatalogueStatic", ELRALINTransactionName.InitialStaticProductCatalogue.ToString());
-            Assert.Equal("ManageProductCatalogueInstance", ELRALINTransactionName.InitialInstanceProductCatalogue.ToString());
-            Assert.Equal("ProcessNonConformingMessageNotification", ELRALINTransactionName.FeedbackMessageProcessingAndInitialProductCatalogue.ToString());
-        }
-
-        [Fact]
-        public void CentreCertificateIsReadAndAWrongPasswordIsReportedAsSuch()
-        {
-            var info = new ABCertificateInfo(pfx.Value, Password);
-            Assert.Equal(new[] { "12345" }, info.CentreNumbers);
-            Assert.Equal(new[] { "01" }, info.AwardingBodyId);
-
-            var e = Assert.Throws<CryptographicException>(() => new ABCertificateInfo(pfx.Value, "wrong"));
-            Assert.Equal(unchecked((int)0x80070056), Marshal.GetHRForException(e));
         }
 
         [Fact]

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -9,36 +8,43 @@ using Xunit;
 namespace ELRALIN.Tests
 {
     /// <summary>
+    /// Test classes that use the web application: [Collection("Web")] (the application, and the awarding body stand-in).
+    /// </summary>
+    [CollectionDefinition("Web")]
+    public class WebCollection : ICollectionFixture<WebApplicationFixture>, ICollectionFixture<AwardingBodyFixture>
+    {
+    }
+
+    /// <summary>
     /// Starts the web application with scripts/start-web.sh on ports and a data folder of its own (a new
-    /// database each run) and adds the users the tests log on as: copies of the seeded super user with its
-    /// first password.
+    /// database each run) and adds the users the test classes log on as, each class its own: copies of the
+    /// seeded super user with its first password.
     /// </summary>
     public sealed class WebApplicationFixture : IDisposable
     {
         public const string FirstPassword = "Welcome@123";
+        public const int PgPort = 54332;
         public readonly string Url = "http://127.0.0.1:18180";
         public readonly string Data = Path.Combine(Path.GetTempPath(), "elralin-webtests");
-        private readonly string root;
 
         public WebApplicationFixture()
         {
-            root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "scripts", "start-web.sh")))
-            {
-                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-            }
-
             Stop();
             if (Directory.Exists(Data))
             {
                 Directory.Delete(Data, true);
             }
 
-            Run("start-web.sh");
+            Assert.Equal(0, Run("start-web.sh"));
             AddUser("webchange", "1", null, true, false);
             AddUser("webforgot", "1", null, false, false);
             AddUser("webroles", "1,2,3", "1", false, false);
             AddUser("weblicence", "1", null, false, true);
+            AddUser("adminsuper", "1", null, false, false);
+            AddUser("adminroles", "1,2,3", "1", false, false);
+            AddUser("webcatalogue", "2", "1", false, false);
+            AddUser("logroles", "1,2,3", "1", false, false);
+            AddUser("screenroles", "1,2,3", "1", false, false);
         }
 
         public string SmtpLog
@@ -46,9 +52,16 @@ namespace ELRALIN.Tests
             get { return File.ReadAllText(Path.Combine(Data, "web", "smtpd.log")); }
         }
 
-        private void AddUser(string name, string roles, string schoolId, bool firstLogOn, bool licenceKeyUser)
+        /// <summary>Runs SQL against the application's database; returns psql's unaligned output.</summary>
+        public string Sql(string sql)
         {
-            const string Sql = @"
+            return DatabaseFixture.Sql(sql, PgPort);
+        }
+
+        /// <summary>Adds a copy of the seeded super user (its first password) with the roles ("1,2,3") and school given.</summary>
+        public void AddUser(string name, string roles, string schoolId, bool firstLogOn, bool licenceKeyUser)
+        {
+            Sql(string.Format("\\set id {0}\n\\set name {1}\n\\set roles {2}\n\\set school '{3}'\n\\set first {4}\n\\set licence {5}\n", Guid.NewGuid(), name, roles, schoolId, firstLogOn, licenceKeyUser) + @"
 insert into aspnet_Users (ApplicationId, UserId, UserName, LoweredUserName, LastActivityDate)
   select ApplicationId, :'id'::uuid, :'name', :'name', LastActivityDate from aspnet_Users where LoweredUserName = 'superuser';
 insert into aspnet_Membership (ApplicationId, UserId, Password, PasswordFormat, PasswordSalt, Email, LoweredEmail,
@@ -59,42 +72,13 @@ insert into aspnet_Membership (ApplicationId, UserId, Password, PasswordFormat, 
 insert into UserDetails (UserId, Forename, Surname, SchoolId, IsLicenseKeyUser, IsFirstTimeLogOn)
   values (:'id'::uuid, 'Web', :'name', nullif(:'school', '')::integer, :'licence'::boolean, :'first'::boolean);
 insert into UserRoles (UserId, RoleId) select :'id'::uuid, unnest(string_to_array(:'roles', ',')::integer[]);
-";
-            var psql = new ProcessStartInfo("psql", string.Format(
-                "-X -q -h 127.0.0.1 -p 54332 -U postgres -d elralin -v ON_ERROR_STOP=1 -v id={0} -v name={1} -v roles={2} -v school={3} -v first={4} -v licence={5}",
-                Guid.NewGuid(), name, roles, schoolId ?? string.Empty, firstLogOn ? "true" : "false", licenceKeyUser ? "true" : "false"))
-            {
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardError = true
-            };
-            using (Process process = Process.Start(psql))
-            {
-                process.StandardInput.Write(Sql);
-                process.StandardInput.Close();
-                string error = process.StandardError.ReadToEnd();
-                process.WaitForExit();
-                Assert.True(process.ExitCode == 0, error);
-            }
+");
         }
 
-        private void Run(string script)
+        private int Run(string script)
         {
-            var start = new ProcessStartInfo("bash", Path.Combine(root, "scripts", script)) { UseShellExecute = false };
-            start.EnvironmentVariables["ELRALIN_DATA"] = Data;
-            start.EnvironmentVariables["ELRALIN_WEB_PORT"] = "18180";
-            start.EnvironmentVariables["ELRALIN_FCGI_PORT"] = "19180";
-            start.EnvironmentVariables["ELRALIN_SMTP_PORT"] = "9182";
-            start.EnvironmentVariables["ELRALIN_PG_PORT"] = "54332";
-            start.EnvironmentVariables["ELRALIN_TDS_PORT"] = "14332";
-            using (Process process = Process.Start(start))
-            {
-                process.WaitForExit();
-                if (script == "start-web.sh")
-                {
-                    Assert.Equal(0, process.ExitCode);
-                }
-            }
+            return DatabaseFixture.Run(script, "ELRALIN_DATA=" + Data, "ELRALIN_WEB_PORT=18180", "ELRALIN_FCGI_PORT=19180", "ELRALIN_SMTP_PORT=9182",
+                "ELRALIN_PG_PORT=" + PgPort, "ELRALIN_TDS_PORT=14332");
         }
 
         private void Stop()
@@ -110,40 +94,57 @@ insert into UserRoles (UserId, RoleId) select :'id'::uuid, unnest(string_to_arra
     }
 
     /// <summary>
-    /// The jobs of the web application over HTTP, as the pages' scripts call them.
+    /// A browser's session with the web application: its cookies, and requests as the pages' scripts send
+    /// them (a POST as XMLHttpRequest), not following redirects.
     /// </summary>
-    public class WebTests : IClassFixture<WebApplicationFixture>
+    public sealed class WebSession
     {
-        private readonly WebApplicationFixture web;
         private readonly CookieContainer cookies = new CookieContainer();
+        private readonly string url;
 
-        public WebTests(WebApplicationFixture web)
+        public WebSession(WebApplicationFixture web)
         {
-            this.web = web;
+            url = web.Url;
         }
 
-        private sealed class Answer
+        /// <summary>The status of the last answer.</summary>
+        public HttpStatusCode Status { get; private set; }
+
+        /// <summary>The headers of the last answer.</summary>
+        public WebHeaderCollection Headers { get; private set; }
+
+        public string Get(string path)
         {
-            public HttpStatusCode Status;
-            public WebHeaderCollection Headers;
-            public string Body;
+            return Send(path, null, null);
         }
 
-        private Answer Send(string method, string path, string form, bool ajax)
+        public string Post(string path, string form)
         {
-            var request = (HttpWebRequest)WebRequest.Create(web.Url + path);
-            request.Method = method;
+            return Send(path, "application/x-www-form-urlencoded", Encoding.UTF8.GetBytes(form));
+        }
+
+        /// <summary>A grid's state as smartGrid.js posts it.</summary>
+        public string PostJson(string path, string json)
+        {
+            return Send(path, "application/json", Encoding.UTF8.GetBytes(json));
+        }
+
+        public string LogOn(string userName, string password)
+        {
+            return Post("/Account/LogOn", "UserName=" + Uri.EscapeDataString(userName) + "&Password=" + Uri.EscapeDataString(password));
+        }
+
+        /// <summary>A GET when body is null, else a POST of body; returns the answer's body.</summary>
+        public string Send(string path, string contentType, byte[] body)
+        {
+            var request = (HttpWebRequest)WebRequest.Create(url + path);
             request.CookieContainer = cookies;
             request.AllowAutoRedirect = false;
-            if (ajax)
+            if (body != null)
             {
+                request.Method = "POST";
                 request.Headers["X-Requested-With"] = "XMLHttpRequest";
-            }
-
-            if (form != null)
-            {
-                byte[] body = Encoding.UTF8.GetBytes(form);
-                request.ContentType = "application/x-www-form-urlencoded";
+                request.ContentType = contentType;
                 using (Stream stream = request.GetRequestStream())
                 {
                     stream.Write(body, 0, body.Length);
@@ -163,101 +164,109 @@ insert into UserRoles (UserId, RoleId) select :'id'::uuid, unnest(string_to_arra
             using (response)
             using (var reader = new StreamReader(response.GetResponseStream()))
             {
-                return new Answer { Status = response.StatusCode, Headers = response.Headers, Body = reader.ReadToEnd() };
+                Status = response.StatusCode;
+                Headers = response.Headers;
+                return reader.ReadToEnd();
             }
         }
+    }
 
-        private string Post(string path, string form)
-        {
-            return Send("POST", path, form, true).Body;
-        }
+    /// <summary>
+    /// The jobs of the web application over HTTP, as the pages' scripts call them.
+    /// </summary>
+    [Collection("Web")]
+    public class WebTests
+    {
+        private readonly WebApplicationFixture web;
+        private readonly WebSession session;
 
-        private string LogOn(string userName, string password)
+        public WebTests(WebApplicationFixture web)
         {
-            return Post("/Account/LogOn", "UserName=" + userName + "&Password=" + Uri.EscapeDataString(password));
+            this.web = web;
+            session = new WebSession(web);
         }
 
         [Fact]
         public void LogOnRefusesAWrongPasswordAndSendsAFirstLogOnToChangePassword()
         {
-            Assert.Contains("The user name or password is incorrect.", LogOn("superuser", "Wrong@123"));
-            Assert.Equal("{\"isValid\":true,\"redirectTo\":\"/Account/ChangePassword\"}", LogOn("superuser", WebApplicationFixture.FirstPassword));
+            Assert.Contains("The user name or password is incorrect.", session.LogOn("superuser", "Wrong@123"));
+            Assert.Equal("{\"isValid\":true,\"redirectTo\":\"/Account/ChangePassword\"}", session.LogOn("superuser", WebApplicationFixture.FirstPassword));
 
             // Until the password is changed the user is not signed in.
-            Assert.Equal(HttpStatusCode.Found, Send("GET", "/Home/Index", null, false).Status);
+            session.Get("/Home/Index");
+            Assert.Equal(HttpStatusCode.Found, session.Status);
         }
 
         [Fact]
         public void ALicenceKeyUserIsNotSignedInByItsMembershipPassword()
         {
-            Assert.Contains("The user name or password is incorrect.", LogOn("weblicence", WebApplicationFixture.FirstPassword));
+            Assert.Contains("The user name or password is incorrect.", session.LogOn("weblicence", WebApplicationFixture.FirstPassword));
         }
 
         [Fact]
         public void LogOffLandsOnTheLogOnPageWithTheLoggedOutMessage()
         {
-            Assert.Contains("/Home/Index", LogOn("webroles", WebApplicationFixture.FirstPassword));
-            var logOff = Send("GET", "/Account/LogOff", null, false);
-            Assert.Equal("/Account/LogOn?parameter=Logout", logOff.Headers["Location"]);
-            Assert.Contains("You have been logged out successfully.", Send("GET", "/Account/LogOn?parameter=Logout", null, false).Body);
+            Assert.Contains("/Home/Index", session.LogOn("webroles", WebApplicationFixture.FirstPassword));
+            session.Get("/Account/LogOff");
+            Assert.Equal("/Account/LogOn?parameter=Logout", session.Headers["Location"]);
+            Assert.Contains("You have been logged out successfully.", session.Get("/Account/LogOn?parameter=Logout"));
 
-            var home = Send("GET", "/Home/Index", null, false);
-            Assert.Equal(HttpStatusCode.Found, home.Status);
-            Assert.StartsWith("/Account/LogOn", home.Headers["Location"]);
+            session.Get("/Home/Index");
+            Assert.Equal(HttpStatusCode.Found, session.Status);
+            Assert.StartsWith("/Account/LogOn", session.Headers["Location"]);
         }
 
         [Fact]
         public void ForgotPasswordMailsANewPasswordThatLogsOn()
         {
-            Assert.Equal("{\"isValid\":true}", Post("/Account/ResetUserPassword", "userName=webforgot"));
+            Assert.Equal("{\"isValid\":true}", session.Post("/Account/ResetUserPassword", "userName=webforgot"));
 
             Match mail = Regex.Match(web.SmtpLog, @"To: webforgot@elralin\.local(?:.|\n)*?new password is: <b>([^<]+)</b>");
             Assert.True(mail.Success, "no reset mail in the smtpd log");
-            Assert.Contains("\"isValid\":true", LogOn("webforgot", mail.Groups[1].Value));
+            Assert.Contains("\"isValid\":true", session.LogOn("webforgot", mail.Groups[1].Value));
         }
 
         [Fact]
         public void ChangePasswordKeepsToThePolicyAndTheNewPasswordLogsOn()
         {
-            LogOn("webchange", WebApplicationFixture.FirstPassword);
-            Assert.Contains("The password must contain an upper-case letter.", Post("/Account/ChangePassword", "CurrentPassword=Welcome%40123&NewPassword=secret%40456&ConfirmNewPassword=secret%40456"));
-            Assert.Contains("The current password is incorrect.", Post("/Account/ChangePassword", "CurrentPassword=Other%40123&NewPassword=Secret%40456&ConfirmNewPassword=Secret%40456"));
-            Assert.Equal("{\"isValid\":true}", Post("/Account/ChangePassword", "CurrentPassword=Welcome%40123&NewPassword=Secret%40456&ConfirmNewPassword=Secret%40456"));
+            session.LogOn("webchange", WebApplicationFixture.FirstPassword);
+            Assert.Contains("The password must contain an upper-case letter.", session.Post("/Account/ChangePassword", "CurrentPassword=Welcome%40123&NewPassword=secret%40456&ConfirmNewPassword=secret%40456"));
+            Assert.Contains("The current password is incorrect.", session.Post("/Account/ChangePassword", "CurrentPassword=Other%40123&NewPassword=Secret%40456&ConfirmNewPassword=Secret%40456"));
+            Assert.Equal("{\"isValid\":true}", session.Post("/Account/ChangePassword", "CurrentPassword=Welcome%40123&NewPassword=Secret%40456&ConfirmNewPassword=Secret%40456"));
 
-            Assert.Contains("The user name or password is incorrect.", LogOn("webchange", WebApplicationFixture.FirstPassword));
-            Assert.Equal("{\"isValid\":true,\"redirectTo\":\"/Home/Index\"}", LogOn("webchange", "Secret@456"));
+            Assert.Contains("The user name or password is incorrect.", session.LogOn("webchange", WebApplicationFixture.FirstPassword));
+            Assert.Equal("{\"isValid\":true,\"redirectTo\":\"/Home/Index\"}", session.LogOn("webchange", "Secret@456"));
         }
 
         [Fact]
         public void HomePageDataFollowsTheSelectedRole()
         {
-            LogOn("webroles", WebApplicationFixture.FirstPassword);
-            Assert.Equal(HttpStatusCode.OK, Send("GET", "/Home/Index", null, false).Status);
-            string superUser = Post("/Home/GetHomepageData", string.Empty);
+            session.LogOn("webroles", WebApplicationFixture.FirstPassword);
+            session.Get("/Home/Index");
+            Assert.Equal(HttpStatusCode.OK, session.Status);
+            string superUser = session.Post("/Home/GetHomepageData", string.Empty);
             Assert.Contains("\"FullName\":\"Web webroles\",\"Organisation\":\"ELRALIN Demo School\",\"Roles\":\"SuperUser\",\"TotalRoles\":3", superUser);
             Assert.Contains("\"Title\":\"System Configuration\"", superUser);
 
-            Assert.Contains("\"CurrentRole\":\"SuperUser\"", Post("/Home/GetRoleList", string.Empty));
-            Assert.Equal("{\"SessionUpdated\":true}", Post("/Home/UserRoleSelected", "role=ExamOfficer"));
-            string examOfficer = Post("/Home/GetHomepageData", string.Empty);
+            Assert.Contains("\"CurrentRole\":\"SuperUser\"", session.Post("/Home/GetRoleList", string.Empty));
+            Assert.Equal("{\"SessionUpdated\":true}", session.Post("/Home/UserRoleSelected", "role=ExamOfficer"));
+            string examOfficer = session.Post("/Home/GetHomepageData", string.Empty);
             Assert.Contains("\"Roles\":\"ExamOfficer\"", examOfficer);
             Assert.DoesNotContain("System Configuration", examOfficer);
-            Assert.DoesNotContain("Import Centre Certificates", Post("/Menu/GetMenuList", "id=3"));
+            Assert.DoesNotContain("Import Centre Certificates", session.Post("/Menu/GetMenuList", "id=3"));
         }
 
         [Fact]
         public void AnActionTheRoleMayNotUseAnswersWithInsufficientRights()
         {
-            LogOn("webroles", WebApplicationFixture.FirstPassword);
-            Post("/Home/UserRoleSelected", "role=ExamOfficer");
+            session.LogOn("webroles", WebApplicationFixture.FirstPassword);
+            session.Post("/Home/UserRoleSelected", "role=ExamOfficer");
 
-            var page = Send("GET", "/Configuration/SystemConfiguration", null, false);
-            Assert.Equal(HttpStatusCode.InternalServerError, page.Status);
-            Assert.Contains("You do not have sufficient rights to access this page.", page.Body);
+            Assert.Contains("You do not have sufficient rights to access this page.", session.Get("/Configuration/SystemConfiguration"));
+            Assert.Equal(HttpStatusCode.InternalServerError, session.Status);
 
-            var json = Send("POST", "/Configuration/SaveApplicationUrl", "ELRALINApplicationUrl=x", true);
-            Assert.Equal("true", json.Headers["InternalServerError"]);
-            Assert.Equal("{\"Type\":\"Error\",\"Title\":\"Error\",\"Message\":\"You do not have sufficient rights to access this page.\"}", json.Body);
+            Assert.Equal("{\"Type\":\"Error\",\"Title\":\"Error\",\"Message\":\"You do not have sufficient rights to access this page.\"}", session.Post("/Configuration/SaveApplicationUrl", "ELRALINApplicationUrl=x"));
+            Assert.Equal("true", session.Headers["InternalServerError"]);
         }
     }
 }

@@ -16,13 +16,11 @@ namespace ELRALIN.Component
         public string FirstLevelNavigation { get; set; }
 
         /// <summary>
-        /// Runs before the action's filters: hands the menu section to the layout, and sends a
-        /// signed-in user whose session has gone back to the log-on page.
+        /// Runs before the action's filters: sends a signed-in user whose session has gone back to
+        /// the log-on page.
         /// </summary>
         protected override void OnActionExecuting(ActionExecutingContext filterContext)
         {
-            ViewBag.FirstLevelNavigation = FirstLevelNavigation;
-
             string controllerName = filterContext.ActionDescriptor.ControllerDescriptor.ControllerName;
             if (Request.IsAuthenticated && SessionCache.UserName == null && controllerName != "Account" && controllerName != "Error")
             {
@@ -41,6 +39,15 @@ namespace ELRALIN.Component
             }
 
             base.OnActionExecuting(filterContext);
+        }
+
+        /// <summary>
+        /// Hands the menu section to the layout once the action has run (some actions set it).
+        /// </summary>
+        protected override void OnResultExecuting(ResultExecutingContext filterContext)
+        {
+            ViewBag.FirstLevelNavigation = FirstLevelNavigation;
+            base.OnResultExecuting(filterContext);
         }
     }
 }
