@@ -28,7 +28,7 @@ fi
 
 # The application's DLLs (bin/), built when missing or older than the sources.
 dll="$app/bin/ELRALIN.Web.Application.dll"
-if [ ! -f "$dll" ] || [ -n "$(find "$root"/0*/src "$root/stubs/WebOptimization" -name '*.cs' -newer "$dll" | head -1)" ]; then
+if [ ! -f "$dll" ] || [ -n "$(find "$root"/0*/src "$root/stubs/WebOptimization" \( -name '*.cs' -o -name '*.resx' -o -name '*.xml' \) -newer "$dll" | head -1)" ]; then
   dotnet build "$app/ELRALIN.Web.Application.csproj" -c Release -nologo -v q >"$data/web/build.log" 2>&1 \
     || { grep -E "error" "$data/web/build.log" | sort -u | head -20; exit 1; }
 fi
@@ -43,11 +43,14 @@ if [ ! -f "$app/Scripts/JQuery/jquery-2.1.1.min.js" ] || [ ! -f "$app/Content/Bo
   cp "$data/web/npm/node_modules/bootstrap/dist/css/bootstrap.min.css" "$app/Content/Bootstrap/bootstrap.min.css"
 fi
 
-# Another database port: run a copy of the application whose Web.config names it (and this data folder).
+# Another database port: run a copy of the application whose Web.config names it (and this data folder),
+# made afresh only when its host is not running (it runs from that folder).
 if [ "$tds_port" != 14330 ]; then
-  rm -rf "$data/web/app"; mkdir -p "$data/web/app"
-  cp -r "$app/Global.asax" "$app/Web.config" "$app/bin" "$app/Views" "$app/Content" "$app/Scripts" "$data/web/app/"
-  sed -i "s/127\.0\.0\.1,14330/127.0.0.1,$tds_port/g; s#/tmp/elralin-data/#$data/#g" "$data/web/app/Web.config"
+  if ! up "$fcgi_port"; then
+    rm -rf "$data/web/app"; mkdir -p "$data/web/app"
+    cp -r "$app/Global.asax" "$app/Web.config" "$app/bin" "$app/Views" "$app/Content" "$app/Scripts" "$data/web/app/"
+    sed -i "s/127\.0\.0\.1,14330/127.0.0.1,$tds_port/g; s#/tmp/elralin-data/#$data/#g" "$data/web/app/Web.config"
+  fi
   app="$data/web/app"
 fi
 
