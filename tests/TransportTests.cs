@@ -188,7 +188,7 @@ namespace ELRALIN.Tests
                 MsgHeader = new ELRALINMessageMsgHeader
                 {
                     MsgInfo = new ELRALINMessageMsgHeaderMsgInfo { MessageID = "m1", Sequence = 7, TimeStamp = DateTime.UtcNow },
-                    TransactionInfo = new ELRALINMessageMsgHeaderTransactionInfo { TransactionName = ELRALINTransactionName.InitialProductCatalogueProcessing.ToString() }
+                    TransactionInfo = new ELRALINMessageMsgHeaderTransactionInfo { TransactionName = ELRALINTransactionName.ProcessRequestProductCatalogue.ToString() }
                 },
                 Items = new object[]
                 {

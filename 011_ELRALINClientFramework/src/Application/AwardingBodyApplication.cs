@@ -131,7 +131,7 @@ namespace ELRALIN.ClientFramework.Application
 
                     transactionInformation = AwardingBodyApplicationHelper.AddTransaction(centre.ELRALINSchoolId, centre.CentreId,
                                                                             awardingOrganisation,
-                                                                            ELRALIN.Framework.TransactionInformation.ELRALINTransactionName.Poll.ToString(), 
+                                                                            ELRALIN.Framework.TransactionInformation.ELRALINTransactionName.PullRequest.ToString(), 
                                                                             ScreenType.PollAwardingBody, centre.CentreNumber,null, centre.AOAssignCentreNumber);
                     if (string.IsNullOrEmpty(transactionInformation.elraLinIdentityInformation.StateDescription))
                     {

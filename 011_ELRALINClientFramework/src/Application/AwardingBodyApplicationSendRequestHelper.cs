@@ -430,11 +430,11 @@ namespace ELRALIN.ClientFramework.Application
                     // test in the same order.
                     if (elraLinRequestSend.ELRALINRequestId.HasValue)
                     {
-                        transactionName = ELRALINTransactionName.InitialProductCatalogueProcessing.ToString();
+                        transactionName = ELRALINTransactionName.ProcessRequestProductCatalogue.ToString();
                     }
                     else if (elraLinRequestSend.ELRALINOutSequenceRequestId.HasValue)
                     {
-                        transactionName = ELRALINTransactionName.OutSequenceProcessing.ToString();
+                        transactionName = ELRALINTransactionName.ProcessOutOfSequenceMessageNotification.ToString();
                         elraLinOutSequenceRequest = ELRALINOutSequenceRequests.GetOutSequenceRequest(elraLinRequestSend.AwardingOrganisationCentreId, elraLinRequestSend.ELRALINOutSequenceRequestId.Value);
                     }
                     else if (elraLinRequestSend.ELRALINFeedbackMessageId.HasValue)
@@ -451,21 +451,21 @@ namespace ELRALIN.ClientFramework.Application
                                 switch (elraLinFeedbackMessage.TransactionName)
                                 {
                                     case "ProcessProductCatalogue":
-                                        transactionName = ELRALINTransactionName.InitialProductCatalogue.ToString();
+                                        transactionName = ELRALINTransactionName.ManageProductCatalogue.ToString();
                                         break;
 
                                     case "ProcessProductCatalogueStatic":
-                                        transactionName = ELRALINTransactionName.InitialStaticProductCatalogue.ToString();
+                                        transactionName = ELRALINTransactionName.ManageProductCatalogueStatic.ToString();
                                         break;
 
                                     case "ProcessProductCatalogueInstance":
-                                        transactionName = ELRALINTransactionName.InitialInstanceProductCatalogue.ToString();
+                                        transactionName = ELRALINTransactionName.ManageProductCatalogueInstance.ToString();
                                         break;
                                 }
                             }
                             else
                             {
-                                transactionName = ELRALINTransactionName.FeedbackMessageProcessingAndInitialProductCatalogue.ToString();
+                                transactionName = ELRALINTransactionName.ProcessNonConformingMessageNotification.ToString();
                             }
                         }
                     }
