@@ -23,9 +23,6 @@ namespace ELRALIN.Global
         /// <summary>
         /// Warning
         /// </summary>
-        Warning = 3,
-
-        // Name used for the feedback of a rejected incoming message.
-        Major = Error
+        Warning = 3
     }
 }

@@ -697,7 +697,7 @@ namespace ELRALIN.ClientFramework.ApplicationProgrammingInterface
             elralinFeedbackMessage.ELRALINTransactionResponseEnvelopeMessageId = ELRALINTransactionResponseEnvelopeMessageId;
             elralinFeedbackMessage.SchoolId = ELRALINIdentityInformation.ELRALINSchoolId;
             elralinFeedbackMessage.AwardingOrganisationCentreId = ELRALINIdentityInformation.AwardingOrganisationCentreId;
-            elralinFeedbackMessage.Severity = SeverityType.Major;
+            elralinFeedbackMessage.Severity = SeverityType.Error;
             elralinFeedbackMessage.FeedbackLevel = FeedbackLevelType.Transaction;
 
             // Each failure type maps to a feedback code from 0004 to 0009. A failure type with no
