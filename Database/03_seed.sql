@@ -18,16 +18,13 @@ insert into ScreenMasters (ScreenMasterId, ScreenName) values
     (1023, 'Poll Now'), (1024, 'Edit User'), (1025, 'View And Resend'), (1026, 'Edit Incoming Sequence Number'),
     (1027, 'Widget');
 
--- Transaction names passed to usp_Insert_ELRALINTransactions: ELRALINTransactionName members, the other
--- names the client framework uses, the EDI data types (ElectronicDataInterchangeFileType) and the
--- incoming transaction names (ValidIncomingTransactionType).
+-- Transaction names passed to usp_Insert_ELRALINTransactions: ELRALINTransactionName members, the EDI
+-- data types (ElectronicDataInterchangeFileType) and the incoming transaction names
+-- (ValidIncomingTransactionType).
 insert into ELRALINTransactionMasters (TransactionName) values
     ('Ping'), ('ProcessRequestProductCatalogue'), ('ProcessELRALINCentreSetup'), ('ManageProductCatalogue'),
     ('ManageProductCatalogueStatic'), ('ManageProductCatalogueInstance'), ('PullRequest'),
     ('ProcessOutOfSequenceMessageNotification'), ('ProcessNonConformingMessageNotification'),
-    ('Poll'), ('OutSequenceProcessing'), ('InitialProductCatalogueProcessing'), ('InitialProductCatalogue'),
-    ('InitialStaticProductCatalogue'), ('InitialInstanceProductCatalogue'),
-    ('FeedbackMessageProcessingAndInitialProductCatalogue'),
     ('A'), ('E'), ('F'), ('M'), ('R'),
     ('ManageRequestProductCatalogue'), ('ProcessProductCatalogue'), ('ProcessProductCatalogueStatic'),
     ('ProcessProductCatalogueInstance');

@@ -67,7 +67,7 @@ language sql as $$
     insert into ELRALINRequests (ELRALINSchoolId, AwardingOrganisationCentreId, Feedback, IdentifierType, IdentifierValue, TransactionType)
     select p_elralinschoolid, a.AwardingOrganisationCentreId, p_feedback,
            case when coalesce(a.AOAssignCentreNumber, '') = '' then 'NCN (HCN)' else 'AO Assigned Centre ID' end,
-           coalesce(nullif(a.AOAssignCentreNumber, ''), c.CentreNumber), 'InitialProductCatalogueProcessing'
+           coalesce(nullif(a.AOAssignCentreNumber, ''), c.CentreNumber), 'ProcessRequestProductCatalogue'
     from AwardingOrganisationCentres a join Centres c on c.CentreId = a.CentreId
     where a.AwardingOrganisationCentreId = p_awardingorganisationcentreid and a.ELRALINSchoolId = p_elralinschoolid
     returning ELRALINRequestId

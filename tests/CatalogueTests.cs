@@ -182,7 +182,7 @@ insert into QEAvailabilityAssessmentMaterials (QEAvailabilityId, MaterialId, Mat
                 session.Post("/SubmitRequest/SubmitRequestSave", "SelectedCentreId=" + centre + "&SelectedAwardingOrganisationId=" + Centre("72002/72")));
 
             Assert.Contains("\"CentreNumber\":\"72002\",\"Name\":\"Catalogue Board 72\",\"AONumber\":\"72\",\"IdentifierType\":\"NCN (HCN)\",\"IdentifierValue\":\"72002\","
-                + "\"Feedback\":\"Request submitted and queued for sending.\",\"TransactionType\":\"InitialProductCatalogueProcessing\"", GridPost("/SubmitRequest/GetRequestList"));
+                + "\"Feedback\":\"Request submitted and queued for sending.\",\"TransactionType\":\"ProcessRequestProductCatalogue\"", GridPost("/SubmitRequest/GetRequestList"));
             Assert.Equal("1|f", web.Sql("select count(*), bool_or(IsSent) from ELRALINRequests where AwardingOrganisationCentreId = " + Centre("72002/72")));
         }
     }

@@ -52,8 +52,7 @@ namespace ELRALIN.Business
                 throw new System.ArgumentNullException("gridOption");
             }
 
-            // With no sort given, the grid defaults to the newest edits first. The whole clause,
-            // direction included, is passed as the field text.
+            // With no sort given, the grid defaults to the newest edits first.
             if (gridOption.Sort == null || gridOption.Sort.Count() == 0)
             {
                 // This replaces the caller's Sort list on the shared gridOption object, so the

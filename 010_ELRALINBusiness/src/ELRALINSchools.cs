@@ -29,8 +29,7 @@ namespace ELRALIN.Business
                 throw new System.ArgumentNullException("gridOption");
             }
 
-            // With no sort given, schools are ordered by LAId ascending. The direction is carried
-            // inside the field text.
+            // With no sort given, schools are ordered by LAId ascending.
             if (gridOption.Sort == null || gridOption.Sort.Count() == 0)
             {
                 // This writes the default into the caller's gridOption, so the change is visible

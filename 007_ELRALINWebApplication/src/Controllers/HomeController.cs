@@ -51,7 +51,7 @@ namespace ELRALIN.Web.Application.Controllers
             // session.
             ELRALINRole roleId = (ELRALINRole)SessionCache.RoleId;
             bool isShowEdiContent = false;
-            // EDI content is shown only to an awarding body administrator with a positive centre
+            // EDI content is shown only to a super user with a positive centre
             // id in session; a null or zero SchoolId keeps it hidden.
             if (SessionCache.RoleId == (int)ELRALINRole.SuperUser &&
                 SessionCache.SchoolId != null && SessionCache.SchoolId > 0)

@@ -68,7 +68,7 @@ namespace ELRALIN.Web.Application.Controllers
         }
 
         /// <summary>
-        /// Supervisors may view messages but are left out of the roles allowed to resend.
+        /// Exam officers may view messages but are left out of the roles allowed to resend.
         /// </summary>
         [Screen(ScreenType.TransactionLog)]
         [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator)]

@@ -443,7 +443,7 @@ namespace ELRALIN.ClientFramework.Application
 
                         if (elraLinFeedbackMessage != null)
                         {
-						  // Code "0001" maps the original transaction name to one of the initial
+						  // Code "0001" maps the original transaction name to one of the
 						  // catalogue transactions. Any name not listed leaves transactionName
 						  // empty.
 						  if (elraLinFeedbackMessage.Code.Equals("0001"))
