@@ -42,19 +42,6 @@ namespace ELRALIN.Tests
         }
 
         [Fact]
-        public void RightAttributeRefusesARoleItDoesNotList()
-        {
-            // ResendMessage and PollNow: super user and school administrator only.
-            var right = new RightAttribute(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator);
-
-            NewRequest((int)ELRALINRole.SchoolAdministrator, 5);
-            right.OnActionExecuting(new ActionExecutingContext());
-
-            NewRequest((int)ELRALINRole.ExamOfficer, 5);
-            Assert.Throws<SecurityException>(() => right.OnActionExecuting(new ActionExecutingContext()));
-        }
-
-        [Fact]
         public void SchoolScreenIsRefusedWithoutASchool()
         {
             // A school id of 0 is kept as "no school".

@@ -46,6 +46,7 @@ namespace ELRALIN.Tests
         [Fact]
         public void TheImportScreenImportsTheCentreCertificateWithThePasswordOfItsFieldAndListsIt()
         {
+            Assert.Contains("\"Property\":\"Password\",\"Id\":\"Password\",\"ErrorMessages\":[\"The certificate password is incorrect.\"]", Import("wrong"));
             Assert.Contains("\"Property\":\"Success\",\"Id\":\"Success\",\"ErrorMessages\":[\"Certificate imported for centre(s) 12345 and awarding organisation(s) 01.\"]", Import(AwardingBodyFixture.Password));
 
             string list = session.Post("/ImportCentreCertificate/SelectAwardingOrganisationCentreList", string.Empty);

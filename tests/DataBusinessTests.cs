@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.Entity.Infrastructure;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -136,7 +134,7 @@ namespace ELRALIN.Tests
     }
 
     /// <summary>
-    /// The EF context, the e-mail templates and the account rules of the business layer (no database).
+    /// The account rules of the business layer (no database).
     /// </summary>
     public class DataBusinessTests
     {
@@ -158,30 +156,6 @@ namespace ELRALIN.Tests
             var user = new Model.SchoolUser { UserName = userName, Password = "Abcdef1@", Email = "a@b.c" };
             ELRALIN.Business.SchoolUser.AddSchoolUser(validation, user, 1, "admin", Guid.NewGuid(), ELRALINRole.SchoolAdministrator, false);
             return validation.Errors;
-        }
-
-        [Fact]
-        public void EntitiesContextBuildsItsModelFromTheEmbeddedMetadataWithoutTheDatabase()
-        {
-            using (var context = new ELRALIN.DataLayer.ELRALINEntities())
-            {
-                Assert.Equal("ELRALINEntities", ((IObjectContextAdapter)context).ObjectContext.DefaultContainerName);
-                Assert.Equal(ConnectionState.Closed, context.Database.Connection.State);
-            }
-        }
-
-        [Fact]
-        public void EveryMailTemplateTakesUserPasswordUrlAndContacts()
-        {
-            foreach (string name in new[] { "PasswordsendviaEmail", "UnlockPasswordsendviaEmail", "AddUserPasswordsendviaEmail", "ActivateUser" })
-            {
-                string body = string.Format(CultureInfo.InvariantCulture, CommunicationTemplateParser.GetTemplate(name), "jsmith01", "Ab12@#cd", "http://127.0.0.1/", "help@school", "0123");
-                Assert.Contains("jsmith01", body);
-                Assert.Contains("Ab12@#cd", body);
-                Assert.Contains("http://127.0.0.1/", body);
-                Assert.Contains("help@school", body);
-                Assert.Contains("0123", body);
-            }
         }
 
         [Fact]

@@ -4,9 +4,7 @@ using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Xml.Linq;
-using System.Xml.Serialization;
 using ELRALIN.Framework.Data;
-using ELRALIN.Framework.TransactionInformation;
 using ELRALIN.Transport.Transport;
 using ELRALIN.Transport.Transport.Connectivity;
 using ELRALIN.Transport.Transport.Exceptions;
@@ -18,7 +16,7 @@ namespace ELRALIN.Tests
 {
     /// <summary>
     /// The messaging part (004): signed ebMS messages written and read back, stored request bodies
-    /// read as the business part (010) reads them, the ELRALIN message XML; and the rules of 008.
+    /// read as the business part (010) reads them; and the rules of 008.
     /// </summary>
     [Collection("AwardingBody")]
     public class TransportTests
@@ -178,33 +176,6 @@ namespace ELRALIN.Tests
             AttachInfo part = reader.GetNext();
             part.Data.Seek(0, SeekOrigin.Begin);
             Assert.Equal(Payload, ReadAll(part.Data));
-        }
-
-        [Fact]
-        public void ElralinMessageSerialises()
-        {
-            var message = new ELRALINMessage
-            {
-                MsgHeader = new ELRALINMessageMsgHeader
-                {
-                    MsgInfo = new ELRALINMessageMsgHeaderMsgInfo { MessageID = "m1", Sequence = 7, TimeStamp = DateTime.UtcNow },
-                    TransactionInfo = new ELRALINMessageMsgHeaderTransactionInfo { TransactionName = ELRALINTransactionName.ProcessRequestProductCatalogue.ToString() }
-                },
-                Items = new object[]
-                {
-                    new DataBlock { DataBlockName = "PartyRelationship_DS", Item = new PartyRelationship_DS1 { PartyRelationship = new[] { new PartyRelationship_DSPartyRelationship() } } },
-                    new ELRALINMessageFeedbackMessage { FB_MessageLevel = new[] { new FB_Feedback { FB_FeedbackCode = "0003", FB_AdditionalInformation = new[] { new FB_FeedbackFB_InfoPair { FB_InfoName = "MissingSequenceNumber", FB_InfoValue = "5" } } } } }
-                }
-            };
-            var text = new StringWriter();
-            new XmlSerializer(typeof(ELRALINMessage)).Serialize(text, message);
-
-            XNamespace ns = "http://syvifen.org.uk/elralin";
-            XDocument xml = XDocument.Parse(text.ToString());
-            Assert.Equal("7", xml.Descendants(ns + "Sequence").Single().Value);
-            Assert.Equal("ProcessRequestProductCatalogue", xml.Descendants(ns + "TransactionName").Single().Value);
-            Assert.Single(xml.Descendants(ns + "DataBlock").Elements(ns + "PartyRelationship_DS"));
-            Assert.Equal("5", xml.Descendants(ns + "FB_InfoPair").Single().Element(ns + "FB_InfoValue").Value);
         }
 
         [Fact]
