@@ -54,9 +54,9 @@ namespace ELRALIN.Security
             }
             if (HttpContext.Current != null && HttpContext.Current.Items != null)
             {
-                // Items.Add throws if the key is already present, so a second instance of this
-                // filter in one request fails here.
-                HttpContext.Current.Items.Add(ScreenLevelKey, ScreenLevel);
+                // the indexer replaces any level already stored by an earlier instance of this
+                // filter in the same request.
+                HttpContext.Current.Items[ScreenLevelKey] = ScreenLevel;
             }
         }
 
