@@ -87,6 +87,7 @@ namespace ELRALIN.Transport.Transport
                 {
                     mb.data.Position = 0;
                     this.EnvelopeStream = mb.data;
+                    mb.data = null;
                 }
             }
             catch (XmlException)
