@@ -298,6 +298,11 @@ namespace ELRALIN.Transport.Transport
                         msgId = EnvelopeObject.Header.messaging.Id;
                     if (msgId == null)
                         msgId = EnvelopeObject.Header.messaging.xmlid;
+
+                    byte[] msgDigest = getHashFor("#" + msgId);
+                    byte[] msgActual = XmlFactory.HashXml(XmlDocumentObject, msgId);
+                    if (!msgDigest.eq(msgActual))
+                        Policy.DigestNotMatchedForFragment(Header.GetMessageId(), msgId, msgDigest, msgActual);
                 }
                 catch (As4AttachmentException)
                 {
