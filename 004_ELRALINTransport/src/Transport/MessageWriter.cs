@@ -123,10 +123,16 @@ namespace ELRALIN.Transport.Transport
         {
             contentType = SOAP_12_CONTENT_TYPE;
 
-            nonRepudiation = SoapWriter.Write(head, output, policy);
-            output.Seek(0, SeekOrigin.Begin);
+            using (Stream xml = new StreamWrapper())
+            {
+                nonRepudiation = SoapWriter.Write(head, xml, policy);
+                xml.Seek(0, SeekOrigin.Begin);
 
-            output.CopyTo(envelopOutput);
+                xml.CopyTo(envelopOutput);
+
+                xml.Seek(0, SeekOrigin.Begin);
+                xml.CopyTo(output);
+            }
 
             contentLength = -1;
             try
