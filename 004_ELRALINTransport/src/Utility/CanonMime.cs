@@ -70,10 +70,10 @@ namespace ELRALIN.Transport.Utility
                 var content_disposition = this["Content-Disposition"] ?? "attachment";
 
                 // Add the filename parameter to it, and update the value:
-                //   e.g.  "attachment" -> ("attachment", "ya.png") -> "attachment;filename=ya.png"
-                //         "inline" -> ("inline", "ya.png") -> "inline;filename=ya.png"
+                //   e.g.  "attachment" -> ("attachment", "ya.png") -> "attachment;filename=\"ya.png\""
+                //         "inline" -> ("inline", "ya.png") -> "inline;filename=\"ya.png\""
 
-                AppendFormat("Content-Disposition:{0};filename={1}", content_disposition, value);
+                AppendFormat("Content-Disposition:{0};filename=\"{1}\"", content_disposition, value);
             }
         }
 
@@ -311,8 +311,9 @@ namespace ELRALIN.Transport.Utility
             {
                 // A folded line is joined onto the previous raw line and the whole header is
                 // parsed again, replacing the earlier value. This recursion ends because
-                // _previous_line does not start with whitespace.
-                AddString(_previous_line + input);
+                // _previous_line does not start with whitespace; with no previous line the
+                // leading whitespace is trimmed instead.
+                AddString(_previous_line == null ? input.TrimStart() : _previous_line + input);
                 return;
             }
             _previous_line = input;
@@ -336,9 +337,9 @@ namespace ELRALIN.Transport.Utility
                 case "authorization":
                     break;
                 case "content-disposition":
-                    // The disposition type is kept only as a bare key, e.g. "attachment;
+                    // The disposition type is kept ahead of its parameters, e.g. "attachment;
                     // filename=a" gives "attachment;filename=\"a\"".
-                    value_with_spaces = normParams(value_with_spaces);
+                    value_with_spaces = normGeneric(value_with_spaces, x => true, true);
                     break;
                 case "content-type":
                     value_with_spaces = normContentType(value_with_spaces);
