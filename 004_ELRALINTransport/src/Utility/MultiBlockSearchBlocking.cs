@@ -63,7 +63,8 @@ namespace ELRALIN.Transport.Utility
                 return;
             }
 
-            var read = input.Read(buf2, 0, buf_len);
+            var want = content_length == -1 ? buf_len : (int)Math.Min(buf_len, content_length - bytes_read);
+            var read = want > 0 ? input.Read(buf2, 0, want) : 0;
             bytes_read += read;
             if (read == 0)
             {
@@ -90,7 +91,7 @@ namespace ELRALIN.Transport.Utility
                     return;
                 }
 
-                read2 = input.Read(buf2, read, buf_len - read);
+                read2 = input.Read(buf2, read, content_length == -1 ? buf_len - read : (int)Math.Min(buf_len - read, content_length - bytes_read));
                 bytes_read += read2;
 
                 if (read2 < buf_len - read)
