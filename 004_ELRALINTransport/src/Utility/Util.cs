@@ -76,10 +76,10 @@ namespace ELRALIN.Transport.Utility
             }
             if (i.PartProperties == null)
             {
-                return new Dictionary<string, string>();
+                return new Dictionary<string, string> { { "href", i.href } };
             }
             // Duplicate property names make ToDictionary throw, and a property named "href" makes
-            // the Add below throw. When PartProperties is null, the result has no href entry.
+            // the Add below throw. When PartProperties is null, the result holds only the href entry.
             var vout = i.PartProperties.ToDictionary(x => x.name, x => x.Value);
             vout.Add("href", i.href);
             return vout;
