@@ -61,7 +61,7 @@ namespace ELRALIN.Global
                                                           });
                 // Instance transactions carry only the availability and fee blocks that hang off
                 // an existing qualification element.
-                dictionary.Add("ProcessProductCatalogueInstance ", new List<string>
+                dictionary.Add("ProcessProductCatalogueInstance", new List<string>
                                                              {
                                                                  "QEAvailability_DS",
                                                                  "QEAvailabilityAssessmentMaterial_DS",
@@ -99,7 +99,7 @@ namespace ELRALIN.Global
                                                           });
                 // Transactions with no key here, such as ManageRequestProductCatalogue, make the
                 // Dictionary indexer throw KeyNotFoundException, so look them up with TryGetValue.
-                dictionary.Add("ProcessProductCatalogueInstance ", new List<string>
+                dictionary.Add("ProcessProductCatalogueInstance", new List<string>
                                                              {
                                                                  "QEAvailability_DS"
                                                              });
