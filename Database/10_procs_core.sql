@@ -295,7 +295,7 @@ begin
     end loop;
 end $$;
 
--- #20 USP_UpdateSchoolConfiguration @FieldNames, @FieldValsues, @Delimiter, @SchoolId, @schoolConfigurationId:
+-- #20 USP_UpdateSchoolConfiguration @FieldNames, @FieldValues, @Delimiter, @SchoolId, @schoolConfigurationId:
 -- the named columns (SchoolConfigurationColumName) of the school's row, created when missing.
 create function USP_UpdateSchoolConfiguration(p_fieldnames text, p_fieldvalues text, p_delimiter text, p_schoolid integer,
                                               p_schoolconfigurationid integer)

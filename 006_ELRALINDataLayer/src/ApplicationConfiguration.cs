@@ -96,7 +96,7 @@ namespace ELRALIN.DataLayer
             {
                 List<SqlParameter> sqlParameters = new List<SqlParameter>();
                 sqlParameters.Add(new SqlParameter("@FieldNames", fieldName));
-                sqlParameters.Add(new SqlParameter("@FieldValsues", fieldValue));
+                sqlParameters.Add(new SqlParameter("@FieldValues", fieldValue));
                 sqlParameters.Add(new SqlParameter("@Delimiter", delimiter));
                 sqlParameters.Add(new SqlParameter("@SchoolId", schoolId));
                 sqlParameters.Add(new SqlParameter("@schoolConfigurationId", schoolConfigurationId));
