@@ -211,8 +211,17 @@ namespace ELRALIN.DataLayer
                 {
                     using (transaction = context.Database.BeginTransaction())
                     {
-                        BaseDataAccess.Update(context, "usp_InsertSchoolUser", parameters);
-                        transaction.Commit();
+                        try
+                        {
+                            BaseDataAccess.Update(context, "usp_InsertSchoolUser", parameters);
+                            transaction.Commit();
+                        }
+                        catch
+                        {
+                            transaction.Rollback();
+                            transaction = null;
+                            throw;
+                        }
                     }
                 }
             }
@@ -279,8 +288,17 @@ namespace ELRALIN.DataLayer
                 {
                     using (transaction = context.Database.BeginTransaction())
                     {
-                        BaseDataAccess.Update(context, "usp_UpdateSchoolUser", parameters);
-                        transaction.Commit();
+                        try
+                        {
+                            BaseDataAccess.Update(context, "usp_UpdateSchoolUser", parameters);
+                            transaction.Commit();
+                        }
+                        catch
+                        {
+                            transaction.Rollback();
+                            transaction = null;
+                            throw;
+                        }
                     }
                 }
             }
