@@ -351,6 +351,7 @@ namespace ELRALIN.Web.Application.Controllers
         [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator)]
         [Screen(ScreenType.SchoolConfig)]
         [ScreenLevel(ScreenLevelType.School)]
+        [HttpPost]
         public ActionResult SaveSchoolApplicationConfig(SchoolEmailProvider schoolEmailProvider)
         {
             if (schoolEmailProvider == null)
