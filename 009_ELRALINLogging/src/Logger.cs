@@ -268,6 +268,7 @@ namespace ELRALIN.Logging
             // Errors carry no user or role, so both are stored as DBNull.
             ThreadContext.Properties["UserId"] = DBNull.Value;
             ThreadContext.Properties["RoleType"] = DBNull.Value;
+            ThreadContext.Properties["IsVisibleToAll"] = 0;
 
             // This runs before the check below so the event log appender's threshold follows the
             // current setting even when it is off.
@@ -280,8 +281,7 @@ namespace ELRALIN.Logging
                 LogEventViewerError(screenType, schoolId);
             }
 
-            // IsVisibleToAll is not set on this path, so the value left on this thread by a
-            // previous call is used.
+            // IsVisibleToAll is set to 0 above, so an error entry is never visible to all.
             logger.Error(message);
         }
 
