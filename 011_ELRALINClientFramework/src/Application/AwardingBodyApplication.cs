@@ -112,6 +112,12 @@ namespace ELRALIN.ClientFramework.Application
             TransactionInformation transactionInformation = null;
             var awardingOrganisation = AwardingOrganisations.SelectAwardingOrganisationList(awardingOrganisationDetailId)
                                                              .FirstOrDefault();
+            if (awardingOrganisation == null)
+            {
+                Logger.LogError(ScreenType.PingAwardingBody, new ArgumentNullException("awardingOrganisation"), schoolId, null);
+                return ELRALIN.Resources.Resource.ELRALINMessageGenericException;
+            }
+
             // Takes a per school and awarding organisation lock so a manual poll cannot run beside
             // another for the same pair; when it is held the caller gets the concurrent poll
             // message and nothing is sent.
@@ -423,9 +429,9 @@ namespace ELRALIN.ClientFramework.Application
             string transaction, ScreenType screenType, string centreNumber, string ediFileName = null, string centreNumberTransaction = null)
         {
             var transactionInformation = new TransactionInformation();
-            // This is the only failure raised as an exception; Ping and PollNow pass
-            // FirstOrDefault results straight in, so an unknown detail id lands in their catch
-            // blocks and gives the generic message.
+            // This is the only failure raised as an exception; Ping passes the
+            // FirstOrDefault result straight in, so an unknown detail id lands in its catch
+            // block and gives the generic message.
             if (awardingOrganisation == null)
             {
                 throw new ArgumentNullException("awardingOrganisation");
