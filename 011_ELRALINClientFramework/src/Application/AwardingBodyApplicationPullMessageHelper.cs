@@ -114,9 +114,8 @@ namespace ELRALIN.ClientFramework.Application
             foreach (var ao in cacheAwardingOrganisation.Reverse())
             {
                 var activeAo = ao.Value;
-                // This assumes every cached entry has a poll task; an entry added without an
-                // endpoint has a null Pulling.
-                if (activeAo.Pulling.IsCanceled)
+                // An entry added without an endpoint has a null Pulling and is skipped here.
+                if (activeAo.Pulling != null && activeAo.Pulling.IsCanceled)
                 {
                     cacheAwardingOrganisation.Remove(activeAo.AwardingOrganisationId);
                     activeAo.Pulling.Dispose();
@@ -247,8 +246,14 @@ namespace ELRALIN.ClientFramework.Application
                             {
                                 // Status is shared across workers and the last write wins, so a
                                 // failure can be overwritten by a later success.
-                                status = PullMessageForCenter(item.AwardingOrganisationDetailId, schoolId);
-                                PullMessages.ReleasePullMessageSyncLock(schoolId, awardingOrganizationId);
+                                try
+                                {
+                                    status = PullMessageForCenter(item.AwardingOrganisationDetailId, schoolId);
+                                }
+                                finally
+                                {
+                                    PullMessages.ReleasePullMessageSyncLock(schoolId, awardingOrganizationId);
+                                }
                             }
                         }
                     }
@@ -289,9 +294,12 @@ namespace ELRALIN.ClientFramework.Application
                 }
             }
 
-            // This throws when no organisation was found for the detail id, since
+            // Nothing is logged when no organisation was found for the detail id, since
             // awardingOrganisation is then null.
-            Logger.LogInformation(ScreenType.PullMessage, string.Format(CultureInfo.CurrentCulture, Resource.PullMessageInformationLog, awardingOrganisation.Name, awardingOrganisation.AONumber), schoolId);
+            if (awardingOrganisation != null)
+            {
+                Logger.LogInformation(ScreenType.PullMessage, string.Format(CultureInfo.CurrentCulture, Resource.PullMessageInformationLog, awardingOrganisation.Name, awardingOrganisation.AONumber), schoolId);
+            }
 
             return status;
         }
