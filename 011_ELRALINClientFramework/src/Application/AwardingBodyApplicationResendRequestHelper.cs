@@ -44,6 +44,14 @@ namespace ELRALIN.ClientFramework.Application
                 var listToResendAwardingOrganisationCentre = listToResend.Where(c => c.AwardingOrganisationCentreId == awardingOrganisationCentre).ToList();
                 // FirstOrDefault gives null when the lookup returned no row for this centre.
                 var awardingOrganisationCentresWithCentreAODetail = AwardingOrganisationCentresWithCentreAODetailList.Where(c => c.AwardingOrganisationCentreId == awardingOrganisationCentre).FirstOrDefault();
+                if (awardingOrganisationCentresWithCentreAODetail == null)
+                {
+                    foreach (var record in listToResendAwardingOrganisationCentre)
+                    {
+                        resendStatusList.Add(GenerateResendStatus(record, false));
+                    }
+                    continue;
+                }
 
                 // On a certificate load failure this returns null after adding a failed status for
                 // every record of the centre, so the whole centre is skipped below and each record
