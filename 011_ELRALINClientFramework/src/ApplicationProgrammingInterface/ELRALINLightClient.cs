@@ -32,8 +32,9 @@ namespace ELRALIN.ClientFramework.ApplicationProgrammingInterface
         {
             this.Name = name;
             // Info must exist before the transport is built because the ImprovedLightClient
-            // constructor takes it. This Info carries the identity passed in, which is not stored
+            // constructor takes it. This Info carries the identity passed in, which is also stored
             // in ELRALINIdentityInformation here.
+            this.ELRALINIdentityInformation = elraLinIdentityInformation;
             this.Info = new ELRALINLightClientInfo(policy, elraLinIdentityInformation);
             this.Client = new ImprovedLightClient(Info, cert, endpoint, policy);
         }
