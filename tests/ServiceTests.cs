@@ -67,12 +67,18 @@ namespace ELRALIN.Tests
         /// <summary>An awarding body's non-conforming message notification for centre 12345, as a message of this schema.</summary>
         private static string Message(string messageId, long sequence)
         {
+            return Message(messageId, sequence, "ProcessNonConformingMessageNotification",
+                "<FeedbackMessage><Ref_Message_Id>" + Guid.NewGuid() + "</Ref_Message_Id><FB_MessageLevel><FB_Feedback><FB_FeedbackCode>0010</FB_FeedbackCode>" +
+                "<FB_FeedbackSeverity>Error</FB_FeedbackSeverity><FB_FeedbackText>Not conforming</FB_FeedbackText></FB_Feedback></FB_MessageLevel></FeedbackMessage>");
+        }
+
+        /// <summary>A message of <paramref name="transactionName"/> for centre 12345 with <paramref name="body"/> after its header.</summary>
+        private static string Message(string messageId, long sequence, string transactionName, string body)
+        {
             return "<?xml version=\"1.0\" encoding=\"utf-8\"?><ELRALINMessage xmlns=\"http://syvifen.org.uk/elralin\"><MsgHeader><MsgInfo>" +
                 "<MessageID>" + messageId + "</MessageID><TimeStamp>2026-01-02T10:00:00Z</TimeStamp><Sequence>" + sequence + "</Sequence>" +
                 "<Initiator_Data><Initiator_Party_Id>01</Initiator_Party_Id></Initiator_Data><Receiver_Data><Receiver_Party_Id>12345</Receiver_Party_Id></Receiver_Data>" +
-                "</MsgInfo><TransactionInfo><TransactionName>ProcessNonConformingMessageNotification</TransactionName></TransactionInfo></MsgHeader>" +
-                "<FeedbackMessage><Ref_Message_Id>" + Guid.NewGuid() + "</Ref_Message_Id><FB_MessageLevel><FB_Feedback><FB_FeedbackCode>0010</FB_FeedbackCode>" +
-                "<FB_FeedbackSeverity>Error</FB_FeedbackSeverity><FB_FeedbackText>Not conforming</FB_FeedbackText></FB_Feedback></FB_MessageLevel></FeedbackMessage></ELRALINMessage>";
+                "</MsgInfo><TransactionInfo><TransactionName>" + transactionName + "</TransactionName></TransactionInfo></MsgHeader>" + body + "</ELRALINMessage>";
         }
 
         /// <summary>DataImportStatus and feedback codes of the stored incoming message(s) matching <paramref name="where"/>.</summary>
@@ -147,6 +153,18 @@ where x.FileName = 'E1234501.X03'"));
             Assert.Equal("results of centre 12345\r\n", File.ReadAllText(Directory.GetFiles(Path.Combine(Edi, "EDIResultsReceived"), "R1234501.X05", SearchOption.AllDirectories).Single()));
             Assert.Equal("0|", Stored("m.MessageId = '" + messageId + "'"));
             Assert.Equal("1", DatabaseFixture.Sql("select SequenceStatus from ELRALINTransactionResponseEnvelopeMessages where MessageId = '" + messageId + "'"));
+        }
+
+        [Fact]
+        public void AnInstanceCatalogueMessageWithItsAvailabilityBlockIsAccepted()
+        {
+            string messageId = Guid.NewGuid().ToString();
+            Waiting("instance-" + messageId + ".xml", Message(messageId, NextIncomingSequence(), "ProcessProductCatalogueInstance",
+                "<DataBlock><DataBlockName>QEAvailability_DS</DataBlockName><QEAvailability_DS /></DataBlock>"));
+
+            PullForTheCentre();
+
+            Assert.Equal("0|", Stored("m.MessageId = '" + messageId + "'"));
         }
 
         [Fact]
