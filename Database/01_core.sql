@@ -2,7 +2,7 @@
 -- awarding organisations, configuration, e-mail, logs, masters).
 --
 -- NAMING RULE (all Database/*.sql files follow it):
---   * Table and column names are written exactly as shared/notes/schema.md spells them
+--   * Table and column names are written exactly as the C# code spells them
 --     (ELRALINSchools.ELRALINSchoolId, aspnet_Membership.IsLockedOut, ...) and are NEVER quoted,
 --     so PostgreSQL folds them to lower case and any spelling case works in queries.
 --   * Only result columns are quoted: a function's RETURNS TABLE("PropertyName" type, ...) and the

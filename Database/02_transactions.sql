@@ -1,6 +1,6 @@
 -- ELRALIN database (PostgreSQL 15): outgoing and incoming message records, EDI file bookkeeping,
 -- the pull lock, feedback, out-of-sequence notifications and the request queue.
--- Naming rule as in 01_core.sql (schema.md names, never quoted). Ids that the client framework
+-- Naming rule as in 01_core.sql (names as the C# code spells them, never quoted). Ids that the client framework
 -- leaves at 0 (no response yet, no request for a pulled message) are stored as NULL by the
 -- insert functions, so the foreign keys hold.
 

@@ -1,7 +1,7 @@
 -- ELRALIN database (PostgreSQL 15): the product catalogue an awarding organisation publishes to a
 -- centre (read by the catalogue screens; nothing in the application writes it). Everything hangs off
 -- a qualification element (QE) of one AwardingOrganisationCentres row.
--- Naming rule as in 01_core.sql (schema.md names, never quoted).
+-- Naming rule as in 01_core.sql (names as the C# code spells them, never quoted).
 
 -- QualificationElementType holds the display names: 'Scheme', 'Award', 'Assessable',
 -- 'Learning Unit', 'Pathway'. QualificationElementTitle is a scheme's QETitle; QualificationType is

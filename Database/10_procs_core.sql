@@ -1,5 +1,5 @@
 -- ELRALIN database: the procedures of log on and logging, users, configuration, schools and the log
--- screens (shared/notes/procs.md #1-#31, #35), and the aspnet_* procedures Mono's
+-- screens, and the aspnet_* procedures Mono's
 -- SqlMembershipProvider calls. One function per procedure, same name (unquoted), parameters in the
 -- order the C# passes them; result columns named like the C# model properties. OUTPUT parameters
 -- and the RETURN status go back through set_config('out.<name>', ..., false). See 01_core.sql for
@@ -37,9 +37,9 @@ join aspnet_Membership m on m.UserId = u.UserId
 left join UserDetails d on d.UserId = u.UserId;
 
 -- ---------------------------------------------------------------------------------------------
--- 3.1 Accounts and users
+-- Accounts and users
 -- ---------------------------------------------------------------------------------------------
--- #1 usp_GetUserDetailsByUserName @UserName -> UserDetail (0/1 row)
+-- usp_GetUserDetailsByUserName @UserName -> UserDetail (0/1 row)
 create function usp_GetUserDetailsByUserName(p_username text)
 returns table ("UserName" text, "UserGuid" uuid, "IsApproved" boolean, "IsLockedOut" boolean, "LastPasswordChangedDate" timestamp,
                "FailedPasswordAttemptCount" integer, "FailedPasswordAnswerAttemptCount" integer, "Forename" text, "Surname" text,
@@ -53,14 +53,14 @@ language sql stable as $$
     where v.loweredusername = lower(btrim(p_username))
 $$;
 
--- #2 usp_GetUserRolesByUserId @UserId -> role ids (ELRALINRole)
+-- usp_GetUserRolesByUserId @UserId -> role ids (ELRALINRole)
 create function usp_GetUserRolesByUserId(p_userid uuid)
 returns table ("RoleId" integer)
 language sql stable as $$
     select r.RoleId from UserRoles r where r.UserId = p_userid order by r.RoleId
 $$;
 
--- #3 usp_ResetPasswordByUserId @UserId, @PasswordSalt (the new password's hash), @LastPasswordChangedDate.
+-- usp_ResetPasswordByUserId @UserId, @PasswordSalt (the new password's hash), @LastPasswordChangedDate.
 -- The mailed password is system-made, so the next log-on asks for a new one.
 create function usp_ResetPasswordByUserId(p_userid uuid, p_passwordsalt text, p_lastpasswordchangeddate timestamp)
 returns void language sql as $$
@@ -70,14 +70,14 @@ returns void language sql as $$
     update UserDetails set IsFirstTimeLogOn = true, LastModifiedDate = utc_now() where UserId = p_userid;
 $$;
 
--- #4 usp_ResetFirstLogonForUser @UserName
+-- usp_ResetFirstLogonForUser @UserName
 create function usp_ResetFirstLogonForUser(p_username text)
 returns void language sql as $$
     update UserDetails set IsFirstTimeLogOn = false, LastModifiedDate = utc_now()
     where UserId in (select u.UserId from aspnet_Users u where u.LoweredUserName = lower(btrim(p_username)));
 $$;
 
--- #5 usp_GetSchoolUserList @SchoolId, @RoleId, @TotalCount OUT, @OrderBy, @GridWhereClause, @PageNumber, @PageSize
+-- usp_GetSchoolUserList @SchoolId, @RoleId, @TotalCount OUT, @OrderBy, @GridWhereClause, @PageNumber, @PageSize
 -- The users of the school that the caller's role may manage: a school administrator (2) all of them,
 -- an exam officer (3) only users without an administrator role.
 create function usp_GetSchoolUserList(p_schoolid integer, p_roleid integer, p_totalcount bigint,
@@ -96,7 +96,7 @@ begin
         || grid_tail(p_orderby, '"UserName" asc', p_page, p_size) using p_schoolid, p_roleid;
 end $$;
 
--- #6 usp_GetSuperUserList @TotalCount OUT, @OrderBy, @GridWhereClause, @PageNumber, @PageSize: the super users.
+-- usp_GetSuperUserList @TotalCount OUT, @OrderBy, @GridWhereClause, @PageNumber, @PageSize: the super users.
 create function usp_GetSuperUserList(p_totalcount bigint, p_orderby text, p_where text, p_page integer, p_size integer)
 returns table ("UserName" text, "UserId" uuid, "Forename" text, "Surname" text, "Role" text, "Status" text,
                "IsApproved" boolean, "Email" text, "IsLicenseKeyUser" boolean)
@@ -112,7 +112,7 @@ begin
         || grid_tail(p_orderby, '"UserName" asc', p_page, p_size);
 end $$;
 
--- #7 usp_GetSchoolUser @SchoolId, @RoleId, @UserId, @UserProfile: the user to edit (of the school, or a
+-- usp_GetSchoolUser @SchoolId, @RoleId, @UserId, @UserProfile: the user to edit (of the school, or a
 -- super user when no school is given, within the caller's role), or the caller's own profile.
 create function usp_GetSchoolUser(p_schoolid integer, p_roleid integer, p_userid uuid, p_userprofile boolean)
 returns table ("UserName" text, "UserId" uuid, "Forename" text, "Surname" text, "Role" text, "Status" text,
@@ -126,7 +126,7 @@ language sql stable as $$
                and (p_roleid <> 3 or not v.isadministrator)))
 $$;
 
--- #8 usp_DeleteUsers @UserIds (CSV of GUIDs) -> DeleteSchoolUser per user: only deactivated users are deleted.
+-- usp_DeleteUsers @UserIds (CSV of GUIDs) -> DeleteSchoolUser per user: only deactivated users are deleted.
 create function usp_DeleteUsers(p_userids text)
 returns table ("UserName" text, "Deleted" boolean)
 language plpgsql as $$
@@ -146,7 +146,7 @@ begin
     end loop;
 end $$;
 
--- #9 usp_GetUserDetailsByUserIds @UserIds (CSV of GUIDs) -> UserDetail list
+-- usp_GetUserDetailsByUserIds @UserIds (CSV of GUIDs) -> UserDetail list
 create function usp_GetUserDetailsByUserIds(p_userids text)
 returns table ("UserName" text, "UserGuid" uuid, "IsApproved" boolean, "IsLockedOut" boolean, "LastPasswordChangedDate" timestamp,
                "FailedPasswordAttemptCount" integer, "FailedPasswordAnswerAttemptCount" integer, "Forename" text, "Surname" text,
@@ -161,7 +161,7 @@ language sql stable as $$
 $$;
 
 -- Unlocks the user and, when p_password is given, stores that hash (a mailed, system-made password:
--- the next log-on asks for a new one). Used by #10, #11, #15, #16.
+-- the next log-on asks for a new one). Used by the unlock and activate procedures below.
 create function elralin_unlock_user(p_userid uuid, p_password text, p_approve boolean)
 returns void language sql as $$
     update aspnet_Membership
@@ -174,7 +174,7 @@ returns void language sql as $$
     update UserDetails set IsFirstTimeLogOn = true, LastModifiedDate = utc_now() where UserId = p_userid and p_password is not null;
 $$;
 
--- #10 usp_UnlockSelectedUsers @UserIds, @newPasswords (CSV of hashes in the same order)
+-- usp_UnlockSelectedUsers @UserIds, @newPasswords (CSV of hashes in the same order)
 create function usp_UnlockSelectedUsers(p_userids text, p_newpasswords text)
 returns void language sql as $$
     select elralin_unlock_user(i.id::uuid, p.pw, false)
@@ -182,13 +182,13 @@ returns void language sql as $$
     left join unnest(csv_items(p_newpasswords)) with ordinality as p(pw, n) on p.n = i.n;
 $$;
 
--- #11 usp_UnlockSelectedUsersEmailDisabled @UserIds: unlock, password unchanged
+-- usp_UnlockSelectedUsersEmailDisabled @UserIds: unlock, password unchanged
 create function usp_UnlockSelectedUsersEmailDisabled(p_userids text)
 returns void language sql as $$
     select elralin_unlock_user(i.id::uuid, null, false) from unnest(csv_items(p_userids)) as i(id);
 $$;
 
--- #12 usp_InsertSchoolUser @SchoolId, @UserId, @RoleId (dbo.ListInt), @Forename, @SurName: the ELRALIN
+-- usp_InsertSchoolUser @SchoolId, @UserId, @RoleId (dbo.ListInt), @Forename, @SurName: the ELRALIN
 -- profile and roles of a user just created by Membership.CreateUser (school <= 0: a super user).
 create function usp_InsertSchoolUser(p_schoolid integer, p_userid uuid, p_roleid integer[], p_forename text, p_surname text)
 returns void language sql as $$
@@ -199,7 +199,7 @@ returns void language sql as $$
     insert into UserRoles (UserId, RoleId) select distinct p_userid, r from unnest(p_roleid) as r on conflict do nothing;
 $$;
 
--- #13 usp_UpdateSchoolUser @SchoolId, @UserId, @UserName, @Email, @RoleId (dbo.ListInt), @Forename, @SurName
+-- usp_UpdateSchoolUser @SchoolId, @UserId, @UserName, @Email, @RoleId (dbo.ListInt), @Forename, @SurName
 -- [, @PasswordHash]: user name, e-mail, names and roles (replaced); a new hash also unlocks the user.
 create function usp_UpdateSchoolUser(p_schoolid integer, p_userid uuid, p_username text, p_email text, p_roleid integer[],
                                      p_forename text, p_surname text, p_passwordhash text default null)
@@ -220,13 +220,13 @@ begin
     end if;
 end $$;
 
--- #14 usp_DeactivateSelectedUsers @UserIds
+-- usp_DeactivateSelectedUsers @UserIds
 create function usp_DeactivateSelectedUsers(p_userids text)
 returns void language sql as $$
     update aspnet_Membership set IsApproved = false where UserId = any (csv_items(p_userids)::uuid[]);
 $$;
 
--- #15 usp_ActivateSelectedUsers @UserIds, @newPasswords (same order): activate, unlock, new password
+-- usp_ActivateSelectedUsers @UserIds, @newPasswords (same order): activate, unlock, new password
 create function usp_ActivateSelectedUsers(p_userids text, p_newpasswords text)
 returns void language sql as $$
     select elralin_unlock_user(i.id::uuid, p.pw, true)
@@ -234,16 +234,16 @@ returns void language sql as $$
     left join unnest(csv_items(p_newpasswords)) with ordinality as p(pw, n) on p.n = i.n;
 $$;
 
--- #16 usp_ActivateSelectedUsersEmailDisabled @UserIds: activate and unlock, password unchanged
+-- usp_ActivateSelectedUsersEmailDisabled @UserIds: activate and unlock, password unchanged
 create function usp_ActivateSelectedUsersEmailDisabled(p_userids text)
 returns void language sql as $$
     select elralin_unlock_user(i.id::uuid, null, true) from unnest(csv_items(p_userids)) as i(id);
 $$;
 
 -- ---------------------------------------------------------------------------------------------
--- 3.2 Configuration and e-mail
+-- Configuration and e-mail
 -- ---------------------------------------------------------------------------------------------
--- #17 usp_GetSuperUserApplicationConfiguration -> Model.EmailProvider (the super user's SMTP row)
+-- usp_GetSuperUserApplicationConfiguration -> Model.EmailProvider (the super user's SMTP row)
 create function usp_GetSuperUserApplicationConfiguration()
 returns table ("Email" text, "UserId" text, "Password" text, "IsPasswordChanged" boolean, "AuthenticationRequired" boolean,
                "Host" text, "Port" integer, "SMTPEmailProviderId" integer)
@@ -252,7 +252,7 @@ language sql stable as $$
     from SMTPEmailProviders p where p.SchoolId is null
 $$;
 
--- #18 usp_SaveSuperUserApplicationConfiguration @SMTPEmailProviderId, @HostName, @Port, @UserName, @Password,
+-- usp_SaveSuperUserApplicationConfiguration @SMTPEmailProviderId, @HostName, @Port, @UserName, @Password,
 -- @PasswordChanged, @AuthenticationRequired, @FromEmail, @RecordId OUT: upsert the super user's SMTP row.
 create function usp_SaveSuperUserApplicationConfiguration(p_smtpemailproviderid integer, p_hostname text, p_port integer,
         p_username text, p_password text, p_passwordchanged boolean, p_authenticationrequired boolean, p_fromemail text,
@@ -275,7 +275,7 @@ begin
     perform set_config('out.recordid', v_id::text, false);
 end $$;
 
--- #19 USP_UpdateSystemConfiguration @FieldNames, @FieldValues, @Delimiter: the named columns
+-- USP_UpdateSystemConfiguration @FieldNames, @FieldValues, @Delimiter: the named columns
 -- (SystemConfigurationColumName) of the one row, paired with the values by position.
 create function USP_UpdateSystemConfiguration(p_fieldnames text, p_fieldvalues text, p_delimiter text)
 returns void language plpgsql as $$
@@ -295,7 +295,7 @@ begin
     end loop;
 end $$;
 
--- #20 USP_UpdateSchoolConfiguration @FieldNames, @FieldValues, @Delimiter, @SchoolId, @schoolConfigurationId:
+-- USP_UpdateSchoolConfiguration @FieldNames, @FieldValues, @Delimiter, @SchoolId, @schoolConfigurationId:
 -- the named columns (SchoolConfigurationColumName) of the school's row, created when missing.
 create function USP_UpdateSchoolConfiguration(p_fieldnames text, p_fieldvalues text, p_delimiter text, p_schoolid integer,
                                               p_schoolconfigurationid integer)
@@ -318,7 +318,7 @@ begin
     end loop;
 end $$;
 
--- #21 usp_SaveSchoolUserApplicationConfiguration @SMTPEmailProviderId, @HostName, @Port, @UserName, @Password,
+-- usp_SaveSchoolUserApplicationConfiguration @SMTPEmailProviderId, @HostName, @Port, @UserName, @Password,
 -- @PasswordChanged, @AuthenticationRequired, @SMTPEmail, @AmazonCloudEmail, @EmailChoice, @SchoolId, @RecordId OUT
 create function usp_SaveSchoolUserApplicationConfiguration(p_smtpemailproviderid integer, p_hostname text, p_port integer,
         p_username text, p_password text, p_passwordchanged boolean, p_authenticationrequired boolean, p_smtpemail text,
@@ -340,7 +340,7 @@ begin
     perform set_config('out.recordid', v_id::text, false);
 end $$;
 
--- #22 usp_GetSchoolUserApplicationConfiguration @SchoolId -> SchoolEmailProvider (the school's SMTP row)
+-- usp_GetSchoolUserApplicationConfiguration @SchoolId -> SchoolEmailProvider (the school's SMTP row)
 create function usp_GetSchoolUserApplicationConfiguration(p_schoolid integer)
 returns table ("EmailConfigurationChoice" integer, "IsFacilityInstallation" boolean, "SMTPEmail" text, "AmazonCloudEmail" text,
                "UserId" text, "Password" text, "IsPasswordChanged" boolean, "AuthenticationRequired" boolean, "Host" text,
@@ -351,7 +351,7 @@ language sql stable as $$
     from SMTPEmailProviders p where p.SchoolId = p_schoolid
 $$;
 
--- #23 Usp_GetSystemConfigurations -> SystemConfigurations (the one row)
+-- Usp_GetSystemConfigurations -> SystemConfigurations (the one row)
 create function Usp_GetSystemConfigurations()
 returns table ("SystemConfigurationId" integer, "ELRALINApplicationUrl" text, "ContactEmail" text, "ContactPhoneNumber" text,
                "PickupFileFromEdiFolderInMinutes" smallint, "SendELRALINRequestInMinutes" smallint, "PollingInMinutes" smallint,
@@ -364,7 +364,7 @@ language sql stable as $$
     from SystemConfigurations c order by c.SystemConfigurationId limit 1
 $$;
 
--- #24 usp_GetSchoolConfigurations @SchoolID -> SchoolApplicationConfiguration
+-- usp_GetSchoolConfigurations @SchoolID -> SchoolApplicationConfiguration
 create function usp_GetSchoolConfigurations(p_schoolid integer)
 returns table ("SchoolConfigurationId" integer, "ContactEmail" text, "ContactPhoneNumber" text, "NumberOfAttemptCheckForAOConnection" smallint)
 language sql stable as $$
@@ -372,7 +372,7 @@ language sql stable as $$
     from SchoolConfigurations c where c.SchoolId = p_schoolid
 $$;
 
--- #25 usp_GetSMTPProviderDetails @schoolId, @ApplicationName -> SmtpProvider: the settings mail is sent with.
+-- usp_GetSMTPProviderDetails @schoolId, @ApplicationName -> SmtpProvider: the settings mail is sent with.
 -- A school with e-mail choice 1 uses its own SMTP row, with 2 the super user's SMTP (its AmazonCloudEmail as
 -- sender), with 0 none; a school without a row, and no school, use the super user's row.
 create function usp_GetSMTPProviderDetails(p_schoolid integer, p_applicationname text)
@@ -401,7 +401,7 @@ begin
         from SMTPEmailProviders p where p.SchoolId is null and coalesce(p.HostName, '') <> '';
 end $$;
 
--- #26 usp_CheckSMTPConfigured @ApplicationName, @IsRecordExist OUT (1 when the super user's SMTP is set up)
+-- usp_CheckSMTPConfigured @ApplicationName, @IsRecordExist OUT (1 when the super user's SMTP is set up)
 create function usp_CheckSMTPConfigured(p_applicationname text, p_isrecordexist bigint)
 returns table ("Host" text, "Port" integer, "UserName" text, "Password" text, "FromEmail" text, "SchoolId" integer,
                "AuthenticationRequired" boolean)
@@ -413,9 +413,9 @@ begin
 end $$;
 
 -- ---------------------------------------------------------------------------------------------
--- 3.3 Logs
+-- Logs
 -- ---------------------------------------------------------------------------------------------
--- #27 usp_GetAuditLogs @SchoolId, @UserId, @RoleType, @OrderBy, @GridWhereClause, @PageNumber, @PageSize, @TotalCount OUT
+-- usp_GetAuditLogs @SchoolId, @UserId, @RoleType, @OrderBy, @GridWhereClause, @PageNumber, @PageSize, @TotalCount OUT
 -- Rows visible to everyone, plus: super user all rows (of the selected school when one is given),
 -- school administrator the school's rows, exam officer the own rows.
 create function usp_GetAuditLogs(p_schoolid integer, p_userid uuid, p_roletype integer, p_orderby text, p_where text,
@@ -439,7 +439,7 @@ begin
         || grid_tail(p_orderby, '"LastModifiedDate" desc', p_page, p_size) using p_schoolid, p_userid, p_roletype;
 end $$;
 
--- Model.ErrorLog rows (Centre and AwardingOrganization through the row's AO centre), for #28 and #29.
+-- Model.ErrorLog rows (Centre and AwardingOrganization through the row's AO centre), for the error log procedures.
 create view ErrorLogRows as
 select e.ErrorLogId as "ErrorLogId", c.CentreNumber as "Centre", ao.Name as "AwardingOrganization",
        e.LastModifiedDate as "LastModifiedDate", sm.ScreenName as "Screen", e.ErrorMessage as "Description",
@@ -451,7 +451,7 @@ left join Centres c on c.CentreId = aoc.CentreId
 left join AwardingOrganisationDetails d on d.AwardingOrganisationDetailId = aoc.AwardingOrganisationDetailId
 left join AwardingOrganisations ao on ao.AwardingOrganisationId = d.AwardingOrganisationId;
 
--- #28 usp_GetErrorLogs @SchoolId, @OrderBy, @GridWhereClause, @PageNumber, @PageSize, @TotalCount OUT
+-- usp_GetErrorLogs @SchoolId, @OrderBy, @GridWhereClause, @PageNumber, @PageSize, @TotalCount OUT
 -- The school's error rows, or all rows when no school is given.
 create function usp_GetErrorLogs(p_schoolid integer, p_orderby text, p_where text, p_page integer, p_size integer, p_totalcount bigint)
 returns table ("ErrorLogId" integer, "Centre" text, "AwardingOrganization" text, "LastModifiedDate" timestamp, "Screen" text, "Description" text)
@@ -467,7 +467,7 @@ begin
         || grid_tail(p_orderby, '"LastModifiedDate" desc', p_page, p_size) using p_schoolid;
 end $$;
 
--- #29 usp_GetErrorLogDetails @SchoolId, @ErrorLogId -> Model.ErrorLog
+-- usp_GetErrorLogDetails @SchoolId, @ErrorLogId -> Model.ErrorLog
 create function usp_GetErrorLogDetails(p_schoolid integer, p_errorlogid integer)
 returns table ("ErrorLogId" integer, "Centre" text, "AwardingOrganization" text, "LastModifiedDate" timestamp, "Screen" text, "Description" text)
 language sql stable as $$
@@ -476,7 +476,7 @@ language sql stable as $$
     where v."ErrorLogId" = p_errorlogid and (p_schoolid is null or p_schoolid <= 0 or v.schoolid = p_schoolid)
 $$;
 
--- #30 usp_Insert_Logs: log4net's AdoNetAppender (009_ELRALINLogging/src/Logger.cs), called BY NAME.
+-- usp_Insert_Logs: log4net's AdoNetAppender (009_ELRALINLogging/src/Logger.cs), called BY NAME.
 -- @IsError = 1: ErrorLogs; otherwise InformationLogs (the audit trail).
 create function usp_Insert_Logs(screenmasterid integer default null, elralinschoolid integer default null,
                                 errormessage text default null, logtype text default null, iserror boolean default null,
@@ -497,9 +497,9 @@ begin
 end $$;
 
 -- ---------------------------------------------------------------------------------------------
--- 3.4 Schools and centres
+-- Schools and centres
 -- ---------------------------------------------------------------------------------------------
--- #31 usp_SelectSchoolList @TotalCount OUT, @OrderBy, @GridWhereClause, @PageNumber, @PageSize -> ELRALINSchool
+-- usp_SelectSchoolList @TotalCount OUT, @OrderBy, @GridWhereClause, @PageNumber, @PageSize -> ELRALINSchool
 create function usp_SelectSchoolList(p_totalcount bigint, p_orderby text, p_where text, p_page integer, p_size integer)
 returns table ("ELRALINSchoolId" integer, "EstablishmentId" text, "EstablishmentName" text, "LAId" text, "LAName" text)
 language plpgsql as $$
@@ -515,7 +515,7 @@ begin
         || grid_tail(p_orderby, '"LAId" asc', p_page, p_size);
 end $$;
 
--- #35 usp_GetCentresBySchoolID @schoolID -> Centre list (AwardingOrganisationCentreId 0: not per AO)
+-- usp_GetCentresBySchoolID @schoolID -> Centre list (AwardingOrganisationCentreId 0: not per AO)
 create function usp_GetCentresBySchoolID(p_schoolid integer)
 returns table ("CentreId" integer, "ELRALINSchoolId" integer, "AwardingOrganisationCentreId" integer, "CentreNumber" text,
                "AOAssignCentreNumber" text)

@@ -1,5 +1,5 @@
--- ELRALIN database: the procedures of the client framework and the screens around it
--- (shared/notes/procs.md #33-#34, #36-#38, #40-#71, #74-#86): centres and awarding organisations
+-- ELRALIN database: the procedures of the client framework and the screens around it:
+-- centres and awarding organisations
 -- (AO), certificates, message sequences, the outgoing/incoming transaction records, view and
 -- resend, the transaction and EDI logs, feedback, the request queue, EDI file claims and polling.
 -- One function per procedure, same name (unquoted), parameters in the order the C# passes them
@@ -8,9 +8,9 @@
 -- Ids the client framework leaves at 0 are stored as NULL (nullif(..., 0)).
 
 -- ---------------------------------------------------------------------------------------------
--- 3.4 Centres, awarding organisations and their certificates
+-- Centres, awarding organisations and their certificates
 -- ---------------------------------------------------------------------------------------------
--- #33 usp_Select_CentresBySchoolIdLinkedAwardingOrganisation @ELRALINSchoolId -> Centre list: the
+-- usp_Select_CentresBySchoolIdLinkedAwardingOrganisation @ELRALINSchoolId -> Centre list: the
 -- school's centres linked to at least one AO, one row each (AwardingOrganisationCentreId = its first link).
 create function usp_Select_CentresBySchoolIdLinkedAwardingOrganisation(p_elralinschoolid integer)
 returns table ("CentreId" integer, "ELRALINSchoolId" integer, "AwardingOrganisationCentreId" integer, "CentreNumber" text,
@@ -24,7 +24,7 @@ language sql stable as $$
     order by c.CentreNumber, c.CentreId, a.AwardingOrganisationCentreId
 $$;
 
--- #34 usp_Select_CentreByName @centreNumber -> Centre (the EDI folder name is the centre number).
+-- usp_Select_CentreByName @centreNumber -> Centre (the EDI folder name is the centre number).
 create function usp_Select_CentreByName(p_centrenumber text)
 returns table ("CentreId" integer, "ELRALINSchoolId" integer, "AwardingOrganisationCentreId" integer, "CentreNumber" text,
                "AOAssignCentreNumber" text)
@@ -32,7 +32,7 @@ language sql stable as $$
     select c.CentreId, c.ELRALINSchoolId, 0, c.CentreNumber, null::text from Centres c where c.CentreNumber = p_centrenumber
 $$;
 
--- #36 usp_Insert_AwardingOrganisationDetails @AONumber, @Name, @EndPoint, @MISCertificate, @ContactEmail,
+-- usp_Insert_AwardingOrganisationDetails @AONumber, @Name, @EndPoint, @MISCertificate, @ContactEmail,
 -- @Description, @PhoneNumber -> new AwardingOrganisationDetailId (the AO is created when new).
 create function usp_Insert_AwardingOrganisationDetails(p_aonumber text, p_name text, p_endpoint text, p_miscertificate bytea,
                                                        p_contactemail text, p_description text, p_phonenumber text)
@@ -60,7 +60,7 @@ select d.AwardingOrganisationDetailId as "AwardingOrganisationDetailId", o.Award
 from AwardingOrganisationDetails d
 join AwardingOrganisations o on o.AwardingOrganisationId = d.AwardingOrganisationId;
 
--- #37 usp_Select_AwardingOrganisationsByCentreId @ELRALINSchoolId, @CentreId, @AwardingOrganisationsByCentreId
+-- usp_Select_AwardingOrganisationsByCentreId @ELRALINSchoolId, @CentreId, @AwardingOrganisationsByCentreId
 -- -> PingAwardingOrganizationModel: the AOs linked to the school's centre (the third value, an
 -- AwardingOrganisationCentreId of that centre, names the centre when @CentreId is 0).
 create function usp_Select_AwardingOrganisationsByCentreId(p_elralinschoolid integer, p_centreid integer,
@@ -78,7 +78,7 @@ language sql stable as $$
     order by o.AONumber
 $$;
 
--- #38 usp_Select_AwardingOrganisationByUniqueKey @AwardingOrganisationDetailId -> AwardingOrganisation;
+-- usp_Select_AwardingOrganisationByUniqueKey @AwardingOrganisationDetailId -> AwardingOrganisation;
 -- NULL: all active AOs.
 create function usp_Select_AwardingOrganisationByUniqueKey(p_awardingorganisationdetailid integer default null)
 returns table ("AwardingOrganisationDetailId" integer, "AwardingOrganisationId" integer, "AONumber" text, "Name" text,
@@ -92,7 +92,7 @@ language sql stable as $$
     order by r."AONumber", r."AwardingOrganisationDetailId"
 $$;
 
--- #40 usp_InsertUpdate_AwardingOrganisationCentres @ELRALINSchoolID, @AwardingBodyIdList (ListNVarchar),
+-- usp_InsertUpdate_AwardingOrganisationCentres @ELRALINSchoolID, @AwardingBodyIdList (ListNVarchar),
 -- @CentreNumberList (ListNVarchar), @AOCentreCertificate, @CertificatePassword, @CertificateExpiredDate,
 -- @CertificateFileName -> InsertedAwardingOrganisationCentre: stores the certificate for every
 -- (centre of the school whose number or AO-assigned number is listed) x (listed AO), and returns the
@@ -136,7 +136,7 @@ begin
         where d.AwardingOrganisationDetailId = any (v_details);
 end $$;
 
--- #41 usp_SELECT_AwardingOrganisationCentresByUniqueKeyWithAOCentre @ELRALINSchoolID, @AwardingOrganisationDetailId, @CentreID
+-- usp_SELECT_AwardingOrganisationCentresByUniqueKeyWithAOCentre @ELRALINSchoolID, @AwardingOrganisationDetailId, @CentreID
 create function usp_SELECT_AwardingOrganisationCentresByUniqueKeyWithAOCentre(p_elralinschoolid integer,
         p_awardingorganisationdetailid integer, p_centreid integer)
 returns table ("AOCentreCertificate" bytea, "CertificatePassword" text, "AOAssignCentreNumber" text, "CentreNumber" text,
@@ -159,7 +159,7 @@ join Centres c on c.CentreId = a.CentreId
 join AwardingOrganisationDetails d on d.AwardingOrganisationDetailId = a.AwardingOrganisationDetailId
 join AwardingOrganisations o on o.AwardingOrganisationId = d.AwardingOrganisationId;
 
--- #42 usp_Select_AwardingOrganisationCentresByIdList @AwardingOrganisationCentreIdList (ListInt), @SchoolId
+-- usp_Select_AwardingOrganisationCentresByIdList @AwardingOrganisationCentreIdList (ListInt), @SchoolId
 create function usp_Select_AwardingOrganisationCentresByIdList(p_awardingorganisationcentreidlist integer[], p_schoolid integer)
 returns table ("AONumber" text, "AOName" text, "CentreNumber" text, "EndPoint" text, "AOCentreCertificate" bytea,
                "CertificatePassword" text, "AOAssignCentreNumber" text, "AwardingOrganisationCentreId" integer)
@@ -181,7 +181,7 @@ language sql stable as $$
     select * from usp_Select_AwardingOrganisationCentresByIdList(array[p_awardingorganisationcentreid], p_elralinschoolid)
 $$;
 
--- #43 usp_Select_AwardingOrganisationCentres @ELRALINSchoolID, @ActiveStatus, @ExpireStatus, @ExpireMessage,
+-- usp_Select_AwardingOrganisationCentres @ELRALINSchoolID, @ActiveStatus, @ExpireStatus, @ExpireMessage,
 -- @ToExpireMessage -> the school's imported certificates: expired (Status = @ExpireStatus, Message =
 -- @ExpireMessage), active (Status = @ActiveStatus; Message = @ToExpireMessage within 30 days of expiry).
 create function usp_Select_AwardingOrganisationCentres(p_elralinschoolid integer, p_activestatus text, p_expirestatus text,
@@ -205,7 +205,7 @@ $$;
 -- Message sequences. AwardingOrganisationCentres.OutgoingSequence = the last number sent (the next
 -- message carries it + 1); IncomingSequence = the last incoming number processed.
 -- ---------------------------------------------------------------------------------------------
--- #44 usp_SelectAwardingOrganisationCentreLastSequenceNumber @SchoolID, @awardingOrganisationCentreId -> bigint
+-- usp_SelectAwardingOrganisationCentreLastSequenceNumber @SchoolID, @awardingOrganisationCentreId -> bigint
 create function usp_SelectAwardingOrganisationCentreLastSequenceNumber(p_schoolid integer, p_awardingorganisationcentreid integer)
 returns table ("OutgoingSequence" bigint)
 language sql stable as $$
@@ -213,7 +213,7 @@ language sql stable as $$
     where a.AwardingOrganisationCentreId = p_awardingorganisationcentreid and a.ELRALINSchoolId = p_schoolid
 $$;
 
--- #45 usp_SelectExpectedAndPendingIncomingSequenceNumbers @SchoolID, @awardingOrganisationCentreId,
+-- usp_SelectExpectedAndPendingIncomingSequenceNumbers @SchoolID, @awardingOrganisationCentreId,
 -- @IncomingSequence OUT (last processed) -> the pending incoming sequences as a comma list.
 create function usp_SelectExpectedAndPendingIncomingSequenceNumbers(p_schoolid integer, p_awardingorganisationcentreid integer,
                                                                     p_incomingsequence bigint)
@@ -232,7 +232,7 @@ begin
               and m.SequenceStatus = 2) x;
 end $$;
 
--- #46 usp_UpdateSelectAwardingOrganisationCentreLastSequenceNumber @SchoolID, @awardingOrganisationCentreId,
+-- usp_UpdateSelectAwardingOrganisationCentreLastSequenceNumber @SchoolID, @awardingOrganisationCentreId,
 -- @outgoingSequence -> the previous last-sent number. The saved number is the one the next message carries.
 create function usp_UpdateSelectAwardingOrganisationCentreLastSequenceNumber(p_schoolid integer,
         p_awardingorganisationcentreid integer, p_outgoingsequence bigint)
@@ -269,7 +269,7 @@ begin
     return v_count;
 end $$;
 
--- #47 usp_ProcessEditIncomingSequenceNumber @SchoolID, @awardingOrganisationCentreId, @NewSequence (the
+-- usp_ProcessEditIncomingSequenceNumber @SchoolID, @awardingOrganisationCentreId, @NewSequence (the
 -- next number expected), @IgnorePendingMessages (1/0) -> 1-column int (messages moved).
 -- Ignoring: every pending message becomes ignored. Otherwise the pending messages before the new
 -- number are taken as processed, and those that now follow on are processed in order.
@@ -298,7 +298,7 @@ begin
     return query select v_count + elralin_release_pending_messages(p_awardingorganisationcentreid, greatest(p_newsequence - 1, 0));
 end $$;
 
--- #48 usp_CheckIncomingSequenceAlreadyUsed @Sequence, @SchoolId, @AwardingOrganisationCentreId -> 1 when
+-- usp_CheckIncomingSequenceAlreadyUsed @Sequence, @SchoolId, @AwardingOrganisationCentreId -> 1 when
 -- the number was already processed or is held pending for the AO centre, else 0.
 create function usp_CheckIncomingSequenceAlreadyUsed(p_sequence bigint, p_schoolid integer, p_awardingorganisationcentreid integer)
 returns table ("Used" integer)
@@ -312,9 +312,9 @@ language sql stable as $$
 $$;
 
 -- ---------------------------------------------------------------------------------------------
--- 3.5 Outgoing and incoming transaction records
+-- Outgoing and incoming transaction records
 -- ---------------------------------------------------------------------------------------------
--- #49 usp_Insert_ELRALINTransactions @TransactionName, @AwardingOrganisationCentreID, @SchoolId, @CentreNumber
+-- usp_Insert_ELRALINTransactions @TransactionName, @AwardingOrganisationCentreID, @SchoolId, @CentreNumber
 -- -> new ELRALINTransactionId (a transaction name not in the master yet is added to it).
 create function usp_Insert_ELRALINTransactions(p_transactionname text, p_awardingorganisationcentreid integer, p_schoolid integer,
                                                p_centrenumber text)
@@ -351,7 +351,7 @@ left join lateral (select x.ELRALINTransactionRequestId, x.Envelope, x.CentreNum
 left join lateral (select x.ELRALINTransactionMessageId, x.ELRALINMessageGuid, x.OutgoingSequence from ELRALINTransactionMessages x
                    where x.ELRALINTransactionId = t.ELRALINTransactionId order by x.ELRALINTransactionMessageId desc limit 1) g on true;
 
--- #50 usp_SelectELRALINTransactionToResend @ListELRALINTransactionRequestsId (ListInt), @SchoolId -> ELRALINTransactionToResend
+-- usp_SelectELRALINTransactionToResend @ListELRALINTransactionRequestsId (ListInt), @SchoolId -> ELRALINTransactionToResend
 create function usp_SelectELRALINTransactionToResend(p_listelralintransactionrequestsid integer[], p_schoolid integer)
 returns table ("AwardingOrganisationCentreId" integer, "CentreNumber" text, "OutgoingSequence" bigint, "TransactionName" text,
                "FileName" text, "ELRALINMessageGuid" text, "SchoolId" integer, "Envelope" bytea, "ELRALINTransactionRequestId" integer)
@@ -369,7 +369,7 @@ language sql stable as $$
     order by r.ELRALINTransactionRequestId
 $$;
 
--- #51 usp_Insert_ELRALINTransactionEdis @ELRALINTransactionId, @TransactionName (the EDI file name),
+-- usp_Insert_ELRALINTransactionEdis @ELRALINTransactionId, @TransactionName (the EDI file name),
 -- @AwardingOrganisationCentreID, @SchoolId
 create function usp_Insert_ELRALINTransactionEdis(p_elralintransactionid integer, p_transactionname text,
                                                   p_awardingorganisationcentreid integer, p_schoolid integer)
@@ -380,7 +380,7 @@ language sql as $$
     returning ELRALINTransactionEdiId
 $$;
 
--- #52 usp_Insert_ELRALINTransactionErrors @AwardingOrganisationCentreID, @ELRALINTransactionId, @ErrorDescription, @SchoolId
+-- usp_Insert_ELRALINTransactionErrors @AwardingOrganisationCentreID, @ELRALINTransactionId, @ErrorDescription, @SchoolId
 create function usp_Insert_ELRALINTransactionErrors(p_awardingorganisationcentreid integer, p_elralintransactionid integer,
                                                     p_errordescription text, p_schoolid integer)
 returns table ("ELRALINTransactionErrorId" integer)
@@ -390,7 +390,7 @@ language sql as $$
     returning ELRALINTransactionErrorId
 $$;
 
--- #53 usp_Insert_ELRALINTransactionMessages @ELRALINTransactionId, @AwardingOrganisationCentreID,
+-- usp_Insert_ELRALINTransactionMessages @ELRALINTransactionId, @AwardingOrganisationCentreID,
 -- @ELRALINMessageGuid, @OutgoingSequence, @SchoolId
 create function usp_Insert_ELRALINTransactionMessages(p_elralintransactionid integer, p_awardingorganisationcentreid integer,
                                                       p_elralinmessageguid text, p_outgoingsequence bigint, p_schoolid integer)
@@ -401,7 +401,7 @@ language sql as $$
     returning ELRALINTransactionMessageId
 $$;
 
--- #54 usp_Insert_ELRALINTransactionRequests @ELRALINTransactionId, @ELRALINTransactionGUID, @EndPoint, @Envelope,
+-- usp_Insert_ELRALINTransactionRequests @ELRALINTransactionId, @ELRALINTransactionGUID, @EndPoint, @Envelope,
 -- @AwardingOrganisationCentreID, @SchoolId, @CentreNumber
 create function usp_Insert_ELRALINTransactionRequests(p_elralintransactionid integer, p_elralintransactionguid text, p_endpoint text,
         p_envelope bytea, p_awardingorganisationcentreid integer, p_schoolid integer, p_centrenumber text)
@@ -414,7 +414,7 @@ language sql as $$
     returning ELRALINTransactionRequestId
 $$;
 
--- #55 usp_SelectEnvelopeByTransactionRequestId @schoolId, @ELRALINTransactionRequestId -> the envelope sent
+-- usp_SelectEnvelopeByTransactionRequestId @schoolId, @ELRALINTransactionRequestId -> the envelope sent
 create function usp_SelectEnvelopeByTransactionRequestId(p_schoolid integer, p_elralintransactionrequestid integer)
 returns table ("Envelope" bytea)
 language sql stable as $$
@@ -422,7 +422,7 @@ language sql stable as $$
     where r.ELRALINTransactionRequestId = p_elralintransactionrequestid and r.SchoolId = p_schoolid
 $$;
 
--- #56 usp_SelectEnvelopeByTransactionRequestIdAndTransactionMessageId @schoolId, @ELRALINTransactionRequestId,
+-- usp_SelectEnvelopeByTransactionRequestIdAndTransactionMessageId @schoolId, @ELRALINTransactionRequestId,
 -- @ELRALINTransactionMessageId -> the envelope that carried the message
 create function usp_SelectEnvelopeByTransactionRequestIdAndTransactionMessageId(p_schoolid integer,
         p_elralintransactionrequestid integer, p_elralintransactionmessageid integer)
@@ -434,7 +434,7 @@ language sql stable as $$
       and r.SchoolId = p_schoolid
 $$;
 
--- #57 usp_Insert_ELRALINTransactionResponses @ELRALINTransactionRequestId, @TransactionResponseStatus,
+-- usp_Insert_ELRALINTransactionResponses @ELRALINTransactionRequestId, @TransactionResponseStatus,
 -- @AwardingOrganisationCentreID, @IsErrorAssociated, @SchoolId
 create function usp_Insert_ELRALINTransactionResponses(p_elralintransactionrequestid integer, p_transactionresponsestatus text,
         p_awardingorganisationcentreid integer, p_iserrorassociated boolean, p_schoolid integer)
@@ -447,7 +447,7 @@ language sql as $$
     returning ELRALINTransactionResponseId
 $$;
 
--- #58 usp_Insert_ELRALINTransactionResponseErrors @ELRALINTransactionResponseID, @AwardingOrganisationCentreID,
+-- usp_Insert_ELRALINTransactionResponseErrors @ELRALINTransactionResponseID, @AwardingOrganisationCentreID,
 -- @ErrorDescription, @SchoolId
 create function usp_Insert_ELRALINTransactionResponseErrors(p_elralintransactionresponseid integer,
         p_awardingorganisationcentreid integer, p_errordescription text, p_schoolid integer)
@@ -458,7 +458,7 @@ language sql as $$
     returning ELRALINTransactionResponseErrorId
 $$;
 
--- #59 usp_Insert_ELRALINTransactionResponseEnvelopes @ELRALINTransactionResponseID, @IsSignalMessage,
+-- usp_Insert_ELRALINTransactionResponseEnvelopes @ELRALINTransactionResponseID, @IsSignalMessage,
 -- @ResponseEnvelope, @IsEDIMessage, @AwardingOrganisationCentreID, @SchoolId
 create function usp_Insert_ELRALINTransactionResponseEnvelopes(p_elralintransactionresponseid integer, p_issignalmessage boolean,
         p_responseenvelope bytea, p_isedimessage boolean, p_awardingorganisationcentreid integer, p_schoolid integer)
@@ -471,7 +471,7 @@ language sql as $$
     returning ELRALINTransactionResponseEnvelopeId
 $$;
 
--- #60 usp_Insert_ELRALINTransactionResponseEnvelopeSignals @ELRALINTransactionResponseEnvelopeID,
+-- usp_Insert_ELRALINTransactionResponseEnvelopeSignals @ELRALINTransactionResponseEnvelopeID,
 -- @SignalResponseMasterID, @AwardingOrganisationCentreID, @SchoolId
 create function usp_Insert_ELRALINTransactionResponseEnvelopeSignals(p_elralintransactionresponseenvelopeid integer,
         p_signalresponsemasterid integer, p_awardingorganisationcentreid integer, p_schoolid integer)
@@ -484,7 +484,7 @@ language sql as $$
     returning ELRALINTransactionResponseEnvelopeSignalId
 $$;
 
--- #61 usp_Insert_ELRALINTransactionResponseEnvelopeSignalErrors @ELRALINTransactionResponseEnvelopeSignalID,
+-- usp_Insert_ELRALINTransactionResponseEnvelopeSignalErrors @ELRALINTransactionResponseEnvelopeSignalID,
 -- @ErrorCode, @ErrorDetail, @Origin, @RefMessageId, @Severity, @ShortDescription, @Category, @Description,
 -- @AwardingOrganisationCentreID, @SchoolId
 create function usp_Insert_ELRALINTransactionResponseEnvelopeSignalErrors(p_elralintransactionresponseenvelopesignalid integer,
@@ -499,7 +499,7 @@ language sql as $$
     returning ELRALINTransactionResponseEnvelopeSignalErrorId
 $$;
 
--- #62 usp_Insert_ELRALINTransactionResponseEnvelopeMessages @ELRALINSchoolID, @AwardingOrganisationDetailId (0),
+-- usp_Insert_ELRALINTransactionResponseEnvelopeMessages @ELRALINSchoolID, @AwardingOrganisationDetailId (0),
 -- @CentreID (0), @ELRALINTransactionResponseEnvelopeID, @MessageID, @RefMessageID, @TimeStamp, @TransactionName,
 -- @IncomingSequence, @ResponseEnvelope, @IsFeedbackMessage, @AwardingOrganisationCentreID, @AwardingOrganisationNumber,
 -- @CentreNumber, @IsMessageLevelFeedbackMessage, @ELRALINTransactionRequestId, @DataImportStatus, @IsRedCodeFeedback
@@ -568,7 +568,7 @@ create function elralin_xml_text(p_data bytea) returns text language sql immutab
     select ltrim(convert_from(p_data, 'UTF8'), chr(65279))
 $$;
 
--- #63 Usp_GetXMLFeedbackForResponseEnvelopeMessage @SchoolId, @ELRALINTransactionResponseEnvelopeMessageId -> ELRALINFeedback
+-- Usp_GetXMLFeedbackForResponseEnvelopeMessage @SchoolId, @ELRALINTransactionResponseEnvelopeMessageId -> ELRALINFeedback
 create function Usp_GetXMLFeedbackForResponseEnvelopeMessage(p_schoolid integer, p_elralintransactionresponseenvelopemessageid integer)
 returns table ("XmlFeedback" text, "IsMessageLevelFeedbackMessage" boolean)
 language sql stable as $$
@@ -577,7 +577,7 @@ language sql stable as $$
     where m.ELRALINTransactionResponseEnvelopeMessageId = p_elralintransactionresponseenvelopemessageid and m.ELRALINSchoolId = p_schoolid
 $$;
 
--- #64 usp_Insert_ELRALINTransactionResponseEnvelopeEDIs @AwardingOrganisationCentreID, @ELRALINTransactionResponseEnvelopeID,
+-- usp_Insert_ELRALINTransactionResponseEnvelopeEDIs @AwardingOrganisationCentreID, @ELRALINTransactionResponseEnvelopeID,
 -- @Data, @FileName, @AwardingOrganisationNumber, @CentreNumber, @ELRALINSchoolId, @TransactionName,
 -- @ELRALINTransactionRequestId -> the sub-folder name the file is written to (its own id, so files never clash).
 create function usp_Insert_ELRALINTransactionResponseEnvelopeEDIs(p_awardingorganisationcentreid integer,
@@ -597,7 +597,7 @@ begin
     return query select v_id::text;
 end $$;
 
--- #65 usp_GetTransactionResponseEnvelopeEDI @SchoolId, @TransactionResponseEnvelopeEdiId -> ELRALINTransactionResponseEnvelopeEdi
+-- usp_GetTransactionResponseEnvelopeEDI @SchoolId, @TransactionResponseEnvelopeEdiId -> ELRALINTransactionResponseEnvelopeEdi
 create function usp_GetTransactionResponseEnvelopeEDI(p_schoolid integer, p_transactionresponseenvelopeediid integer)
 returns table ("ELRALINTransactionResponseEnvelopeEdiId" integer, "AwardingOrganisationCentreId" integer,
                "ELRALINTransactionResponseEnvelopeId" integer, "Data" bytea, "FileName" text, "AwardingOrganisationNumber" text,
@@ -624,7 +624,7 @@ create function elralin_request_transaction(p_elralintransactionrequestid intege
                      where r.ELRALINTransactionRequestId = p_elralintransactionrequestid), 0)
 $$;
 
--- #66 usp_SelectELRALINTransactionLog [GRID] @SchoolId, @TotalCount OUT, @OrderBy, @GridWhereClause, @PageNumber,
+-- usp_SelectELRALINTransactionLog [GRID] @SchoolId, @TotalCount OUT, @OrderBy, @GridWhereClause, @PageNumber,
 -- @PageSize -> ELRALINTransactionLog: the school's outgoing transactions (Feedback = the response status)
 -- and incoming messages (ELRALINTransactionMessageId = the incoming message id, ELRALINTransactionRequestId
 -- NULL; a feedback message carries its XML in Feedback).
@@ -656,7 +656,7 @@ begin
         || grid_tail(p_orderby, '"TransactionDate" desc', p_page, p_size) using p_schoolid;
 end $$;
 
--- #67 usp_EDINotification [GRID] @SchoolId, @TotalCount OUT, @OrderBy, @GridWhereClause, @PageNumber, @PageSize
+-- usp_EDINotification [GRID] @SchoolId, @TotalCount OUT, @OrderBy, @GridWhereClause, @PageNumber, @PageSize
 -- -> EdiNotifications: the EDI files sent (with their transaction, response and signal errors and the
 -- response status) and the EDI files received (ELRALINTransactionResponseEnvelopeEdiId).
 create function usp_EDINotification(p_schoolid integer, p_totalcount bigint, p_orderby text, p_where text, p_page integer, p_size integer)
@@ -699,7 +699,7 @@ begin
         || grid_tail(p_orderby, '"TransactionDate" desc', p_page, p_size) using p_schoolid;
 end $$;
 
--- #68 usp_SelectSuccessTransactionLog [GRID] @SchoolId, @TotalCount OUT, @OrderBy, @GridWhereClause, @PageNumber,
+-- usp_SelectSuccessTransactionLog [GRID] @SchoolId, @TotalCount OUT, @OrderBy, @GridWhereClause, @PageNumber,
 -- @PageSize -> ELRALINTransactionLogSuccess: the EDI files and XML messages the school has sent (the
 -- requests that can be viewed and resent).
 create function usp_SelectSuccessTransactionLog(p_schoolid integer, p_totalcount bigint, p_orderby text, p_where text,
@@ -724,9 +724,9 @@ begin
 end $$;
 
 -- ---------------------------------------------------------------------------------------------
--- 3.6 Feedback, out-of-sequence notifications and the request queue
+-- Feedback, out-of-sequence notifications and the request queue
 -- ---------------------------------------------------------------------------------------------
--- #69 usp_Insert_ELRALINFeedbackMessages @ELRALINTransactionResponseEnvelopeMessageId, @SchoolId,
+-- usp_Insert_ELRALINFeedbackMessages @ELRALINTransactionResponseEnvelopeMessageId, @SchoolId,
 -- @AwardingOrganisationCentreId, @Code, @Severity (SeverityType), @FeedbackMessage, @FeedbackLevel (FeedbackLevelType)
 create function usp_Insert_ELRALINFeedbackMessages(p_elralintransactionresponseenvelopemessageid integer, p_schoolid integer,
         p_awardingorganisationcentreid integer, p_code text, p_severity integer, p_feedbackmessage text, p_feedbacklevel integer)
@@ -739,7 +739,7 @@ language sql as $$
     returning ELRALINFeedbackMessageId
 $$;
 
--- #70 usp_GetELRALINFeedbackMessages @AwardingOrganisationCentreId, @ELRALINFeedbackMessageId -> ELRALINFeedbackMessage
+-- usp_GetELRALINFeedbackMessages @AwardingOrganisationCentreId, @ELRALINFeedbackMessageId -> ELRALINFeedbackMessage
 -- (MessageId and TransactionName of the message the feedback is about).
 create function usp_GetELRALINFeedbackMessages(p_awardingorganisationcentreid integer, p_elralinfeedbackmessageid integer)
 returns table ("ELRALINFeedbackMessageId" integer, "ELRALINTransactionResponseEnvelopeMessageId" integer, "SchoolId" integer,
@@ -756,7 +756,7 @@ language sql stable as $$
     where f.ELRALINFeedbackMessageId = p_elralinfeedbackmessageid and f.AwardingOrganisationCentreId = p_awardingorganisationcentreid
 $$;
 
--- #71 usp_Select_ELRALINOutSequenceRequests @AwardingOrganisationCentreId, @ELRALINOutSequenceRequestId -> ELRALINOutSequenceRequest
+-- usp_Select_ELRALINOutSequenceRequests @AwardingOrganisationCentreId, @ELRALINOutSequenceRequestId -> ELRALINOutSequenceRequest
 create function usp_Select_ELRALINOutSequenceRequests(p_awardingorganisationcentreid integer, p_elralinoutsequencerequestid integer)
 returns table ("LastSequence" bigint, "PendingSequence" text, "MissingSequence" text)
 language sql stable as $$
@@ -764,7 +764,7 @@ language sql stable as $$
     where o.ELRALINOutSequenceRequestId = p_elralinoutsequencerequestid and o.AwardingOrganisationCentreId = p_awardingorganisationcentreid
 $$;
 
--- #74 usp_SelectELRALINRequestListToSend (no parameters) -> AwardingOrganisationRequest: the AO centres with
+-- usp_SelectELRALINRequestListToSend (no parameters) -> AwardingOrganisationRequest: the AO centres with
 -- a request, out-of-sequence notification or feedback waiting and nothing in flight.
 create function usp_SelectELRALINRequestListToSend()
 returns table ("AwardingOrganisationCentreId" integer, "ELRALINSchoolId" integer)
@@ -777,7 +777,7 @@ language sql stable as $$
     order by a.AwardingOrganisationCentreId
 $$;
 
--- #75 usp_InsertCheckELRALINSentQueues @AwardingOrganisationCentreId -> ELRALINRequestSend, or no row when
+-- usp_InsertCheckELRALINSentQueues @AwardingOrganisationCentreId -> ELRALINRequestSend, or no row when
 -- nothing waits: claims the centre's next item (request, then out-of-sequence notification, then
 -- feedback) in the sent queue with the outgoing number it will carry. A centre already in the queue
 -- gives a unique violation (error 2601), which the sender passes over.
@@ -820,7 +820,7 @@ begin
         where q.ELRALINSendRequestId = v_id;
 end $$;
 
--- #76 usp_DeleteELRALINSentQueues @AwardingOrganisationCentreId, @ELRALINSendRequestId, @Feedback, @IsSuccessful,
+-- usp_DeleteELRALINSentQueues @AwardingOrganisationCentreId, @ELRALINSendRequestId, @Feedback, @IsSuccessful,
 -- @OutgoingSequence: takes the item off the queue and marks it done with the status text (the sender
 -- reads the queue again until nothing waits, so a failed item is not taken again); a success commits
 -- the outgoing number to the AO centre.
@@ -849,7 +849,7 @@ begin
     end if;
 end $$;
 
--- #77 usp_DeleteELRALINSentQueuesLongTime (no parameters): drops queue entries left by a send that never
+-- usp_DeleteELRALINSentQueuesLongTime (no parameters): drops queue entries left by a send that never
 -- finished (older than ten minutes), so that the centre is not blocked.
 create function usp_DeleteELRALINSentQueuesLongTime()
 returns void
@@ -858,16 +858,16 @@ language sql as $$
 $$;
 
 -- ---------------------------------------------------------------------------------------------
--- 3.7 EDI file bookkeeping
+-- EDI file bookkeeping
 -- ---------------------------------------------------------------------------------------------
--- #78 usp_Insert_EDIFileInformation @FilePath -> the claim id (a file already claimed: unique violation, error 2601)
+-- usp_Insert_EDIFileInformation @FilePath -> the claim id (a file already claimed: unique violation, error 2601)
 create function usp_Insert_EDIFileInformation(p_filepath text)
 returns table ("EDIFileInformationId" integer)
 language sql as $$
     insert into EDIFileInformation (FilePath) values (p_filepath) returning EDIFileInformationId
 $$;
 
--- #79 usp_Delete_EDIFileInformation @ediFileInformationId, @endPointIssue: releases the claim; unless the
+-- usp_Delete_EDIFileInformation @ediFileInformationId, @endPointIssue: releases the claim; unless the
 -- awarding body could not be reached, the file's failed-connection count is cleared too.
 create function usp_Delete_EDIFileInformation(p_edifileinformationid integer, p_endpointissue boolean)
 returns void
@@ -881,7 +881,7 @@ begin
     end if;
 end $$;
 
--- #80 usp_Delete_EDIFileInformationLongTime (no parameters): drops claims left by a send that never
+-- usp_Delete_EDIFileInformationLongTime (no parameters): drops claims left by a send that never
 -- finished (older than one hour).
 create function usp_Delete_EDIFileInformationLongTime()
 returns void
@@ -889,7 +889,7 @@ language sql as $$
     delete from EDIFileInformation where CreatedDate < utc_now() - interval '1 hour'
 $$;
 
--- #81 usp_InsertCheck_EDIFileNotConnectedInformations @SchoolId, @FilePath -> bit: counts one failed
+-- usp_InsertCheck_EDIFileNotConnectedInformations @SchoolId, @FilePath -> bit: counts one failed
 -- attempt to reach the awarding body; true (and the count starts again) once the attempts reach the
 -- school's NumberOfAttemptCheckForAOConnection.
 create function usp_InsertCheck_EDIFileNotConnectedInformations(p_schoolid integer, p_filepath text)
@@ -912,9 +912,9 @@ begin
 end $$;
 
 -- ---------------------------------------------------------------------------------------------
--- 3.8 Polling
+-- Polling
 -- ---------------------------------------------------------------------------------------------
--- #82 usp_GetActiveAwardingOrganisation (no parameters) -> ActiveAwardingOrganization: the active AOs with
+-- usp_GetActiveAwardingOrganisation (no parameters) -> ActiveAwardingOrganization: the active AOs with
 -- an endpoint; Frequency in seconds (PollingInMinutes of the system configuration).
 create function usp_GetActiveAwardingOrganisation()
 returns table ("EndPoint" text, "AwardingOrganisationId" integer, "AoName" text, "Frequency" integer)
@@ -927,7 +927,7 @@ language sql stable as $$
     order by o.AwardingOrganisationId, d.AwardingOrganisationDetailId
 $$;
 
--- #83 usp_CheckPullMessageSync @ELRALINSchoolId, @AwardingOrganisationId, @Status OUT (bit): takes the pull
+-- usp_CheckPullMessageSync @ELRALINSchoolId, @AwardingOrganisationId, @Status OUT (bit): takes the pull
 -- lock of the school and AO (a lock older than one hour is taken over); @Status = whether it was taken.
 -- The caller reads rows of Model.SchoolUser and ignores them: none are returned.
 create function usp_CheckPullMessageSync(p_elralinschoolid integer, p_awardingorganisationid integer, p_status boolean)
@@ -943,7 +943,7 @@ begin
     perform set_config('out.status', (v_taken > 0)::text, false);
 end $$;
 
--- #84 usp_ReleasePullMessageSyncLock @ELRALINSchoolId, @AwardingOrganisationId (rows read and ignored: none)
+-- usp_ReleasePullMessageSyncLock @ELRALINSchoolId, @AwardingOrganisationId (rows read and ignored: none)
 create function usp_ReleasePullMessageSyncLock(p_elralinschoolid integer, p_awardingorganisationid integer)
 returns table ("UserName" text)
 language plpgsql as $$
@@ -951,7 +951,7 @@ begin
     delete from PullMessageSyncLocks where ELRALINSchoolId = p_elralinschoolid and AwardingOrganisationId = p_awardingorganisationid;
 end $$;
 
--- #85 usp_GetCentresByAwardingOrganization @ELRALINSchoolId, @AwardingOrganisationDetailId -> Centre list:
+-- usp_GetCentresByAwardingOrganization @ELRALINSchoolId, @AwardingOrganisationDetailId -> Centre list:
 -- the school's centres holding a certificate for the AO.
 create function usp_GetCentresByAwardingOrganization(p_elralinschoolid integer, p_awardingorganisationdetailid integer)
 returns table ("CentreId" integer, "ELRALINSchoolId" integer, "AwardingOrganisationCentreId" integer, "CentreNumber" text,
@@ -964,7 +964,7 @@ language sql stable as $$
     order by c.CentreNumber
 $$;
 
--- #86 usp_GetSchoolsByAwardingOrganization @AwardingOrganizationId -> SchoolAwardingOrganizationDetail: the
+-- usp_GetSchoolsByAwardingOrganization @AwardingOrganizationId -> SchoolAwardingOrganizationDetail: the
 -- (school, AO detail) pairs with a certificate for the AO.
 create function usp_GetSchoolsByAwardingOrganization(p_awardingorganizationid integer)
 returns table ("ELRALINSchoolId" integer, "AwardingOrganisationDetailId" integer)

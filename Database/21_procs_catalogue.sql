@@ -1,5 +1,5 @@
 -- ELRALIN database: the procedures of the product catalogue and submit-request screens
--- (shared/notes/procs.md #39, #72, #73, #87-#107). Same conventions as 20_procs_transactions.sql.
+-- Same conventions as 20_procs_transactions.sql.
 -- The catalogue grids get the search column chosen on the screen and the search text with its
 -- quotes already doubled (likewise @AwardType and the availability grid's @SeriesLabel): those are
 -- written into the query text as the callers expect.
@@ -44,7 +44,7 @@ $$;
 -- ---------------------------------------------------------------------------------------------
 -- Awarding organisations with a catalogue, and the submit-request screen
 -- ---------------------------------------------------------------------------------------------
--- #39 usp_GetAwardingOrganisationsHeavingProductCatalogueByCenterId @ELRALINSchoolId, @CentreId -> AwardingOrganisation
+-- usp_GetAwardingOrganisationsHeavingProductCatalogueByCenterId @ELRALINSchoolId, @CentreId -> AwardingOrganisation
 create function usp_GetAwardingOrganisationsHeavingProductCatalogueByCenterId(p_elralinschoolid integer, p_centreid integer)
 returns table ("AwardingOrganisationDetailId" integer, "AwardingOrganisationId" integer, "AONumber" text, "Name" text,
                "EndPoint" text, "MisCertificate" bytea, "ContactEmail" text, "Description" text, "PhoneNumber" text)
@@ -58,7 +58,7 @@ language sql stable as $$
     order by r."AONumber"
 $$;
 
--- #72 usp_InsertELRALINRequest @AwardingOrganisationCentreId, @Feedback, @ELRALINSchoolId -> new ELRALINRequestId:
+-- usp_InsertELRALINRequest @AwardingOrganisationCentreId, @Feedback, @ELRALINSchoolId -> new ELRALINRequestId:
 -- queues a product-catalogue request for the AO centre (identified by the AO-assigned centre number
 -- when there is one, else by the centre number).
 create function usp_InsertELRALINRequest(p_awardingorganisationcentreid integer, p_feedback text, p_elralinschoolid integer)
@@ -73,7 +73,7 @@ language sql as $$
     returning ELRALINRequestId
 $$;
 
--- #73 usp_SelectELRALINRequestList [GRID] @ELRALINSchoolId, @TotalCount OUT, @OrderBy, @GridWhereClause, @PageNumber,
+-- usp_SelectELRALINRequestList [GRID] @ELRALINSchoolId, @TotalCount OUT, @OrderBy, @GridWhereClause, @PageNumber,
 -- @PageSize -> ELRALINRequestSubmitGridModel: the school's requests with their status (Feedback).
 create function usp_SelectELRALINRequestList(p_elralinschoolid integer, p_totalcount bigint, p_orderby text, p_where text,
                                              p_page integer, p_size integer)
@@ -99,9 +99,9 @@ begin
 end $$;
 
 -- ---------------------------------------------------------------------------------------------
--- 3.9 Product catalogue: choices
+-- Product catalogue: choices
 -- ---------------------------------------------------------------------------------------------
--- #87 usp_CheckQualificationElementExistOrNotByAOCentreId @ELRALINSchoolId, @AwardingOrganisationCentreId
+-- usp_CheckQualificationElementExistOrNotByAOCentreId @ELRALINSchoolId, @AwardingOrganisationCentreId
 -- -> the number of QEs of the school's AO centre (0: no catalogue).
 create function usp_CheckQualificationElementExistOrNotByAOCentreId(p_elralinschoolid integer, p_awardingorganisationcentreid integer)
 returns table ("Count" integer)
@@ -111,7 +111,7 @@ language sql stable as $$
     where q.AwardingOrganisationCentreId = p_awardingorganisationcentreid and a.ELRALINSchoolId = p_elralinschoolid
 $$;
 
--- #88 usp_GetSeriesByAwardingOrganisationCentreID @AwardingOrganisationCentreID, @QualificationElementType (display name)
+-- usp_GetSeriesByAwardingOrganisationCentreID @AwardingOrganisationCentreID, @QualificationElementType (display name)
 create function usp_GetSeriesByAwardingOrganisationCentreID(p_awardingorganisationcentreid integer, p_qualificationelementtype text)
 returns table ("SeriesLabel" text)
 language sql stable as $$
@@ -122,7 +122,7 @@ language sql stable as $$
     order by 1
 $$;
 
--- #89 usp_GetQualificationTypesByAwardingOrganisationCentreID @AwardingOrganisationCentreID -> the schemes' qualification types
+-- usp_GetQualificationTypesByAwardingOrganisationCentreID @AwardingOrganisationCentreID -> the schemes' qualification types
 create function usp_GetQualificationTypesByAwardingOrganisationCentreID(p_awardingorganisationcentreid integer)
 returns table ("QualificationType" text)
 language sql stable as $$
@@ -132,7 +132,7 @@ language sql stable as $$
     order by 1
 $$;
 
--- #90 usp_Select_AwardTypes @AwardingOrganisationCentreID -> the award types
+-- usp_Select_AwardTypes @AwardingOrganisationCentreID -> the award types
 create function usp_Select_AwardTypes(p_awardingorganisationcentreid integer)
 returns table ("AwardType" text)
 language sql stable as $$
@@ -143,9 +143,9 @@ language sql stable as $$
 $$;
 
 -- ---------------------------------------------------------------------------------------------
--- 3.9 Product catalogue: the five tabs
+-- Product catalogue: the five tabs
 -- ---------------------------------------------------------------------------------------------
--- #91 usp_GetProductCatalogueSchemes [GRID] @AwardingOrganisationCentreId, @QualificationType, @SeriesLabel,
+-- usp_GetProductCatalogueSchemes [GRID] @AwardingOrganisationCentreId, @QualificationType, @SeriesLabel,
 -- @TotalCount OUT, @OrderBy, @GridWhereClause, @PageNumber, @PageSize, @SearchPCDetialForColumn, @SearchTextValue
 -- -> Scheme: one row per scheme and availability (in the series given).
 create function usp_GetProductCatalogueSchemes(p_awardingorganisationcentreid integer, p_qualificationtype text, p_serieslabel text,
@@ -185,7 +185,7 @@ begin
         using p_awardingorganisationcentreid, p_qualificationtype, p_serieslabel;
 end $$;
 
--- #92 usp_GetProductCatalogueAward [GRID] @TotalCount OUT, @AwardingOrganisationCentreId, @SeriesLabel, @OrderBy,
+-- usp_GetProductCatalogueAward [GRID] @TotalCount OUT, @AwardingOrganisationCentreId, @SeriesLabel, @OrderBy,
 -- @GridWhereClause, @PageNumber, @PageSize, @AwardType, @SearchPCDetialForColumn, @SearchTextValue -> Award
 create function usp_GetProductCatalogueAward(p_totalcount bigint, p_awardingorganisationcentreid integer, p_serieslabel text,
         p_orderby text, p_where text, p_page integer, p_size integer, p_awardtype text, p_searchcolumn text, p_searchtext text)
@@ -232,7 +232,7 @@ begin
         using p_awardingorganisationcentreid, p_serieslabel;
 end $$;
 
--- #93 usp_GetProductCatalogueAssessables [GRID] @TotalCount OUT, @AwardingOrganisationCentreId, @SeriesLabel, @OrderBy,
+-- usp_GetProductCatalogueAssessables [GRID] @TotalCount OUT, @AwardingOrganisationCentreId, @SeriesLabel, @OrderBy,
 -- @GridWhereClause, @PageNumber, @PageSize, @SearchPCDetialForColumn, @SearchTextValue -> Assessable
 create function usp_GetProductCatalogueAssessables(p_totalcount bigint, p_awardingorganisationcentreid integer, p_serieslabel text,
         p_orderby text, p_where text, p_page integer, p_size integer, p_searchcolumn text, p_searchtext text)
@@ -266,7 +266,7 @@ begin
         using p_awardingorganisationcentreid, p_serieslabel;
 end $$;
 
--- #94 usp_GetProductCatalogueLearningUnits [GRID], parameters as #93 -> LearningUnit
+-- usp_GetProductCatalogueLearningUnits [GRID], parameters as usp_GetProductCatalogueAssessables -> LearningUnit
 create function usp_GetProductCatalogueLearningUnits(p_totalcount bigint, p_awardingorganisationcentreid integer, p_serieslabel text,
         p_orderby text, p_where text, p_page integer, p_size integer, p_searchcolumn text, p_searchtext text)
 returns table ("QualificationElementId" integer, "AwardingOrganisationCentreId" integer, "AoqeId" text, "QEDescription" text,
@@ -288,7 +288,7 @@ begin
         using p_awardingorganisationcentreid, p_serieslabel;
 end $$;
 
--- #95 usp_GetProductCataloguePathways [GRID] @AwardingOrganisationCentreId, @SeriesLabel, @OrderBy, @GridWhereClause,
+-- usp_GetProductCataloguePathways [GRID] @AwardingOrganisationCentreId, @SeriesLabel, @OrderBy, @GridWhereClause,
 -- @PageNumber, @PageSize, @TotalCount OUT, @SearchPCDetialForColumn, @SearchTextValue -> Pathway.
 -- The business layer's default sort names the column "AOQEId"; the derived table carries that spelling too.
 create function usp_GetProductCataloguePathways(p_awardingorganisationcentreid integer, p_serieslabel text, p_orderby text, p_where text,
@@ -322,7 +322,7 @@ begin
 end $$;
 
 -- ---------------------------------------------------------------------------------------------
--- 3.9 Product catalogue: the pathway tree
+-- Product catalogue: the pathway tree
 -- ---------------------------------------------------------------------------------------------
 -- The PathwayNodeModel of QE q.
 create view PathwayNodeRows as
@@ -335,7 +335,7 @@ select q.QualificationElementId as "QualificationElementId", q.AoqeId as "AoqeId
 from QualificationElements q
 left join QEPathways p on p.QualificationElementId = q.QualificationElementId;
 
--- #96 usp_GetProductCataloguePathwayChildNodes @AwardingOrganisationCentreId, @QualificationElementId -> the children
+-- usp_GetProductCataloguePathwayChildNodes @AwardingOrganisationCentreId, @QualificationElementId -> the children
 create function usp_GetProductCataloguePathwayChildNodes(p_awardingorganisationcentreid integer, p_qualificationelementid integer)
 returns table ("QualificationElementId" integer, "AoqeId" text, "QEShortTitle" text, "QualificationElementType" text,
                "ChildrenCount" integer, "MaximumUnitSelection" integer, "MinimumUnitSelection" integer,
@@ -348,7 +348,7 @@ language sql stable as $$
     order by n."AoqeId"
 $$;
 
--- #97 usp_GetProductCataloguePathwayRootNode @AwardingOrganisationCentreId, @QualificationElementId -> the element itself
+-- usp_GetProductCataloguePathwayRootNode @AwardingOrganisationCentreId, @QualificationElementId -> the element itself
 create function usp_GetProductCataloguePathwayRootNode(p_awardingorganisationcentreid integer, p_qualificationelementid integer)
 returns table ("QualificationElementId" integer, "AoqeId" text, "QEShortTitle" text, "QualificationElementType" text,
                "ChildrenCount" integer, "MaximumUnitSelection" integer, "MinimumUnitSelection" integer,
@@ -361,9 +361,9 @@ language sql stable as $$
 $$;
 
 -- ---------------------------------------------------------------------------------------------
--- 3.9 Product catalogue: the detail grids of a QE ($1 = AO centre, $2 = QE, $3 = availability)
+-- Product catalogue: the detail grids of a QE ($1 = AO centre, $2 = QE, $3 = availability)
 -- ---------------------------------------------------------------------------------------------
--- #98 usp_GetQualificationElementRelationships [GRID] @TotalCount OUT, @OrderBy, @GridWhereClause, @PageNumber, @PageSize,
+-- usp_GetQualificationElementRelationships [GRID] @TotalCount OUT, @OrderBy, @GridWhereClause, @PageNumber, @PageSize,
 -- @AwardingOrganisationCentreId, @QEParentId -> QualificationElementRelationship: the children of the QE
 create function usp_GetQualificationElementRelationships(p_totalcount bigint, p_orderby text, p_where text, p_page integer, p_size integer,
         p_awardingorganisationcentreid integer, p_qeparentid integer)
@@ -384,7 +384,7 @@ begin
         using p_awardingorganisationcentreid, p_qeparentid;
 end $$;
 
--- #99 usp_GetQualificationElementPreferences [GRID], parameters as #98 -> QualificationElementPreference
+-- usp_GetQualificationElementPreferences [GRID], parameters as usp_GetQualificationElementRelationships -> QualificationElementPreference
 create function usp_GetQualificationElementPreferences(p_totalcount bigint, p_orderby text, p_where text, p_page integer, p_size integer,
         p_awardingorganisationcentreid integer, p_qeparentid integer)
 returns table ("AwardingOrganisationCentreId" integer, "QualificationElementId" integer, "QEPartyIdCreator" text, "QEPreference" text)
@@ -402,7 +402,7 @@ begin
         || grid_tail(p_orderby, '"QEPartyIdCreator" asc', p_page, p_size) using p_awardingorganisationcentreid, p_qeparentid;
 end $$;
 
--- #100 usp_GetQualificationElementLearnerIdentifiers [GRID], parameters as #98 -> QualificationElementLearnerIdentifier
+-- usp_GetQualificationElementLearnerIdentifiers [GRID], parameters as usp_GetQualificationElementRelationships -> QualificationElementLearnerIdentifier
 create function usp_GetQualificationElementLearnerIdentifiers(p_totalcount bigint, p_orderby text, p_where text, p_page integer,
         p_size integer, p_awardingorganisationcentreid integer, p_qeparentid integer)
 returns table ("AwardingOrganisationCentreId" integer, "QualificationElementId" integer, "QEPartyRRReferenceType" text,
@@ -421,7 +421,7 @@ begin
         || grid_tail(p_orderby, '"QEPartyRRReferenceType" asc', p_page, p_size) using p_awardingorganisationcentreid, p_qeparentid;
 end $$;
 
--- #101 usp_GetQualificationElementAssessmentMaterial [GRID], parameters as #98 + @QEAvailabilityId (0: every availability)
+-- usp_GetQualificationElementAssessmentMaterial [GRID], parameters as usp_GetQualificationElementRelationships + @QEAvailabilityId (0: every availability)
 -- -> QualificationElementAssessmentMaterial
 create function usp_GetQualificationElementAssessmentMaterial(p_totalcount bigint, p_orderby text, p_where text, p_page integer,
         p_size integer, p_awardingorganisationcentreid integer, p_qeparentid integer, p_qeavailabilityid integer)
@@ -446,7 +446,7 @@ begin
         using p_awardingorganisationcentreid, p_qeparentid, p_qeavailabilityid;
 end $$;
 
--- #102 usp_GetQualificationElementGrades [GRID] @TotalCount OUT, @OrderBy, @GridWhereClause, @PageNumber, @PageSize,
+-- usp_GetQualificationElementGrades [GRID] @TotalCount OUT, @OrderBy, @GridWhereClause, @PageNumber, @PageSize,
 -- @AwardingOrganisationCentreId, @QEQualificationElementId -> QualificationElementGrade
 create function usp_GetQualificationElementGrades(p_totalcount bigint, p_orderby text, p_where text, p_page integer, p_size integer,
         p_awardingorganisationcentreid integer, p_qequalificationelementid integer)
@@ -471,7 +471,7 @@ begin
         using p_awardingorganisationcentreid, p_qequalificationelementid;
 end $$;
 
--- #103 usp_SelectQEAdditionalDataList [GRID] @qualificationElementId, @awardingOrganisationCentreId, @TotalCount OUT,
+-- usp_SelectQEAdditionalDataList [GRID] @qualificationElementId, @awardingOrganisationCentreId, @TotalCount OUT,
 -- @OrderBy, @GridWhereClause, @PageNumber, @PageSize, @SeriesLabel (quotes doubled) -> QEAdditionalData: the QE's availabilities
 create function usp_SelectQEAdditionalDataList(p_qualificationelementid integer, p_awardingorganisationcentreid integer,
         p_totalcount bigint, p_orderby text, p_where text, p_page integer, p_size integer, p_serieslabel text)
@@ -492,7 +492,7 @@ begin
         || grid_tail(p_orderby, '"QeaEffectiveStartDateTime" desc', p_page, p_size) using p_awardingorganisationcentreid, p_qualificationelementid;
 end $$;
 
--- #104 usp_SelectQEAdditionalDataKeyEventList [GRID] @qualificationElementId, @awardingOrganisationCentreId, @TotalCount OUT,
+-- usp_SelectQEAdditionalDataKeyEventList [GRID] @qualificationElementId, @awardingOrganisationCentreId, @TotalCount OUT,
 -- @OrderBy, @GridWhereClause, @PageNumber, @PageSize, @AvailabilityId -> QEAdditionalDataKeyEvent
 create function usp_SelectQEAdditionalDataKeyEventList(p_qualificationelementid integer, p_awardingorganisationcentreid integer,
         p_totalcount bigint, p_orderby text, p_where text, p_page integer, p_size integer, p_availabilityid integer)
@@ -516,7 +516,7 @@ begin
         using p_awardingorganisationcentreid, p_qualificationelementid, p_availabilityid;
 end $$;
 
--- #105 usp_SelectQEAdditionalDataKeyEventFeeList [GRID], parameters as #104 -> QEAdditionalDataKeyEventFee
+-- usp_SelectQEAdditionalDataKeyEventFeeList [GRID], parameters as usp_SelectQEAdditionalDataKeyEventList -> QEAdditionalDataKeyEventFee
 create function usp_SelectQEAdditionalDataKeyEventFeeList(p_qualificationelementid integer, p_awardingorganisationcentreid integer,
         p_totalcount bigint, p_orderby text, p_where text, p_page integer, p_size integer, p_availabilityid integer)
 returns table ("KeyEventName" text, "QEFeeCategoryType" text, "FeePeriodTitle" text, "FeePeriodStartDateTime" timestamp,
@@ -540,7 +540,7 @@ begin
         using p_awardingorganisationcentreid, p_qualificationelementid, p_availabilityid;
 end $$;
 
--- #106 usp_SelectQEGradeBoundaryList [GRID] @qualificationElementId, @awardingOrganisationCentreId, @AvailabilityId, @OrderBy,
+-- usp_SelectQEGradeBoundaryList [GRID] @qualificationElementId, @awardingOrganisationCentreId, @AvailabilityId, @OrderBy,
 -- @GridWhereClause, @PageNumber, @PageSize, @TotalCount OUT -> GradeBoundary
 create function usp_SelectQEGradeBoundaryList(p_qualificationelementid integer, p_awardingorganisationcentreid integer,
         p_availabilityid integer, p_orderby text, p_where text, p_page integer, p_size integer, p_totalcount bigint)
@@ -565,7 +565,7 @@ begin
         using p_awardingorganisationcentreid, p_qualificationelementid, p_availabilityid;
 end $$;
 
--- #107 usp_SelectQEMaximumMarksList [GRID], parameters as #106 -> MaximumMarks
+-- usp_SelectQEMaximumMarksList [GRID], parameters as usp_SelectQEGradeBoundaryList -> MaximumMarks
 create function usp_SelectQEMaximumMarksList(p_qualificationelementid integer, p_awardingorganisationcentreid integer,
         p_availabilityid integer, p_orderby text, p_where text, p_page integer, p_size integer, p_totalcount bigint)
 returns table ("QEAvailabilityMaximumMarkId" integer, "AwardingOrganisationCentreId" integer, "QualificationElementId" integer,

@@ -1,5 +1,5 @@
 // Stand-in for an awarding body's ebMS 3 / AS4 server, which can't be had here. It answers the ELRALIN
-// client (004 Transport, driven by 011) over plain HTTP on 127.0.0.1, as shared/notes/transport.md §5 says:
+// client (004 Transport, driven by 011) over plain HTTP on 127.0.0.1:
 //  - a UserMessage (ping, EDI file, XML request) gets a signed Receipt whose ebbp:NonRepudiationInformation
 //    echoes the ds:References of the request's signature; each payload is kept, gunzipped, in the inbox;
 //  - a PullRequest gets the next file of the outbox as a signed UserMessage (one gzip SwA attachment), or
