@@ -119,7 +119,7 @@ namespace ELRALIN.Session
                     // null entry yields an empty nullable instead of throwing.
                     int? sRole = (int?)GetValueSessionCache(SessionCacheEntries.RoleId);
                     if (!sRole.HasValue)
-                        sRole = Convert.ToInt32(-1);
+                        sRole = -1;
 
                     return (int)sRole;
                 }
@@ -152,7 +152,7 @@ namespace ELRALIN.Session
                     // The stored value is a boxed int (the setter writes a non-null int?), so the
                     // (int) unbox succeeds; the session is read twice, once for the null test and
                     // once for the value.
-                    return Convert.ToInt32((int)(GetValueSessionCache(SessionCacheEntries.SchoolID)));
+                    return (int)GetValueSessionCache(SessionCacheEntries.SchoolID);
                 }
                 return null;
             }

@@ -47,8 +47,7 @@ namespace ELRALIN.Transport.Transport
             {
                 throw new CertificateNotFoundException("Only the X509 token type is allowed as a binary security token for certificate");
             }
-            X509Certificate2 cert = new X509Certificate2(Convert.FromBase64String(securityToken.Value), String.Empty);
-            return cert;
+            return new X509Certificate2(Convert.FromBase64String(securityToken.Value), String.Empty);
         }
 
         public virtual void GetCertificate(Envelope soapEnvelope, out X509Certificate2 certificate, out string id)

@@ -19,12 +19,12 @@ namespace ELRALIN.Transport.Transport
         public SignalMessage ErrorSignalMessage { get; set; }
         public EnvelopeReader(MemoryStream stream, long contentLength)
         {
-            // The boundary is fixed, so only streams built with the same boundary constant can be
-            // read.
+            // The boundary here is a placeholder; the reader takes the real one from the first line
+            // of the stored body.
             string contentType = string.Format(CultureInfo.InvariantCulture, "multipart/related; boundary=\"{0}\"; type=\"{1}\"; action=ebms3", Constants.MmHttpContentTypeEbms0, "application/soap+xml");
             this.Policy = DefaultPolicy.Instance;
             this.mr = new MimeReader(stream, contentLength, contentType);
-            this.constructorStub();
+            this.readEnvelopePart();
         }
         public IPolicy Policy { get; private set; }
         public AttachInfo GetNext()
@@ -79,7 +79,7 @@ namespace ELRALIN.Transport.Transport
         /// Reads the envelope part before any attachment, so GetNext always starts at the first
         /// attachment.
         /// </summary>
-        private void constructorStub()
+        private void readEnvelopePart()
         {
             try
             {

@@ -153,12 +153,12 @@ namespace ELRALIN.Transport.Transport
             return that == As4State.Complete || that == As4State.Ready;
         }
         /// <summary>
-        /// Relies on the numeric order of the enum: every state valued 121 or above counts as
+        /// Relies on the numeric order of the enum: every state from SpecificError on counts as
         /// fatal, so reordering or renumbering As4State changes this result.
         /// </summary>
         public static bool IsFatal(this As4State that)
         {
-            return (int)that >= 121;
+            return that >= As4State.SpecificError;
         }
     }
 }

@@ -41,7 +41,7 @@ namespace ELRALIN.Transport.Transport
             try
             {
                 mr = new MimeReader(input);
-                constructorStub();
+                readEnvelopePart();
             }
             catch (Exception e)
             {
@@ -195,7 +195,7 @@ namespace ELRALIN.Transport.Transport
             }
         }
 
-        private void constructorStub()
+        private void readEnvelopePart()
         {
             try
             {

@@ -267,7 +267,7 @@ namespace ELRALIN.Transport.Transport
             {
                 if (mime != null)
                 {
-                    ((IDisposable)mime).Dispose();
+                    mime.Dispose();
                 }
                 throw;
             }
@@ -391,7 +391,7 @@ namespace ELRALIN.Transport.Transport
             {
                 if (mb != null)
                 {
-                    ((IDisposable)mb).Dispose();
+                    mb.Dispose();
                 }
                 throw;
             }

@@ -15,7 +15,7 @@ namespace ELRALIN.Transport.Transport
         internal static ReferenceType Reference(string id,
             string transform, byte[] hash)
         {
-            ReferenceType refType = new ReferenceType
+            return new ReferenceType
             {
                 Transforms = new TransformType[1] 
                 { 
@@ -28,7 +28,6 @@ namespace ELRALIN.Transport.Transport
                 },
                 URI = id
             };
-            return refType;
         }
         public static Nonrepudiation Write(Message head, 
             Stream output, ELRALIN.Transport.Utility.IPolicy policy)

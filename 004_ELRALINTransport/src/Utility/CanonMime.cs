@@ -161,7 +161,7 @@ namespace ELRALIN.Transport.Utility
             {
                 return _vout;
             }
-            var current_well = new StringBuilder();
+            var current_token = new StringBuilder();
             var in_quotes = false;
             foreach (var ch in s)
             {
@@ -169,17 +169,17 @@ namespace ELRALIN.Transport.Utility
                 // "b" rather than one parameter.
                 if (!in_quotes && (char.IsWhiteSpace(ch) || ch == ';'))
                 {
-                    _vout.Add(current_well.ToString());
-                    current_well = new StringBuilder();
+                    _vout.Add(current_token.ToString());
+                    current_token = new StringBuilder();
                     continue;
                 }
                 if (ch == '"')
                 {
                     in_quotes = !in_quotes;
                 }
-                current_well.Append(ch);
+                current_token.Append(ch);
             }
-            _vout.Add(current_well.ToString());
+            _vout.Add(current_token.ToString());
             return _vout;
         }
 

@@ -11,8 +11,8 @@ namespace ELRALIN.Transport.Transport.LightClient
 
         public HttpConnection(string endpoint)
         {
-            Uri srcUri = new Uri(endpoint);
-            this.req = (HttpWebRequest)HttpWebRequest.Create(srcUri);
+            Uri endpointUri = new Uri(endpoint);
+            this.req = (HttpWebRequest)HttpWebRequest.Create(endpointUri);
             req.Timeout = Options.HttpTimeout;
             req.AllowWriteStreamBuffering = false;
             req.AllowAutoRedirect = false;

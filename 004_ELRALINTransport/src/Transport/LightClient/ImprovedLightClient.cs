@@ -81,17 +81,17 @@ namespace ELRALIN.Transport.Transport.LightClient
             string messageId = message.User.MessageId;
             try
             {
-                int optionalCount = message.User.AttachmentCount;
-                int c = 0;
+                int declaredAttachmentCount = message.User.AttachmentCount;
+                int partsRead = 0;
                 // Reading every part forces each attachment to be decompressed, so a bad
                 // attachment throws inside this try.
                 while (mr.GetNext() != null)
                 {
-                    c++;
+                    partsRead++;
                 }
                 // Fewer parts than the header declares is answered with a payload error rather
                 // than a receipt.
-                if (c < optionalCount)
+                if (partsRead < declaredAttachmentCount)
                 {
                     return SignalMessage.MakeError(ErrorFactory.ExternalPayloadError(messageId));
                 }
@@ -154,7 +154,7 @@ namespace ELRALIN.Transport.Transport.LightClient
             }
             while (outgoingMessage != null && !outgoingMessage.IsEmpty && info.ResetTransaction());
         }
-        // 1) we are parsing Error/Receipt/Others signals
+        // Turns the response's Error, Receipt and other signals into the reply message.
         private Message ProcessResponse(MessageReader mr)
         {
             Message returnMessage = new Message();
@@ -176,25 +176,25 @@ namespace ELRALIN.Transport.Transport.LightClient
             }
             else
             {
-                bool i1570Message = false;
-                bool voidDataMessage = false;
+                bool isEdiMessage = false;
+                bool isResultFile = false;
 
-                // Messages on this service are flagged for the caller, and action "R" additionally
-                // marks them as void-data messages.
+                // Messages on the EDI service are flagged for the caller, and action "R" additionally
+                // marks them as result files.
                 if (mr.Header != null
                     && mr.Header.User != null
                     && mr.Header.User.ServiceValue == "uri:syvifen.org.uk/formats/edi/13")
                 {
-                    i1570Message = true;
+                    isEdiMessage = true;
                     if (mr.Header.User.Action.ToUpperInvariant() == "R")
                     {
-                        voidDataMessage = true;
+                        isResultFile = true;
                     }
                 }
 
                 // The second argument is true when the envelope carries only signals and no user
                 // message.
-                info.EnvelopReceived(mr.XmlDocumentObject, mr.Header.User == null, i1570Message, voidDataMessage);
+                info.EnvelopReceived(mr.XmlDocumentObject, mr.Header.User == null, isEdiMessage, isResultFile);
                 if (mr.Header.User != null)
                 {
                     SignalMessage sentSignal = ProcessUserMessage(mr);
@@ -272,7 +272,7 @@ namespace ELRALIN.Transport.Transport.LightClient
 
             // The envelope is written once and replayed from the start on every redirect.
             using (Stream messageOutputStream = new StreamWrapper())
-            using (Stream outboundStream = new StreamWrapper())
+            using (Stream envelopeOutputStream = new StreamWrapper())
             {
                 #region Write Request Into Stream
                 string requestContentType;
@@ -280,7 +280,7 @@ namespace ELRALIN.Transport.Transport.LightClient
 
                 try
                 {
-                    nr = MessageWriter.WriteMessage(mess, messageOutputStream, out requestContentType, out requestTotalDataLength, this.policy, outboundStream);
+                    nr = MessageWriter.WriteMessage(mess, messageOutputStream, out requestContentType, out requestTotalDataLength, this.policy, envelopeOutputStream);
                 }
                 catch (Exception ex)
                 {

@@ -120,14 +120,13 @@ namespace ELRALIN.Transport.Transport.Messages
 
         internal Xml.Messaging toMessaging()
         {
-            Xml.Messaging xm = new Xml.Messaging
+            return new Xml.Messaging
             {
                 UserMessage =  User != null ? User.toUserMessage() : null,
                 SignalMessage =  sigmsgarr(signals),
                 mustUnderstandSpecified = true,
                 mustUnderstand = true
             };
-            return xm;
         }
 
         private static Xml.SignalMessage[] sigmsgarr(IList<SignalMessage> l)
