@@ -24,8 +24,7 @@ namespace ELRALIN.DataLayer
             //do the actual call here.
             using (var context = new ELRALINEntities())
             {
-                // A null userName is not sent as a parameter at all, because no DBNull mapping is
-                // done here.
+                // A null userName is sent as NULL: BaseDataAccess.Select maps null values to DBNull.
                 var sqlParam = new List<SqlParameter>
                                    {
                                        new SqlParameter("@UserName", userName)

@@ -237,8 +237,8 @@ namespace ELRALIN.DataLayer
                 sqlParameters.Add(new SqlParameter("@ExpireMessage",awardingOrganisationCentresModel.ExpireMessage));
                 sqlParameters.Add(new SqlParameter("@ToExpireMessage",awardingOrganisationCentresModel.ToExpireMessage));
 
-                // Passes every status and message filter straight through; null model properties
-                // are not converted to DBNull here.
+                // Passes every status and message filter straight through; Select sends null model
+                // properties as NULL.
                 return ctx.Select<AwardingOrganisationCentresSelectModel>(
                     "usp_Select_AwardingOrganisationCentres",
                     sqlParameters);

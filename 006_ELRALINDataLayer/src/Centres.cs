@@ -65,8 +65,7 @@ namespace ELRALIN.DataLayer
             using (var ctx = new ELRALINEntities())
             {
                 var sqlParameters = new List<SqlParameter>();
-                // A null centreNumber is not converted to DBNull here, so no value would be sent
-                // to the server for this parameter.
+                // A null centreNumber is sent as NULL: Select maps null values to DBNull.
                 sqlParameters.Add(new SqlParameter("@centreNumber", centreNumber));
 
                 return ctx.Select<Centre>(

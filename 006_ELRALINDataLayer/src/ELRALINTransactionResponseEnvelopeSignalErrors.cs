@@ -29,9 +29,7 @@ namespace ELRALIN.DataLayer
             //do the actual call here.
             using (var context = new ELRALINEntities())
             {
-                // Every property is passed as given. If a string field is null, its parameter is
-                // not sent at all, because no DBNull mapping is done here the way it is for binary
-                // fields.
+                // Every property is passed as given; BaseDataAccess.Insert sends a null one as NULL.
                 var sqlParam = new List<SqlParameter>
                                                          {
                                                              new SqlParameter("@ELRALINTransactionResponseEnvelopeSignalID", elraLinTransactionResponseEnvelopeSignalError.ELRALINTransactionResponseEnvelopeSignalId),

@@ -120,8 +120,7 @@ namespace ELRALIN.DataLayer
                 List<SqlParameter> parameters = new List<SqlParameter>();
                 parameters.Add(new SqlParameter("@AwardingOrganisationCentreId", awardingOrganisationCentreId));
                 parameters.Add(new SqlParameter("@QualificationElementId", qualificationElementId));
-                var pathwayChildNodes = BaseDataAccess.Select<PathwayNodeModel>(db, "usp_GetProductCataloguePathwayChildNodes", parameters);
-                return pathwayChildNodes;
+                return BaseDataAccess.Select<PathwayNodeModel>(db, "usp_GetProductCataloguePathwayChildNodes", parameters);
             }
         }
 
@@ -139,8 +138,8 @@ namespace ELRALIN.DataLayer
                 List<SqlParameter> parameters = new List<SqlParameter>();
                 parameters.Add(new SqlParameter("@AwardingOrganisationCentreId", awardingOrganisationCentreId));
                 parameters.Add(new SqlParameter("@QualificationElementId", qualificationElementId));
-                var pathwayChildNodes = BaseDataAccess.Select<PathwayNodeModel>(db, "usp_GetProductCataloguePathwayRootNode", parameters);
-                return pathwayChildNodes.FirstOrDefault();
+                var rootNodes = BaseDataAccess.Select<PathwayNodeModel>(db, "usp_GetProductCataloguePathwayRootNode", parameters);
+                return rootNodes.FirstOrDefault();
             }
         }
 
@@ -298,8 +297,7 @@ namespace ELRALIN.DataLayer
 
             using (var db = new ELRALINEntities())
             {
-                var usersList = BaseDataAccess.Select<Centre>(db, "usp_GetCentresByAwardingOrganization", param);
-                return usersList;
+                return BaseDataAccess.Select<Centre>(db, "usp_GetCentresByAwardingOrganization", param);
             }
         }
 
@@ -315,8 +313,7 @@ namespace ELRALIN.DataLayer
 
             using (var db = new ELRALINEntities())
             {
-                var usersList = BaseDataAccess.Select<SchoolAwardingOrganizationDetail>(db, "usp_GetSchoolsByAwardingOrganization", param);
-                return usersList;
+                return BaseDataAccess.Select<SchoolAwardingOrganizationDetail>(db, "usp_GetSchoolsByAwardingOrganization", param);
             }
         }
     }
@@ -571,8 +568,8 @@ namespace ELRALIN.DataLayer
                 parameters.Add(new SqlParameter("@PageSize", gridOption.PageSize));
                 parameters.Add(new SqlParameter("@SeriesLabel", seriesLabel.ConvertSingleQuoteToSqlString()));
                 // Call stored procedure
-                var qeAvailabilityList = BaseDataAccess.Select<QEAdditionalData>(db, "usp_SelectQEAdditionalDataList", parameters);
-                return new SmartGridResult<QEAdditionalData>(qeAvailabilityList.AsQueryable(), Convert.ToInt32(totalCount.Value, CultureInfo.InvariantCulture));
+                var additionalDataList = BaseDataAccess.Select<QEAdditionalData>(db, "usp_SelectQEAdditionalDataList", parameters);
+                return new SmartGridResult<QEAdditionalData>(additionalDataList.AsQueryable(), Convert.ToInt32(totalCount.Value, CultureInfo.InvariantCulture));
             }
         }
     }
@@ -621,8 +618,8 @@ namespace ELRALIN.DataLayer
                 totalCount.Value = 0;
                 parameters.Add(totalCount);
                 // Call stored procedure
-                var qeAvailabilityList = BaseDataAccess.Select<GradeBoundary>(db, "usp_SelectQEGradeBoundaryList", parameters);
-                return new SmartGridResult<GradeBoundary>(qeAvailabilityList.AsQueryable(), Convert.ToInt32(totalCount.Value, CultureInfo.InvariantCulture));
+                var gradeBoundaries = BaseDataAccess.Select<GradeBoundary>(db, "usp_SelectQEGradeBoundaryList", parameters);
+                return new SmartGridResult<GradeBoundary>(gradeBoundaries.AsQueryable(), Convert.ToInt32(totalCount.Value, CultureInfo.InvariantCulture));
             }
         }
     }
@@ -671,8 +668,8 @@ namespace ELRALIN.DataLayer
                 totalCount.Value = 0;
                 parameters.Add(totalCount);
                 // Call stored procedure
-                var qeAvailabilityList = BaseDataAccess.Select<MaximumMarks>(db, "usp_SelectQEMaximumMarksList", parameters);
-                return new SmartGridResult<MaximumMarks>(qeAvailabilityList.AsQueryable(), Convert.ToInt32(totalCount.Value, CultureInfo.InvariantCulture));
+                var maximumMarks = BaseDataAccess.Select<MaximumMarks>(db, "usp_SelectQEMaximumMarksList", parameters);
+                return new SmartGridResult<MaximumMarks>(maximumMarks.AsQueryable(), Convert.ToInt32(totalCount.Value, CultureInfo.InvariantCulture));
             }
         }
     }

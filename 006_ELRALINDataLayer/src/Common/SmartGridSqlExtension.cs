@@ -92,9 +92,9 @@ namespace ELRALIN.DataLayer.Common
                 case "le":
                 case "<=":
                 case "doesnotcontain":
-                    Type propertyInfo = typeof(T).GetProperty(field).PropertyType;
+                    Type propertyType = typeof(T).GetProperty(field).PropertyType;
                     // If the value type is 'Nullable' or 'string' and the Filter Operator in the list above, then return true
-                    if (Nullable.GetUnderlyingType(propertyInfo) != null || typeof(string).IsAssignableFrom(propertyInfo))
+                    if (Nullable.GetUnderlyingType(propertyType) != null || typeof(string).IsAssignableFrom(propertyType))
                     {
                         return true;
                     }
@@ -182,8 +182,8 @@ namespace ELRALIN.DataLayer.Common
         /// <returns>bool</returns>
         private static bool CheckDateTimeField<T>(string field) where T : class
         {
-            Type propertyInfo = typeof(T).GetProperty(field).PropertyType;
-            return (typeof(DateTime?).IsAssignableFrom(propertyInfo) || typeof(DateTime).IsAssignableFrom(propertyInfo)) &&
+            Type propertyType = typeof(T).GetProperty(field).PropertyType;
+            return (typeof(DateTime?).IsAssignableFrom(propertyType) || typeof(DateTime).IsAssignableFrom(propertyType)) &&
                    !typeof(T).GetProperty(field).GetCustomAttributes(typeof(DateAttribute), false).Any();
         }
 
@@ -353,14 +353,14 @@ namespace ELRALIN.DataLayer.Common
         /// </returns>
         private static string ParseFieldValue<T>(string field, string value) where T : class
         {
-            Type propertyInfo = typeof(T).GetProperty(field).PropertyType;
+            Type propertyType = typeof(T).GetProperty(field).PropertyType;
 
-            if (typeof(DateTime).IsAssignableFrom(propertyInfo) || typeof(DateTime?).IsAssignableFrom(propertyInfo))
+            if (typeof(DateTime).IsAssignableFrom(propertyType) || typeof(DateTime?).IsAssignableFrom(propertyType))
             {
                 return String.Format(CultureInfo.InvariantCulture, stringFieldTypeFormat, SmartGridSqlExtension.GetUniversalDateFromFieldDate(value).Date.ToString(dateFormat, CultureInfo.InvariantCulture));
             }
 
-            if (typeof(int).IsAssignableFrom(propertyInfo) || typeof(int?).IsAssignableFrom(propertyInfo))
+            if (typeof(int).IsAssignableFrom(propertyType) || typeof(int?).IsAssignableFrom(propertyType))
             {
                 int outValue = 0;
 
@@ -385,12 +385,12 @@ namespace ELRALIN.DataLayer.Common
                 return String.Format(CultureInfo.InvariantCulture, stringFieldTypeFormat, outValue);
             }
 
-            if (typeof(bool).IsAssignableFrom(propertyInfo) || typeof(bool?).IsAssignableFrom(propertyInfo))
+            if (typeof(bool).IsAssignableFrom(propertyType) || typeof(bool?).IsAssignableFrom(propertyType))
             {
                 return String.Format(CultureInfo.InvariantCulture, stringFieldTypeFormat, bool.Parse(value));
             }
 
-            if (typeof(string).IsAssignableFrom(propertyInfo))
+            if (typeof(string).IsAssignableFrom(propertyType))
             {
                 return String.Format(CultureInfo.InvariantCulture, stringFieldTypeFormat, value.Replace("'", "''"));
             }

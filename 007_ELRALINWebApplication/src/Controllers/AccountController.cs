@@ -51,7 +51,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// </summary>
         /// <param name="parameter">critera used to retreive specified data</param>
         /// <returns>Account/Logon screen</returns>
-        [Screen((int)ScreenType.ELRALINWebLogin)]
+        [Screen(ScreenType.ELRALINWebLogin)]
         [HttpGet]
         public ActionResult LogOn(string parameter)
         {
@@ -76,7 +76,7 @@ namespace ELRALIN.Web.Application.Controllers
                 bool isSMTPConfigured = true;
 
                 /// Only ELRALIN applicaion required SMTP mail setting, to avoid extra DB call always making default true.
-                if (CommonSetting.Default.MISApplicationName.ToString().Equals(MISApplicationNameContext.Facility.ToString()))
+                if (CommonSetting.Default.MISApplicationName.Equals(MISApplicationNameContext.Facility.ToString()))
                 {
                     using (AccountHelper account = new AccountHelper(this))
                     {
@@ -100,7 +100,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// </summary>
         /// <param name="user">User details</param>
         /// <returns>return user details</returns>
-        [Screen((int)ScreenType.ELRALINWebLogin)]
+        [Screen(ScreenType.ELRALINWebLogin)]
         [ActionSessionState(SessionStateBehavior.Required)]
         [ValidateInput(false)]
         [HttpPost]        
@@ -169,7 +169,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// </summary>
         /// <param name="parameter">critera used to retreive specified data</param>
         /// <returns>ForgotPassword screen</returns>
-        [Screen((int)ScreenType.ELRALINWebForgotPassword)]
+        [Screen(ScreenType.ELRALINWebForgotPassword)]
         [HttpGet]
         public ActionResult ForgotPassword(string parameter)
         {
@@ -177,7 +177,7 @@ namespace ELRALIN.Web.Application.Controllers
             forgotPasswordModel.UserName = parameter;
             ViewBag.Title = "Forgot Password";
 
-            if (CommonSetting.Default.MISApplicationName.ToString().Equals(MISApplicationNameContext.Facility.ToString()))
+            if (CommonSetting.Default.MISApplicationName.Equals(MISApplicationNameContext.Facility.ToString()))
             {
                 using (AccountHelper accountHelper = new AccountHelper(this))
                 {
@@ -201,7 +201,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// <param name="userName">UserName</param>
         /// <returns>success or failure based on reset status</returns>
         [HttpPost]
-        [Screen((int)ScreenType.ELRALINWebForgotPassword)]
+        [Screen(ScreenType.ELRALINWebForgotPassword)]
         public JsonResult ResetUserPassword(string userName)
         {
             if (!string.IsNullOrEmpty(userName))
@@ -210,7 +210,7 @@ namespace ELRALIN.Web.Application.Controllers
                 {
                     ModelStateWrapper wrapper = null;
 
-                    if (CommonSetting.Default.MISApplicationName.ToString().Equals(MISApplicationNameContext.Facility.ToString()))
+                    if (CommonSetting.Default.MISApplicationName.Equals(MISApplicationNameContext.Facility.ToString()))
                     {
                         if (!accountHelper.CheckIsSMTPConfigured())
                         {
@@ -235,7 +235,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// </summary>
         /// <returns>view render to Account Change Password</returns>
         [HttpGet]
-        [Screen((int)ScreenType.ELRALINWebChangePassword)]
+        [Screen(ScreenType.ELRALINWebChangePassword)]
         public ActionResult ChangePassword()
         {
             ViewBag.Title = "Change screen";
@@ -253,7 +253,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// Method to change account password
         /// </summary>
         /// <returns>Success Or Failed</returns>
-        [Screen((int)ScreenType.ELRALINWebChangePassword)]
+        [Screen(ScreenType.ELRALINWebChangePassword)]
         [ValidateInput(false)]
         [HttpPost]
         public JsonResult ChangePassword(ChangePassword changePasswordModel)

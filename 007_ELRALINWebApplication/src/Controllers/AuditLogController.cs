@@ -33,7 +33,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// </summary>
         /// <returns>Audit log page.</returns>
         [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
-        [Screen((int)ScreenType.ELRALINAuditLog)]
+        [Screen(ScreenType.ELRALINAuditLog)]
         public ActionResult Index()
         {
             return View();
@@ -45,7 +45,7 @@ namespace ELRALIN.Web.Application.Controllers
         /// <param name="gridOption">Grid option.</param>
         /// <returns>Json audit log list.</returns>
         [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
-        [Screen((int)ScreenType.ELRALINAuditLog)]
+        [Screen(ScreenType.ELRALINAuditLog)]
         public JsonResult GetAuditLogList(SmartGridProperties gridOption)
         {
             using (AuditLogHelper auditLogHelper = new AuditLogHelper(this))

@@ -48,8 +48,7 @@ namespace ELRALIN.Web.Application.Controllers
         [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         public ActionResult GetErrorLogDetails(int errorLogId)
         {
-            // This new instance is always overwritten by the helper result.
-            ErrorLog errorlog = new ErrorLog();
+            ErrorLog errorlog;
             using (ErrorLogHelper errorLogHelper = new ErrorLogHelper(this))
             {
                 errorlog = errorLogHelper.GetErrorLogDetails(errorLogId);

@@ -51,7 +51,7 @@ namespace ELRALIN.Web.Application.Controllers
             // session.
             ELRALINRole roleId = (ELRALINRole)SessionCache.RoleId;
             bool isShowEdiContent = false;
-            // EDI content is shown only to a super user with a positive centre
+            // EDI content is shown only to a super user with a positive school
             // id in session; a null or zero SchoolId keeps it hidden.
             if (SessionCache.RoleId == (int)ELRALINRole.SuperUser &&
                 SessionCache.SchoolId != null && SessionCache.SchoolId > 0)
@@ -139,7 +139,7 @@ namespace ELRALIN.Web.Application.Controllers
             this.ViewBag.Title = Resource.HomeScreenTitle;
             List<JSONWidget> widgetInfo =  new List<JSONWidget>();
 
-            // The EDI notification widget is added only when a positive centre id is in session;
+            // The EDI notification widget is added only when a positive school id is in session;
             // otherwise the view receives an empty widget group.
             if (SessionCache.SchoolId != null && SessionCache.SchoolId > 0)
             {

@@ -54,7 +54,7 @@ namespace ELRALIN.Web.Application.Controllers
         [Screen(ScreenType.A2IMPORTCENTERCERTIFICATE)]
         public JsonResult Save()
         {
-            // Saving needs a centre in session; without one the request fails with a security
+            // Saving needs a school in session; without one the request fails with a security
             // exception instead of importing data.
             if (!SessionCache.SchoolId.HasValue)
             {
@@ -71,8 +71,8 @@ namespace ELRALIN.Web.Application.Controllers
                 HttpPostedFileBase hpf = Request.Files[file];
                 Regex reg = new Regex("file");
                 // Only the first occurrence of "file" is removed from the form field key to get
-                // the name passed to the helper.
-                string formFiledName = reg.Replace(file, string.Empty, 1);
+                // the certificate password passed to the helper.
+                string password = reg.Replace(file, string.Empty, 1);
                 // Path.GetFileName drops any client-side directory part of the uploaded name.
                 String fileName = Path.GetFileName(hpf.FileName);
                 byte[] fileContent;
@@ -86,7 +86,7 @@ namespace ELRALIN.Web.Application.Controllers
                 using (ImportCertificateHelper certificateHelper = new ImportCertificateHelper(this))
                 {
                     ModelStateWrapper modelState = null;
-                    modelState = certificateHelper.InsertAwardingOrganisationCentreCertificate(fileContent, formFiledName, fileName);
+                    modelState = certificateHelper.InsertAwardingOrganisationCentreCertificate(fileContent, password, fileName);
                     if (modelState.IsValid)
                     {
                         return Json(new { IsSuccess = modelState.IsValid });
@@ -111,7 +111,7 @@ namespace ELRALIN.Web.Application.Controllers
         [Screen(ScreenType.A2IMPORTCENTERCERTIFICATE)]
         public JsonResult SelectAwardingOrganisationCentreList()
         {
-            // The awarding organisation list is only available when a centre is in session.
+            // The awarding organisation list is only available when a school is in session.
             if (!SessionCache.SchoolId.HasValue)
             {
                 throw new System.Security.SecurityException();

@@ -47,7 +47,7 @@ namespace ELRALIN.Web.Application.Controllers
         {
             List<SelectListItem> lCentres = new List<SelectListItem>();
             PingModel pingModel = new PingModel();
-            // Centres are listed only when a positive centre id is in session; otherwise the
+            // Centres are listed only when a positive school id is in session; otherwise the
             // dropdown is empty.
             if (SessionCache.SchoolId.HasValue && SessionCache.SchoolId > 0)
             {
@@ -86,7 +86,7 @@ namespace ELRALIN.Web.Application.Controllers
         [Screen(ScreenType.A2PING)]
         public JsonResult Ping(string centreId, int[] awardingOrganisationDetailIdList, string centreName, string names)
         {
-            // Pinging needs a centre in session; without one a security exception is thrown.
+            // Pinging needs a school in session; without one a security exception is thrown.
             if (!SessionCache.SchoolId.HasValue)
             {
                 throw new System.Security.SecurityException();
@@ -131,7 +131,7 @@ namespace ELRALIN.Web.Application.Controllers
         [Screen(ScreenType.A2POLL)]
         public JsonResult PollNow(string centreId, int[] awardingOrganisationDetailIdList, string centreName, string names)
         {
-            // Polling needs a centre in session; without one a security exception is thrown.
+            // Polling needs a school in session; without one a security exception is thrown.
             if (!SessionCache.SchoolId.HasValue)
             {
                 throw new System.Security.SecurityException();

@@ -64,9 +64,7 @@ namespace ELRALIN.Web.Application.Controllers
             PopupModel popupModel = new PopupModel();
             using (TransactionLogHelper transactionLogHelper = new TransactionLogHelper(this))
             {
-                popupModel.FeedbackContent = new ELRALINFeedback();
-                // This call replaces the empty ELRALINFeedback set on the line before, so the model
-                // holds whatever the helper returns, including null.
+                // The model holds whatever the helper returns, including null.
                 popupModel.FeedbackContent = transactionLogHelper.GetFeedbackContant(transactionResponseEnvelopeMessageId, transactionRequestId,transactionMessageId);
             }
             // The ids are copied back to the model so the popup view can use them again.

@@ -30,9 +30,9 @@ namespace ELRALIN.Web.Application.Controllers
         [Right(ELRALINRole.SuperUser, ELRALINRole.SchoolAdministrator, ELRALINRole.ExamOfficer)]
         public ActionResult Index()
         {
-            // Role id 3 sees the view-only title and IsExamOfficer flag; every other allowed role
+            // An exam officer sees the view-only title and IsExamOfficer flag; every other allowed role
             // sees the view-and-resend title.
-            if (SessionCache.RoleId == 3)
+            if (SessionCache.RoleId == (int)ELRALINRole.ExamOfficer)
             {
                 ViewBag.Title = Resource.ViewMessages;
                 ViewBag.IsExamOfficer = true;

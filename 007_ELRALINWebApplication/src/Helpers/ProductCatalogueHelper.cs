@@ -58,12 +58,12 @@ namespace ELRALIN.Web.Application.Helpers
         /// <returns></returns>
         internal static ProductCatalogueModel GetProductCatalogueModel()
         {
-            List<SelectListItem> pingAwardingOrganisationList = new List<SelectListItem>();
-            List<SelectListItem> pingAwardingOrganisationCenterList = new List<SelectListItem>();
+            List<SelectListItem> centreList = new List<SelectListItem>();
+            List<SelectListItem> awardingOrganisationList = new List<SelectListItem>();
             // The awarding organisation list starts with only the Select placeholder. Its real
             // entries depend on the chosen centre and come later from
             // GetAwardingOrganisationsHeavingProductCatalogueByCentreId.
-            pingAwardingOrganisationCenterList.Add(
+            awardingOrganisationList.Add(
               new SelectListItem
               {
                   Text = Resource.Select,
@@ -77,15 +77,15 @@ namespace ELRALIN.Web.Application.Helpers
             {
                 // This is an explicit cast, not an "as" cast, so if the helper returns anything
                 // other than a List<SelectListItem>, an InvalidCastException is thrown here.
-                pingAwardingOrganisationList = (List<SelectListItem>)SubmitRequestHelper.SelectCenterList();
+                centreList = (List<SelectListItem>)SubmitRequestHelper.SelectCenterList();
             }
 
-            productCatalogueModel.CentreList = pingAwardingOrganisationList;
+            productCatalogueModel.CentreList = centreList;
             // An empty selected id matches the empty value of the placeholder entries, so nothing
             // is preselected.
             productCatalogueModel.SelectedCentreId = "";
 
-            productCatalogueModel.AwardingOrganisationOrBoardList = pingAwardingOrganisationCenterList;
+            productCatalogueModel.AwardingOrganisationOrBoardList = awardingOrganisationList;
             productCatalogueModel.SelectedAwardingOrganisationId = "";
             return productCatalogueModel;
         }
@@ -103,10 +103,10 @@ namespace ELRALIN.Web.Application.Helpers
                   Value = ""
               });
 
-            var pingAwardingOrganisationList = SubmitRequestHelper.SelectAwardingOrganisationCenterList(centreId);
-            if (pingAwardingOrganisationList.Any())
+            var awardingOrganisations = SubmitRequestHelper.SelectAwardingOrganisationCenterList(centreId);
+            if (awardingOrganisations.Any())
             {
-                result.AddRange(pingAwardingOrganisationList.Select(a => new SelectListItem
+                result.AddRange(awardingOrganisations.Select(a => new SelectListItem
                 {
                     Value = Convert.ToString(a.AwardingOrganisationCentreId, CultureInfo.InvariantCulture),
                     Text = a.Name
@@ -166,7 +166,7 @@ namespace ELRALIN.Web.Application.Helpers
                 {
                     resultQualificationTypes.AddRange(productCatalogueSchemeTypes.Select(c => new SelectListItem
                                 {
-                                    Value = Convert.ToString(c, CultureInfo.InvariantCulture),
+                                    Value = c,
                                     Text = c
                                 }));
                 }
@@ -176,7 +176,7 @@ namespace ELRALIN.Web.Application.Helpers
                 {
                     resultSeries.AddRange(productCatalogueSchemeSeries.Select(c => new SelectListItem
                                 {
-                                    Value = Convert.ToString(c, CultureInfo.InvariantCulture),
+                                    Value = c,
                                     Text = c
                                 }));
                 }
@@ -221,12 +221,12 @@ namespace ELRALIN.Web.Application.Helpers
             // All entry.
             if (awardingOrganisationCentreId > 0)
             {
-                var productCatalogueSchemeSeries = ProductCatalogueAward.GetSeriesLabels(awardingOrganisationCentreId) as List<string>;
-                if (productCatalogueSchemeSeries.Any())
+                var awardSeries = ProductCatalogueAward.GetSeriesLabels(awardingOrganisationCentreId) as List<string>;
+                if (awardSeries.Any())
                 {
-                    resultSeries.AddRange(productCatalogueSchemeSeries.Select(c => new SelectListItem
+                    resultSeries.AddRange(awardSeries.Select(c => new SelectListItem
                     {
-                        Value = Convert.ToString(c, CultureInfo.InvariantCulture),
+                        Value = c,
                         Text = c
                     }));
                 }
@@ -239,7 +239,7 @@ namespace ELRALIN.Web.Application.Helpers
                     // from the value or the text.
                     resultAwardTypes.AddRange(productCatalogueAwardTypes.Where(c => !String.IsNullOrEmpty(c.Trim())).Select(c => new SelectListItem
                         {
-                            Value = Convert.ToString(c, CultureInfo.InvariantCulture),
+                            Value = c,
                             Text = c
                         }));
                 }
@@ -273,12 +273,12 @@ namespace ELRALIN.Web.Application.Helpers
             // A non-positive centre id yields a series list with only the All entry.
             if (awardingOrganisationCentreId > 0)
             {
-                var productCatalogueSchemeSeries = ProductCatalogueLearningUnit.GetSeriesLabels(awardingOrganisationCentreId) as List<string>;
-                if (productCatalogueSchemeSeries.Any())
+                var learningUnitSeries = ProductCatalogueLearningUnit.GetSeriesLabels(awardingOrganisationCentreId) as List<string>;
+                if (learningUnitSeries.Any())
                 {
-                    resultSeries.AddRange(productCatalogueSchemeSeries.Select(c => new SelectListItem
+                    resultSeries.AddRange(learningUnitSeries.Select(c => new SelectListItem
                     {
-                        Value = Convert.ToString(c, CultureInfo.InvariantCulture),
+                        Value = c,
                         Text = c
                     }));
                 }
@@ -314,7 +314,7 @@ namespace ELRALIN.Web.Application.Helpers
                 {
                     resultSeries.AddRange(productCatalogueAssessableSeries.Select(c => new SelectListItem
                     {
-                        Value = Convert.ToString(c, CultureInfo.InvariantCulture),
+                        Value = c,
                         Text = c
                     }));
                 }
@@ -345,14 +345,14 @@ namespace ELRALIN.Web.Application.Helpers
             // A non-positive centre id yields a series list with only the All entry.
             if (awardingOrganisationCentreId > 0)
             {
-                var pathwaySchemeSeries = ProductCataloguePathway.GetSeriesLabels(awardingOrganisationCentreId) as List<string>;
+                var pathwaySeries = ProductCataloguePathway.GetSeriesLabels(awardingOrganisationCentreId) as List<string>;
                 // A null result here, which includes a result that is not a List<string>, leaves
                 // only the All entry in place.
-                if (pathwaySchemeSeries != null && pathwaySchemeSeries.Any())
+                if (pathwaySeries != null && pathwaySeries.Any())
                 {
-                    resultSeries.AddRange(pathwaySchemeSeries.Select(c => new SelectListItem
+                    resultSeries.AddRange(pathwaySeries.Select(c => new SelectListItem
                     {
-                        Value = Convert.ToString(c, CultureInfo.InvariantCulture),
+                        Value = c,
                         Text = c
                     }));
                 }
@@ -596,7 +596,7 @@ namespace ELRALIN.Web.Application.Helpers
                 {
                     result.AddRange(productCatalogueSchemeTypes.Select(c => new SelectListItem
                                 {
-                                    Value = Convert.ToString(c, CultureInfo.InvariantCulture),
+                                    Value = c,
                                     Text = c
                                 }));
                 }
@@ -663,7 +663,7 @@ namespace ELRALIN.Web.Application.Helpers
             {
                 result.AddRange(seriesList.Select(c => new SelectListItem
                 {
-                    Value = Convert.ToString(c, CultureInfo.InvariantCulture),
+                    Value = c,
                     Text = c
                 }));
             }

@@ -185,11 +185,10 @@ namespace ELRALIN.Web.Application.Helpers
                 // Only the roles the current role may assign are offered in the form, each with
                 // the numeric enum value and its display name.
                 var roles = SchoolUserBusiness.GetAllowedRoles(SelectedRoleId, SessionCache.SchoolId);
-                SchoolUser user = new SchoolUser
+                return new SchoolUser
                 {
                     RoleList = roles.Select(r => new SelectListItem { Value = ((int)r).ToString(CultureInfo.InvariantCulture), Text = r.GetDisplayName() })
                 };
-                return user;
             }
         }
 

@@ -35,7 +35,7 @@ namespace ELRALIN.Web.Application.Helpers
 
         #region Start Methods
         #region Select Methods
-        //get school data for drop down list
+        //get centre data for drop down list
         internal static IList<SelectListItem> SelectCenterList()
         {
             // The cast assumes the business call returns a List; any other IList type would throw
@@ -60,10 +60,10 @@ namespace ELRALIN.Web.Application.Helpers
             {
                 // Expects exactly one comma. A value with no comma throws
                 // IndexOutOfRangeException, and non-digits throw FormatException. The first part
-                // is the CentreId, although it is stored in a variable named schoolId.
-                int schoolId = Convert.ToInt32(centreId.Split(',')[0], CultureInfo.InvariantCulture);
+                // is the CentreId.
+                int parsedCentreId = Convert.ToInt32(centreId.Split(',')[0], CultureInfo.InvariantCulture);
                 int awardingOrganisationCentreId = Convert.ToInt32(centreId.Split(',')[1], CultureInfo.InvariantCulture);
-                Details = (List<Model.Ping.PingAwardingOrganizationModel>)AwardingOrganisations.SelectAwardingOrganisationsByCentreId(SessionCache.SchoolId.Value, schoolId, awardingOrganisationCentreId);
+                Details = (List<Model.Ping.PingAwardingOrganizationModel>)AwardingOrganisations.SelectAwardingOrganisationsByCentreId(SessionCache.SchoolId.Value, parsedCentreId, awardingOrganisationCentreId);
             }
             else
             {

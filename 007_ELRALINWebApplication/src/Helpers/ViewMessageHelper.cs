@@ -56,8 +56,7 @@ namespace ELRALIN.Web.Application.Helpers
         public static IList<ResendStatus> GetELRALINTransactionToResendAndSend(IList<int> selectedELRALINTransactionRequestList)
         {
             var elraLinTransactionToResend = ELRALINTransactions.GetELRALINTransactionToResend(selectedELRALINTransactionRequestList, SessionCache.SchoolId.Value);
-            var result = AwardingBodyApplication.ResendMessages(elraLinTransactionToResend, SessionCache.SchoolId.Value, SessionCache.UserName, SessionCache.UserId, (ELRALINRole)SessionCache.RoleId);
-            return result;
+            return AwardingBodyApplication.ResendMessages(elraLinTransactionToResend, SessionCache.SchoolId.Value, SessionCache.UserName, SessionCache.UserId, (ELRALINRole)SessionCache.RoleId);
         }
         #endregion
         #region Dispose

@@ -132,8 +132,7 @@ namespace ELRALIN.Framework.Data
         }
 
         /// <summary>
-        /// The roles are set the same way as SetSendingRoles, because an awarding body always sits
-        /// in the awardingBody role.
+        /// The mirror of SetSendingRoles: the From and To roles are swapped.
         /// </summary>
         public void SetReceivingRoles(UserMessage userMessage)
         {

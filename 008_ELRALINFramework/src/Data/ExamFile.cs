@@ -58,9 +58,8 @@ namespace ELRALIN.Framework.Data
             // so this works as the success check.
             if (m.Length != 0)
             {
-                Match g = m;
                 FileName = justFileName;
-                var groups = g.Groups;
+                var groups = m.Groups;
                 if (!String.IsNullOrEmpty(groups["CentreNumber"].ToString()))
                 {
                     // The centre number is upper-cased, so "a1234501.x01" and "A1234501.X01" give
