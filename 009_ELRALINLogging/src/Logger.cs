@@ -53,7 +53,7 @@ namespace ELRALIN.Logging
             var repository = (Hierarchy)LogManager.GetRepository();
 
             // The name check keeps the appender from being added twice on repeated calls.
-            if (((Hierarchy)repository).GetAppenders().Where(c => c.Name == "EventLogAppender").Count() <= 0)
+            if (repository.GetAppenders().Where(c => c.Name == "EventLogAppender").Count() <= 0)
             {
                 var appender = new EventLogAppender();
 
@@ -85,7 +85,7 @@ namespace ELRALIN.Logging
             {
                 // When the appender already exists, only the threshold is switched, so a setting
                 // change takes effect without adding a new appender.
-                var eventLogAppender = (EventLogAppender)((Hierarchy)repository).GetAppenders().Where(c => c.Name == "EventLogAppender").FirstOrDefault();
+                var eventLogAppender = (EventLogAppender)repository.GetAppenders().Where(c => c.Name == "EventLogAppender").FirstOrDefault();
 
                 if (eventLogAppender.Threshold == Level.Off && CommonSetting.Default.EventViewerLogging.ToString() == "1")
                 {
@@ -122,7 +122,7 @@ namespace ELRALIN.Logging
             var repository = (Hierarchy)LogManager.GetRepository();
 
             // This runs before every log call, so an appender that already exists is reused.
-            if (((Hierarchy)repository).GetAppenders().Where(c => c.Name == "AdoNetAppender").Count() > 0)
+            if (repository.GetAppenders().Where(c => c.Name == "AdoNetAppender").Count() > 0)
             {
                 return;
             }

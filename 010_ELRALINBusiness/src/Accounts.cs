@@ -259,8 +259,7 @@ namespace ELRALIN.Business
             using (hashAlgorithm = HashAlgorithm.Create("SHA1"))
             {
                 computedHash = hashAlgorithm.ComputeHash(passwordBytes);
-                var convertToString = Convert.ToBase64String(computedHash);
-                return convertToString;
+                return Convert.ToBase64String(computedHash);
             }
         }
 

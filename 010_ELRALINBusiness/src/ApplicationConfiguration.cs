@@ -61,8 +61,7 @@ namespace ELRALIN.Business
         /// <returns>The system configuration values.</returns>
         public static SystemConfigurations GetSystemConfigurations()
         {
-            SystemConfigurations configurations = ELRALIN.DataLayer.ApplicationConfiguration.GetSystemConfigurations();
-            return configurations;
+            return ELRALIN.DataLayer.ApplicationConfiguration.GetSystemConfigurations();
         }
 
         /// <summary>

@@ -60,13 +60,13 @@ namespace ELRALIN.Business
                 from template in xmlContent.Descendants("CommunicationTemplate")
                 select template;
 
-            foreach (XElement templateName in allTemplates)
+            foreach (XElement template in allTemplates)
             {
                 try
                 {
                     // A duplicate Name throws ArgumentException from Add. A missing Name or
                     // Template element throws NullReferenceException. Both are rethrown unchanged.
-                    templateValues.Add(templateName.Element("Name").Value, templateName.Element("Template").Value);
+                    templateValues.Add(template.Element("Name").Value, template.Element("Template").Value);
                 }
                 catch (Exception)
                 {

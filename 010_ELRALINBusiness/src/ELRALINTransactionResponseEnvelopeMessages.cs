@@ -60,12 +60,12 @@ namespace ELRALIN.Business
 
             // Elements are matched by local name within the fixed ELRALIN namespace, whatever prefix
             // the document uses.
-            XmlNodeList err = xmlDocument.GetElementsByTagName(rootNode, "http://syvifen.org.uk/elralin");
+            XmlNodeList feedbackNodes = xmlDocument.GetElementsByTagName(rootNode, "http://syvifen.org.uk/elralin");
             List<ELRALINFeedbackDetails> elraLinFeedbackData = new List<ELRALINFeedbackDetails>();
 
             ELRALINFeedbackDetails elraLinFeedbackDetails = new ELRALINFeedbackDetails();
             string nodePrefix = "";
-            foreach (XmlNode feedbackMessage in err)
+            foreach (XmlNode feedbackMessage in feedbackNodes)
             {
                 // The child lookups below use the qualified name, so the parent's prefix is
                 // reused. Children are assumed to share that prefix.
@@ -141,7 +141,7 @@ namespace ELRALIN.Business
             }
 
             // The total equals the row count because every row is returned in one page.
-            return new SmartGridResult<ELRALINFeedbackDetails>(elraLinFeedbackData.AsQueryable(), Convert.ToInt32(elraLinFeedbackData.Count(), CultureInfo.InvariantCulture));
+            return new SmartGridResult<ELRALINFeedbackDetails>(elraLinFeedbackData.AsQueryable(), elraLinFeedbackData.Count());
         }
     }
 }

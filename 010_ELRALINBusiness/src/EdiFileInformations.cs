@@ -66,7 +66,7 @@ namespace ELRALIN.Business
             }
 
             return new SmartGridResult<ResultEdiSYVIFENDataModel>(resultEdiFileContents.AsQueryable(),
-                Convert.ToInt32(resultEdiFileContents.Count(), CultureInfo.InvariantCulture));
+                resultEdiFileContents.Count());
         }
 
         /// <summary>
@@ -134,17 +134,17 @@ namespace ELRALIN.Business
             if (transactionRequestEnvelope != null)
             {
                 ediEntryFileReader = new StreamReader(ELRALINTransactionRequests.GetMessageFromEnvelope(transactionRequestEnvelope));
-                ediFileEntryDetails = ConvertEdiEditFileContentIntoSyvifenEdiEntryDataModel(ediEntryFileReader.ReadToEnd());
+                ediFileEntryDetails = ConvertEdiEntryFileContentIntoSyvifenEdiEntryDataModel(ediEntryFileReader.ReadToEnd());
             }
 
             return new SmartGridResult<EntryEdiSYVIFENDataModel>(ediFileEntryDetails.AsQueryable(),
-                Convert.ToInt32(ediFileEntryDetails.Count(), CultureInfo.InvariantCulture));
+                ediFileEntryDetails.Count());
         }
 
         /// <summary>
         /// For Converting EDI file to SYVIFEN edi entry datamodel
         /// </summary>
-        private static IEnumerable<EntryEdiSYVIFENDataModel> ConvertEdiEditFileContentIntoSyvifenEdiEntryDataModel(string ediEntryFileContect)
+        private static IEnumerable<EntryEdiSYVIFENDataModel> ConvertEdiEntryFileContentIntoSyvifenEdiEntryDataModel(string ediEntryFileContect)
         {
             var ediEntryDetails = new List<EntryEdiSYVIFENDataModel>();
             if (!string.IsNullOrWhiteSpace(ediEntryFileContect))
@@ -267,7 +267,7 @@ namespace ELRALIN.Business
             }
 
             return new SmartGridResult<ForecastGradeEdiSYVIFENDataModel>(ediForecastGradeDetails.AsQueryable(),
-                Convert.ToInt32(ediForecastGradeDetails.Count(), CultureInfo.InvariantCulture));
+                ediForecastGradeDetails.Count());
         }
 
         /// <summary>
@@ -275,10 +275,10 @@ namespace ELRALIN.Business
         /// </summary>
         private static IEnumerable<ForecastGradeEdiSYVIFENDataModel> ConvertEdiForecastGradeFileContentIntoSyvifenEdiForecastGradeDataModel(string ediForecastGradeFileContect)
         {
-            var ediCoursworkMarkDetails = new List<ForecastGradeEdiSYVIFENDataModel>();
+            var ediForecastGradeDetails = new List<ForecastGradeEdiSYVIFENDataModel>();
             if (!string.IsNullOrWhiteSpace(ediForecastGradeFileContect))
             {
-                ForecastGradeEdiSYVIFENDataModel ediCourseWorkMarksDetail;
+                ForecastGradeEdiSYVIFENDataModel ediForecastGradeDetail;
                 string[] ediFileRecords = ediForecastGradeFileContect.Split(new string[] { "\n", "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
 
                 int index = 0;
@@ -287,27 +287,27 @@ namespace ELRALIN.Business
                 {
                     if (record.Substring(len, len).Trim() == "5")
                     {
-                        ediCourseWorkMarksDetail = new ForecastGradeEdiSYVIFENDataModel();
+                        ediForecastGradeDetail = new ForecastGradeEdiSYVIFENDataModel();
                         index = 0;
-                        ediCourseWorkMarksDetail.DataType = record.Substring(index, len).Trim();
+                        ediForecastGradeDetail.DataType = record.Substring(index, len).Trim();
                         index += len;
-                        ediCourseWorkMarksDetail.RecordType = record.Substring(index, len).Trim();
+                        ediForecastGradeDetail.RecordType = record.Substring(index, len).Trim();
                         index += len;
-                        ediCourseWorkMarksDetail.CentreNumber = record.Substring(index, 5).Trim();
+                        ediForecastGradeDetail.CentreNumber = record.Substring(index, 5).Trim();
                         index += 5;
-                        ediCourseWorkMarksDetail.CandidateNumber = record.Substring(index, 4).Trim();
+                        ediForecastGradeDetail.CandidateNumber = record.Substring(index, 4).Trim();
                         index += 4;
-                        ediCourseWorkMarksDetail.EntryCode = record.Substring(index, 6).Trim();
+                        ediForecastGradeDetail.EntryCode = record.Substring(index, 6).Trim();
                         index += 6;
-                        ediCourseWorkMarksDetail.FirstGrade = record.Substring(index, 2).Trim();
+                        ediForecastGradeDetail.FirstGrade = record.Substring(index, 2).Trim();
                         index += 2;
-                        ediCourseWorkMarksDetail.SecondGrade = record.Substring(index, 2).Trim();
+                        ediForecastGradeDetail.SecondGrade = record.Substring(index, 2).Trim();
                         index += 2;
-                        ediCoursworkMarkDetails.Add(ediCourseWorkMarksDetail);
+                        ediForecastGradeDetails.Add(ediForecastGradeDetail);
                     }
                 }
             }
-            return ediCoursworkMarkDetails;
+            return ediForecastGradeDetails;
         }
         #endregion
 
@@ -325,7 +325,7 @@ namespace ELRALIN.Business
             }
 
             return new SmartGridResult<CourseworkMarkEdiSYVIFENDataModel>(ediCourseworkMarkDetails.AsQueryable(),
-                Convert.ToInt32(ediCourseworkMarkDetails.Count(), CultureInfo.InvariantCulture));
+                ediCourseworkMarkDetails.Count());
         }
 
         /// <summary>

@@ -62,8 +62,7 @@ namespace ELRALIN.Business
         {
             // No default sort or null check applies here; the lookup goes straight to the data
             // layer.
-            Model.ErrorLog errorLog = ELRALIN.DataLayer.ErrorLog.GetErrorLogDetails(schoolId, errorLogId);
-            return errorLog;
+            return ELRALIN.DataLayer.ErrorLog.GetErrorLogDetails(schoolId, errorLogId);
         }
     }
 }

@@ -252,15 +252,15 @@ namespace ELRALIN.Business
             }
         }
 
-        private static void LockUserValidationDuringUnlock(IValidation validationDictionary, IEnumerable<UserDetail> lockedUsers)
+        private static void LockUserValidationDuringUnlock(IValidation validationDictionary, IEnumerable<UserDetail> unlockedUsers)
         {
-            if (lockedUsers != null && lockedUsers.Any())
+            if (unlockedUsers != null && unlockedUsers.Any())
             {
                 StringBuilder validationUserNames = new StringBuilder(string.Empty);
 
-                foreach (UserDetail undeletedUser in lockedUsers)
+                foreach (UserDetail unlockedUser in unlockedUsers)
                 {
-                    validationUserNames.Append(undeletedUser.UserName);
+                    validationUserNames.Append(unlockedUser.UserName);
                     validationUserNames.Append(",");
                 }
 
@@ -647,18 +647,18 @@ namespace ELRALIN.Business
                     if (validatedSchoolUsers != null && validatedSchoolUsers.Any())
                     {
                         StringBuilder auditLogUserNames = new StringBuilder(string.Empty);
-                        StringBuilder validatedUserNames = new StringBuilder(string.Empty);
+                        StringBuilder validatedUserIds = new StringBuilder(string.Empty);
 
                         foreach (UserDetail validatedSchoolUser in validatedSchoolUsers)
                         {
                             auditLogUserNames.Append(validatedSchoolUser.UserName);
                             auditLogUserNames.Append(",");
-                            validatedUserNames.Append(validatedSchoolUser.UserGuid);
-                            validatedUserNames.Append(",");
+                            validatedUserIds.Append(validatedSchoolUser.UserGuid);
+                            validatedUserIds.Append(",");
                         }
 
-                        string validatedSchoolUser2 = validatedUserNames.ToString().Remove(validatedUserNames.ToString().Length - 1);
-                        SchoolUserData.DeactivateUsers(validatedSchoolUser2);
+                        string userIdList = validatedUserIds.ToString().Remove(validatedUserIds.ToString().Length - 1);
+                        SchoolUserData.DeactivateUsers(userIdList);
 
                         string auditNames = auditLogUserNames.ToString().Remove(auditLogUserNames.ToString().Length - 1);
                         Logger.LogInformation(ScreenType.ManageSchoolUser, string.Format(CultureInfo.CurrentCulture, Resource.UnlockUserLog, userName, auditNames), schoolId, userId, roleType);
@@ -693,7 +693,7 @@ namespace ELRALIN.Business
                         bool isSchoolConfigured = Accounts.CheckIsSmtpConfigured(applicationName);
 
                         StringBuilder auditLogUserNames = new StringBuilder(string.Empty);
-                        StringBuilder validatedUserNames = new StringBuilder(string.Empty);
+                        StringBuilder validatedUserIds = new StringBuilder(string.Empty);
                         StringBuilder hashedPassword = new StringBuilder(string.Empty);
                         List<string> emailData = new List<string>();
                         List<string> passwordData = new List<string>();
@@ -703,8 +703,8 @@ namespace ELRALIN.Business
                         {
                             auditLogUserNames.Append(validatedSchoolUser.UserName);
                             auditLogUserNames.Append(",");
-                            validatedUserNames.Append(validatedSchoolUser.UserGuid);
-                            validatedUserNames.Append(",");
+                            validatedUserIds.Append(validatedSchoolUser.UserGuid);
+                            validatedUserIds.Append(",");
                             if (isSchoolConfigured)
                             {
                                 string newPassword = Accounts.GeneratePassword();
@@ -718,7 +718,7 @@ namespace ELRALIN.Business
                             }
                         }
 
-                        string updatedSchoolUser = validatedUserNames.ToString().Remove(validatedUserNames.ToString().Length - 1);
+                        string updatedSchoolUser = validatedUserIds.ToString().Remove(validatedUserIds.ToString().Length - 1);
                         if (isSchoolConfigured)
                         {
                             string updatedPassword = hashedPassword.ToString().Remove(hashedPassword.ToString().Length - 1);

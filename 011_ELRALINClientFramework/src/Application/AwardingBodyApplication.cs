@@ -266,8 +266,8 @@ namespace ELRALIN.ClientFramework.Application
                         // One ProcessELRALINRequest per awarding organisation centre id, run in
                         // parallel with the shared options; every worker gets its own copy of the
                         // organisation list.
-                        Parallel.ForEach(awardingOrganisationsELRALINRequest, CommonUtility.GetParallelOptions, awardingOrganisationCentreId =>
-                            AwardingBodyApplicationSendRequestHelper.ProcessELRALINRequest(awardingOrganisationCentreId, awardingOrganisationList.ToList()));
+                        Parallel.ForEach(awardingOrganisationsELRALINRequest, CommonUtility.GetParallelOptions, awardingOrganisationRequest =>
+                            AwardingBodyApplicationSendRequestHelper.ProcessELRALINRequest(awardingOrganisationRequest, awardingOrganisationList.ToList()));
                         awardingOrganisationsELRALINRequest = ELRALINRequests.GetRequestListToSend().ToList();
                         if (awardingOrganisationsELRALINRequest.Count() == 0)
                         {
@@ -619,8 +619,7 @@ namespace ELRALIN.ClientFramework.Application
 
         internal static SystemConfigurations GetSystemConfiguration()
         {
-            var systemConfiguration =  ELRALIN.Business.ApplicationConfiguration.GetSystemConfigurations();
-            return systemConfiguration;
+            return  ELRALIN.Business.ApplicationConfiguration.GetSystemConfigurations();
         }
     }
  

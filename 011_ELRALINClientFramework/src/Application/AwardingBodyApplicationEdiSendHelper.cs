@@ -33,24 +33,24 @@ namespace ELRALIN.ClientFramework.Application
         {
             // The target keeps the source file name under a per-centre subfolder, e.g.
             // sent\12345\file.x for a file from centre 12345.
-            string sentFolder = Path.Combine(sentFolderPath, centreNumber, Path.GetFileName(filePath));
+            string sentFilePath = Path.Combine(sentFolderPath, centreNumber, Path.GetFileName(filePath));
             try
             {
                 // CreateDirectory does nothing if the folder already exists, so the first file for
                 // a new centre creates it.
-                Directory.CreateDirectory(Path.GetDirectoryName(sentFolder));
+                Directory.CreateDirectory(Path.GetDirectoryName(sentFilePath));
                 // File.Move throws when the target exists, so an older copy with the same name is
                 // removed first and the newest file wins.
-                if (File.Exists(sentFolder))
+                if (File.Exists(sentFilePath))
                 {
-                    File.Delete(sentFolder);
+                    File.Delete(sentFilePath);
                 }
 
-                File.Move(filePath, sentFolder);
+                File.Move(filePath, sentFilePath);
             }
             catch (Exception ex)
             {
-                Logger.LogError(ScreenType.AwardingBodyApplication, string.Format(CultureInfo.CurrentCulture, Resource.ELRALINMessageFileCanNotMoveToExceptionFolder, Path.GetFileName(filePath), sentFolder, ex.GetBaseException().ToString()), elraLinSchoolId, awardingOrganisationCentreId);
+                Logger.LogError(ScreenType.AwardingBodyApplication, string.Format(CultureInfo.CurrentCulture, Resource.ELRALINMessageFileCanNotMoveToExceptionFolder, Path.GetFileName(filePath), sentFilePath, ex.GetBaseException().ToString()), elraLinSchoolId, awardingOrganisationCentreId);
             }
         }
 
@@ -68,22 +68,22 @@ namespace ELRALIN.ClientFramework.Application
             // The reason for rejection is logged before the move, so it is recorded even when the
             // move itself fails.
             Logger.LogError(ScreenType.AwardingBodyApplication, string.Format(CultureInfo.CurrentCulture, Resource.ELRALINMessageEDIFileNotProceed, Path.GetFileName(filePath), errorMessage), elraLinSchoolId, awardingOrganisationCentreId);
-            string exceptionFolder = Path.Combine(exceptionFolderPath, centreNumber, Path.GetFileName(filePath));
+            string exceptionFilePath = Path.Combine(exceptionFolderPath, centreNumber, Path.GetFileName(filePath));
             try
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(exceptionFolder));
+                Directory.CreateDirectory(Path.GetDirectoryName(exceptionFilePath));
                 // File.Move throws when the target exists, so an earlier rejected file with the
                 // same name is replaced.
-                if (File.Exists(exceptionFolder))
+                if (File.Exists(exceptionFilePath))
                 {
-                    File.Delete(exceptionFolder);
+                    File.Delete(exceptionFilePath);
                 }
 
-                File.Move(filePath, exceptionFolder);
+                File.Move(filePath, exceptionFilePath);
             }
             catch (Exception ex)
             {
-                Logger.LogError(ScreenType.AwardingBodyApplication, string.Format(CultureInfo.CurrentCulture, Resource.ELRALINMessageFileCanNotMoveToExceptionFolder, Path.GetFileName(filePath), exceptionFolder, ex.GetBaseException().ToString()), elraLinSchoolId, awardingOrganisationCentreId);
+                Logger.LogError(ScreenType.AwardingBodyApplication, string.Format(CultureInfo.CurrentCulture, Resource.ELRALINMessageFileCanNotMoveToExceptionFolder, Path.GetFileName(filePath), exceptionFilePath, ex.GetBaseException().ToString()), elraLinSchoolId, awardingOrganisationCentreId);
             }
         }
 

@@ -103,7 +103,7 @@ namespace ELRALIN.ClientFramework.Application
                             // True exactly when an awarding-organisation-assigned centre number
                             // exists, which is also when centreNumber above came from
                             // AOAssignCentreNumber.
-                            elraLinIdentityInformation.IsAOAssignedCentre = (String.IsNullOrEmpty(awardingOrganisationCentresWithCentreAODetail.AOAssignCentreNumber) ? 0 : 1) == 0 ? false : true;
+                            elraLinIdentityInformation.IsAOAssignedCentre = !String.IsNullOrEmpty(awardingOrganisationCentresWithCentreAODetail.AOAssignCentreNumber);
                             elraLinIdentityInformation.AwardingOrganisationCentreId = awardingOrganisationCentresWithCentreAODetail.AwardingOrganisationCentreId;
 
                             // Must run before AddTransactionEdiOrMessage, because it writes the

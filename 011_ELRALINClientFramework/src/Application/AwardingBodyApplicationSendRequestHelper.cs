@@ -58,28 +58,28 @@ namespace ELRALIN.ClientFramework.Application
             Party_DSParty[] party_DSPartyItems = new Party_DSParty[3];
             Party_DSParty party_DSParty = new Party_DSParty();
 
-            #region SYVIFEN
+            #region AO
 
             // The party built above is discarded and replaced, so each slot gets its own object
             // and no two array entries share one instance.
             party_DSParty = new Party_DSParty();
             party_DSParty.Party_ID = new Party_DSPartyParty_ID()
             {
-                Party_Id = awardingBodyId.ToString()
+                Party_Id = awardingBodyId
             };
             party_DSParty.Party_Type = "Organisation";
             party_DSPartyItems[0] = party_DSParty;
-            #endregion SYVIFEN
+            #endregion AO
 
-            #region AO
+            #region Centre
 
             party_DSParty = new Party_DSParty();
             party_DSParty.Party_ID = new Party_DSPartyParty_ID() { Party_Id = identifierValue };
             party_DSParty.Party_Type = "Organisation";
             party_DSPartyItems[1] = party_DSParty;
-            #endregion AO
+            #endregion Centre
 
-            #region Type of receipt : "Organisation"
+            #region SYVIFEN
 
             party_DSParty = new Party_DSParty();
             party_DSParty.Party_ID = new Party_DSPartyParty_ID() { Party_Id = "SYVIFEN" };
@@ -91,7 +91,7 @@ namespace ELRALIN.ClientFramework.Application
 
             databBlockItems.Add(databBlock);
 
-            #endregion Type of receipt : "Organisation"
+            #endregion SYVIFEN
 
             #region PartyRelationship
 
@@ -106,7 +106,7 @@ namespace ELRALIN.ClientFramework.Application
             partyRelationship.PartyRelationship_ID = new PartyRelationship_DSPartyRelationshipPartyRelationship_ID()
             {
                 Party_Id_1st = "SYVIFEN",
-                Party_Id_2nd = awardingBodyId.ToString()
+                Party_Id_2nd = awardingBodyId
             };
             partyRelationship.Party_Relationship_Eff_Date = currentDatetime;
             // Setting the Specified flag is what makes XmlSerializer emit the optional date;
@@ -129,7 +129,7 @@ namespace ELRALIN.ClientFramework.Application
             {
                 partyRelationship.PartyRelationship_ID = new PartyRelationship_DSPartyRelationshipPartyRelationship_ID()
                 {
-                    Party_Id_1st = awardingBodyId.ToString(),
+                    Party_Id_1st = awardingBodyId,
                     Party_Id_2nd = identifierValue
                 };
             }
@@ -154,7 +154,7 @@ namespace ELRALIN.ClientFramework.Application
                 partyRelationshipRole.PartyRelationshipRole_ID = new PartyRelationshipRole_DSPartyRelationshipRolePartyRelationshipRole_ID()
                 {
                     Party_Id_1st = "SYVIFEN",
-                    Party_Id_2nd = awardingBodyId.ToString(),
+                    Party_Id_2nd = awardingBodyId,
                     Party_Role_Type = "Awarding Organisation"
                 };
                 partyRelationshipRole.Party_Role_Effective_Date = currentDatetime;
@@ -377,7 +377,7 @@ namespace ELRALIN.ClientFramework.Application
             msgHeaderMsgInfo.Initiator_Data.Initiator_Party_Id = identifierValue;
 
             msgHeaderMsgInfo.Receiver_Data = new ELRALINMessageMsgHeaderMsgInfoReceiver_Data();
-            msgHeaderMsgInfo.Receiver_Data.Receiver_Party_Id = awardingBodyId.ToString();
+            msgHeaderMsgInfo.Receiver_Data.Receiver_Party_Id = awardingBodyId;
 
             msgHeaderMsgInfo.SchemaVersion = ComponentSetting.Default.A2CXMLSchemaVersion;
             msgHeaderMsgInfo.Exchange_Name = ComponentSetting.Default.A2CXMLSchemaExchangeName;
@@ -715,7 +715,7 @@ namespace ELRALIN.ClientFramework.Application
             if (FeedbackCodes.FeedbackCodesWhichRequireRejectionCode.Contains(elraLinFeedbackMessage.Code))
             {
                 FB_Feedback fb_FeedbackRejected = new FB_Feedback();
-                fb_FeedbackRejected.FB_FeedbackCode = "0002";
+                fb_FeedbackRejected.FB_FeedbackCode = FeedbackCodes.RejectionFeedbackCode;
                 fb_FeedbackRejected.FB_FeedbackSeverity = SeverityType.Error.ToString();
                 fb_FeedbackRejected.FB_FeedbackText = Resource.FeedbackMessage0002;
                 feedbackMessage.FB_MessageLevel = new[] { fb_FeedbackRejected, fb_Feedback };

@@ -79,7 +79,7 @@ namespace ELRALIN.ClientFramework.ApplicationProgrammingInterface
 
             // A null ediInfo is replaced by a new message, which counts as the ELRALIN service and
             // gets the xml mime type.
-            UserMessage ediInfoCloned = ediInfo ?? new UserMessage();
+            UserMessage userMessage = ediInfo ?? new UserMessage();
 
             string file = Path.GetFullPath(fileName);
             // The file stays open until SendMessage returns, because the attachment reads from
@@ -88,13 +88,13 @@ namespace ELRALIN.ClientFramework.ApplicationProgrammingInterface
             {
                 using (var attachment = new AttachInfo())
                 {
-                    ediInfoCloned.AddAttachment(attachment);
+                    userMessage.AddAttachment(attachment);
                     attachment.Data = fileData;
                     attachment.FileName = Path.GetFileName(fileName);
                     attachment.MimeType = ediInfo == null || ediInfo.ServiceValue == EdiActions.ELRALINService
                                               ? "application/xml"
                                               : "application/EDI-consent";
-                    this.Client.SendMessage(ediInfoCloned);
+                    this.Client.SendMessage(userMessage);
                 }
             }
 
@@ -116,17 +116,17 @@ namespace ELRALIN.ClientFramework.ApplicationProgrammingInterface
 
             // ediInfo is never null at this point because of the check above, so the same message
             // object is sent.
-            var ediInfoCloned = ediInfo ?? new UserMessage();
+            var userMessage = ediInfo ?? new UserMessage();
 
             using (var attachment = new AttachInfo())
             {
-                ediInfoCloned.AddAttachment(attachment);
+                userMessage.AddAttachment(attachment);
                 attachment.Data = stream;
                 // When no file name is given, the message id becomes the attachment name.
                 attachment.FileName = string.IsNullOrEmpty(ediInfo.FileName) ? ediInfo.MessageId : ediInfo.FileName;
                 attachment.MimeType = ediInfo.ServiceValue == EdiActions.ELRALINService ? "application/xml" : "application/EDI-consent";
 
-                this.Client.SendMessage(ediInfoCloned);
+                this.Client.SendMessage(userMessage);
             }
         }
     }

@@ -505,7 +505,7 @@ namespace ELRALIN.ClientFramework.ApplicationProgrammingInterface
                         // ReadInnerXml returns the raw markup, so the code match below depends on
                         // the exact tag text. Only an unprefixed tag or the prefix "a2cns" is
                         // recognised, and whitespace inside the tag defeats the match.
-                        string fullFeedbackMessage = messageHeaderReader.ReadInnerXml().ToString();
+                        string fullFeedbackMessage = messageHeaderReader.ReadInnerXml();
                         if (!string.IsNullOrEmpty(fullFeedbackMessage))
                         {
                             // Each code is tested in both its unprefixed and its "a2cns"-prefixed

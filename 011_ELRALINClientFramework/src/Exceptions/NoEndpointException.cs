@@ -78,7 +78,7 @@ namespace ELRALIN.ClientFramework.Exceptions
         /// centre reg exception
         /// </summary>
         public CentreRegException(string centreNumber, ICollection<string> allowedCentreNumbers)
-            : base(circumvent(centreNumber, allowedCentreNumbers))
+            : base(mkmsg(centreNumber, allowedCentreNumbers))
         {
         }
 
@@ -86,7 +86,7 @@ namespace ELRALIN.ClientFramework.Exceptions
         /// The collection must be an IList with at least one element. Anything else makes the cast
         /// or l[0] throw while the exception is being built.
         /// </summary>
-        private static string circumvent(string centreNumber, ICollection<string> allowedCentreNumbers)
+        private static string mkmsg(string centreNumber, ICollection<string> allowedCentreNumbers)
         {
             IList<string> l = (IList<string>)allowedCentreNumbers;
 
