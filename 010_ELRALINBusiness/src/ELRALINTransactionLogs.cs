@@ -83,9 +83,7 @@ namespace ELRALIN.Business
                     };
             }
 
-            SmartGridResult<EdiNotifications> transactionLogs = ELRALIN.DataLayer.ELRALINTransactionLogs.GetEdiNotifications(schoolId, gridOption);
-
-            return transactionLogs;
+            return ELRALIN.DataLayer.ELRALINTransactionLogs.GetEdiNotifications(schoolId, gridOption);
         }
 
         #endregion

@@ -59,7 +59,7 @@ namespace ELRALIN.Transport.Transport
         /// <summary>
         /// update the inner stream if we need to create a temp file..
         /// </summary>
-        void ud()
+        void replaceInnerStreamIfNeeded()
         {
             innerStream = StreamFactory.replaceIfNeeded(innerStream, ref filename);
         }
@@ -67,7 +67,7 @@ namespace ELRALIN.Transport.Transport
         public override void Write(byte[] buffer, int offset, int count)
         {
             innerStream.Write(buffer, offset, count);
-            if (filename == null) ud();
+            if (filename == null) replaceInnerStreamIfNeeded();
         }
 
         public override int Read(byte[] buffer, int offset, int count)
