@@ -237,15 +237,28 @@ namespace ELRALIN.DataLayer
                 {
                     using (dbContextTransaction = db.Database.BeginTransaction())
                     {
-                        BaseDataAccess.Select<Model.SchoolUser>(db, "usp_CheckPullMessageSync", param);
-                        status = (bool)output.Value;
-                        dbContextTransaction.Commit();
+                        try
+                        {
+                            BaseDataAccess.Select<Model.SchoolUser>(db, "usp_CheckPullMessageSync", param);
+                            status = (bool)output.Value;
+                            dbContextTransaction.Commit();
+                        }
+                        catch
+                        {
+                            dbContextTransaction.Rollback();
+                            dbContextTransaction = null;
+                            throw;
+                        }
                     }
                 }
             }
             catch
             {
-                dbContextTransaction.Rollback();
+                if (dbContextTransaction != null)
+                {
+                    dbContextTransaction.Rollback();
+                }
+
                 throw;
             }
 
@@ -271,14 +284,27 @@ namespace ELRALIN.DataLayer
                 {
                     using (dbContextTransaction = db.Database.BeginTransaction())
                     {
-                        BaseDataAccess.Select<Model.SchoolUser>(db, "usp_ReleasePullMessageSyncLock", param);
-                        dbContextTransaction.Commit();
+                        try
+                        {
+                            BaseDataAccess.Select<Model.SchoolUser>(db, "usp_ReleasePullMessageSyncLock", param);
+                            dbContextTransaction.Commit();
+                        }
+                        catch
+                        {
+                            dbContextTransaction.Rollback();
+                            dbContextTransaction = null;
+                            throw;
+                        }
                     }
                 }
             }
             catch
             {
-                dbContextTransaction.Rollback();
+                if (dbContextTransaction != null)
+                {
+                    dbContextTransaction.Rollback();
+                }
+
                 throw;
             }
         }
