@@ -93,17 +93,7 @@ namespace ELRALIN.Transport.Transport
                 sw.WriteLine();
                 sw.Flush();
 
-                using (Stream xml = new StreamWrapper())
-                {
-                    nonRepudiation = SoapWriter.Write(head, xml, policy);
-                    xml.Seek(0, SeekOrigin.Begin);
-
-                    xml.CopyTo(envelopOutput);
-                    envelopOutput.Flush();
-
-                    xml.Seek(0, SeekOrigin.Begin);
-                    xml.CopyTo(soap);
-                }
+                writeSoap(soap);
 
                 soap.Seek(0, SeekOrigin.Begin);
 
@@ -119,20 +109,30 @@ namespace ELRALIN.Transport.Transport
             }
         }
 
-        void doPlainXml()
+        /// <summary>
+        /// Writes the SOAP envelope once to a temporary stream and copies it to envelopOutput and
+        /// to target, so target need not be seekable.
+        /// </summary>
+        void writeSoap(Stream target)
         {
-            contentType = SOAP_12_CONTENT_TYPE;
-
             using (Stream xml = new StreamWrapper())
             {
                 nonRepudiation = SoapWriter.Write(head, xml, policy);
                 xml.Seek(0, SeekOrigin.Begin);
 
                 xml.CopyTo(envelopOutput);
+                envelopOutput.Flush();
 
                 xml.Seek(0, SeekOrigin.Begin);
-                xml.CopyTo(output);
+                xml.CopyTo(target);
             }
+        }
+
+        void doPlainXml()
+        {
+            contentType = SOAP_12_CONTENT_TYPE;
+
+            writeSoap(output);
 
             contentLength = -1;
             try
