@@ -63,7 +63,7 @@ namespace ELRALIN.Transport.Utility
                 return;
             }
 
-            var want = content_length == -1 ? buf_len : (int)Math.Min(buf_len, content_length - bytes_read);
+            var want = readLimit(buf_len);
             var read = want > 0 ? input.Read(buf2, 0, want) : 0;
             bytes_read += read;
             if (read == 0)
@@ -91,7 +91,7 @@ namespace ELRALIN.Transport.Utility
                     return;
                 }
 
-                read2 = input.Read(buf2, read, content_length == -1 ? buf_len - read : (int)Math.Min(buf_len - read, content_length - bytes_read));
+                read2 = input.Read(buf2, read, readLimit(buf_len - read));
                 bytes_read += read2;
 
                 if (read2 < buf_len - read)
@@ -104,6 +104,14 @@ namespace ELRALIN.Transport.Utility
                 count = 0;
                 break;
             }
+        }
+
+        /// <summary>
+        /// Caps a read of count bytes at what content_length still allows.
+        /// </summary>
+        private int readLimit(int count)
+        {
+            return content_length == -1 ? count : (int)Math.Min(count, content_length - bytes_read);
         }
 
         private int end = -1;
