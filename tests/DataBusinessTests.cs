@@ -70,6 +70,7 @@ namespace ELRALIN.Tests
             Assert.Equal("(( [QEShortTitle] Like 'O''N%' ))", Leaf("QEShortTitle", "startswith", "O'N").WhereClause<Award>());
             Assert.Equal("(( [QEShortTitle] Like '%ab' ))", Leaf("QEShortTitle", "endswith", "ab").WhereClause<Award>());
             Assert.Equal("(( [QEShortTitle] Like '%ab%' ))", Leaf("QEShortTitle", "contains", "ab").WhereClause<Award>());
+            Assert.Equal("(( [QEShortTitle] Like '%a{b}%' ))", Leaf("QEShortTitle", "contains", "a{b}").WhereClause<Award>());
             Assert.Equal("(( [QEShortTitle] NOT Like '%ab%' ) or ( [QEShortTitle]  is null))", Leaf("QEShortTitle", "doesnotcontain", "ab").WhereClause<Award>());
             Assert.Equal("(( [QEShortTitle]  is null))", Leaf("QEShortTitle", "eq", null).WhereClause<Award>());
         }
@@ -78,6 +79,8 @@ namespace ELRALIN.Tests
         public void NumberAndFlagFiltersAreQuotedAndNullableOnesAllowNull()
         {
             Assert.Equal("(( [QualificationElementId]  > '13' ))", Leaf("QualificationElementId", "gt", "12.6").WhereClause<Award>());
+            Assert.Equal("(( [QualificationElementId]  > '-13' ))", Leaf("QualificationElementId", "gt", "-12.6").WhereClause<Award>());
+            Assert.Equal("(( [QualificationElementId]  = '-5' ))", Leaf("QualificationElementId", "eq", "-5").WhereClause<Award>());
             Assert.Equal("(( [GuidedLearningHoursMin]  != '5' ) or ( [GuidedLearningHoursMin]  is null))", Leaf("GuidedLearningHoursMin", "neq", "5").WhereClause<Award>());
             Assert.Equal("(( [IsRecordDeleted]  = 'True' ))", Leaf("IsRecordDeleted", "eq", "true").WhereClause<Award>());
             Assert.Equal("(( [Sequence]  <= '42' ) or ( [Sequence]  is null))", Leaf("Sequence", "lte", "42").WhereClause<ELRALINTransactionLog>());

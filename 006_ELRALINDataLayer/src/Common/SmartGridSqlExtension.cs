@@ -135,7 +135,7 @@ namespace ELRALIN.DataLayer.Common
                     finalClause.Append(openBracket);
                     finalClause.Append(openBracket);
                     finalClause.Append(String.Format(CultureInfo.InvariantCulture, fieldFormat, filter.Field.Replace("]", "]]")));
-                    finalClause.Append(String.Format(CultureInfo.InvariantCulture, ParseOperator<T>(filter.Operator, filter.Field, filter.Value)));
+                    finalClause.Append(ParseOperator<T>(filter.Operator, filter.Field, filter.Value));
                     finalClause.Append(closeBracket);
                     if (SmartGridSqlExtension.CheckForNullConditionInsertion<T>(filter.Operator, filter.Field))
                     {
@@ -364,10 +364,10 @@ namespace ELRALIN.DataLayer.Common
             {
                 int outValue = 0;
 
-                if (!int.TryParse(value, NumberStyles.None, CultureInfo.InvariantCulture, out outValue))
+                if (!int.TryParse(value, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out outValue))
                 {
                     decimal valueOut = 0;
-                    bool result = decimal.TryParse(value, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out valueOut);
+                    bool result = decimal.TryParse(value, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out valueOut);
 
                     if (result)
                     {
