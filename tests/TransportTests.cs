@@ -164,6 +164,14 @@ namespace ELRALIN.Tests
         }
 
         [Fact]
+        public void AnOrdinaryMimeHeaderValueKeepsItsWords()
+        {
+            var headers = new CanonMime();
+            headers.AddString("Content-Description: EDI results file");
+            Assert.Equal("EDI results file", headers["Content-Description"]);
+        }
+
+        [Fact]
         public void StoredRequestBodyIsReadBackAsTheBusinessPartReadsIt()
         {
             // The light client stores the whole request body it posts.

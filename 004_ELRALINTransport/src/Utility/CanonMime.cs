@@ -348,9 +348,9 @@ namespace ELRALIN.Transport.Utility
                     value_with_spaces = normContentID(value_with_spaces);
                     break;
                 default:
-                    // By default, attempt to break the header into its own parameters,
-                    // as they are usually standard.
-                    value_with_spaces = normParams(value_with_spaces);
+                    // By default, the value ahead of any ';' is kept as it is and the
+                    // parameters after it are normalised.
+                    value_with_spaces = normGeneric(value_with_spaces, x => true, false);
                     break;
             }
 
