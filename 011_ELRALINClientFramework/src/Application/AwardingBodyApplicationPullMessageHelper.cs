@@ -33,7 +33,11 @@ namespace ELRALIN.ClientFramework.Application
                 // so a running poll keeps its task and token.
                 if (!cacheAwardingOrganisation.Keys.Contains(ao.AwardingOrganisationId))
                 {
-                    cacheAwardingOrganisation.Add(ao.AwardingOrganisationId, ao);
+                    // The poll tasks read the cache, so it is changed only under its lock.
+                    lock (cacheAwardingOrganisation)
+                    {
+                        cacheAwardingOrganisation.Add(ao.AwardingOrganisationId, ao);
+                    }
                 }
                 else
                 {
@@ -117,7 +121,11 @@ namespace ELRALIN.ClientFramework.Application
                 // An entry added without an endpoint has a null Pulling and is skipped here.
                 if (activeAo.Pulling != null && activeAo.Pulling.IsCanceled)
                 {
-                    cacheAwardingOrganisation.Remove(activeAo.AwardingOrganisationId);
+                    lock (cacheAwardingOrganisation)
+                    {
+                        cacheAwardingOrganisation.Remove(activeAo.AwardingOrganisationId);
+                    }
+
                     activeAo.Pulling.Dispose();
                     activeAo.Cancellation.Dispose();
                     activeAo.Pulling = null;
@@ -179,7 +187,11 @@ namespace ELRALIN.ClientFramework.Application
                     {
                         AwardingBodyApplicationPullMessageHelper.PullMessageForSchool(awardingOrganisationId);
 
-                        awardingOrg = cacheAwardingOrganisation[awardingOrganisationId];
+                        lock (cacheAwardingOrganisation)
+                        {
+                            awardingOrg = cacheAwardingOrganisation[awardingOrganisationId];
+                        }
+
                         awardingOrg.Frequency = ConfigurationHelper.GetPollingInSecond();
                         pollingSeconds = TimeSpan.FromSeconds(awardingOrg.Frequency);
 
