@@ -131,6 +131,8 @@ insert into QEAvailabilityAssessmentMaterials (QEAvailabilityId, MaterialId, Mat
             Assert.Equal("{\"SmartGridData\":[],\"TotalRecords\":0}", List("GetSchemeList", "searchPCDetailsForColumn=QEShortTitle&searchTextValue=o%27neil"));
             Assert.Equal("S2", AoqeIds(GridPost("/Catalogue/GetSchemeList?awardingOrganisationCentreId=" + Centre("72001/72"),
                 "{\"Page\":1,\"PageSize\":20,\"Sort\":[],\"Filter\":{\"Logic\":\"and\",\"Filters\":[{\"Field\":\"QEShortTitle\",\"Operator\":\"contains\",\"Value\":\"phys\"}]}}")));
+            Assert.Equal("P1", AoqeIds(GridPost("/Catalogue/GetQEForPathway?awardingOrganisationCentreId=" + Centre("72001/72"),
+                "{\"Page\":1,\"PageSize\":20,\"Sort\":[],\"Filter\":{\"Logic\":\"and\",\"Filters\":[{\"Field\":\"MinimumUnitSelection\",\"Operator\":\"eq\",\"Value\":\"1\"}]}}")));
         }
 
         [Fact]

@@ -208,6 +208,7 @@ insert into UserRoles (UserId, RoleId) select :'id'::uuid, unnest(string_to_arra
         {
             Assert.Contains("/Home/Index", session.LogOn("webroles", WebApplicationFixture.FirstPassword));
             session.Get("/Account/LogOff");
+            Assert.Equal(HttpStatusCode.Found, session.Status);
             Assert.Equal("/Account/LogOn?parameter=Logout", session.Headers["Location"]);
             Assert.Contains("You have been logged out successfully.", session.Get("/Account/LogOn?parameter=Logout"));
 
